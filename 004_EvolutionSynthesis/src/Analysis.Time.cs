@@ -1,0 +1,52 @@
+using System.Collections;
+using System.IO;
+
+namespace Evolution.Synthesis
+{
+    /// <summary>
+    /// Keeps every window's spectrum in order, so results describe change over time.
+    /// </summary>
+    public class AnalysisTimeSet:AnalysisSet
+    {
+        public ArrayList results;
+        public AnalysisTimeSet(int bufferSize,int bufferStep, System.IO.Stream source):base(bufferSize,bufferStep,source)
+        {
+            LoadData();
+            // Same list instance as buffers, so merging alters both.
+            results=this.buffers;
+        }
+
+		public void MergeSet(int mergedCount)
+		{
+			int setCount=results.Count;
+			int left=0;
+			int right=1;
+			// Halves the count until it no longer exceeds mergedCount; 100 with target 30 gives
+			// 25.
+			while(setCount>mergedCount)
+			{
+				setCount=setCount/2;
+			}
+
+			float[] left_buffer,right_buffer;
+			for (int index=setCount-1;index>0;index--)
+			{
+				for (int i=0;i<size/2;i++)
+				{
+					right_buffer=(float[])results[left];
+					left_buffer=(float[])results[right];
+					// Each step averages neighbouring spectra into the left one in place.
+					right_buffer[i]=(left_buffer[i]+right_buffer[i])/2;
+				}
+				left++;
+				right++;
+			}
+
+			// Stops above index mergedCount, so mergedCount plus one entries remain.
+			for (int i=results.Count-1;i>mergedCount;i--)
+			{
+				results.RemoveAt(i);
+			}
+		}
+    }
+}
