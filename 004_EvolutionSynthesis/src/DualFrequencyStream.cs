@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+
+namespace Evolution.Synthesis
+{
+	/// <summary>
+	/// Combines two 16-bit stereo streams into one. With two streams, the first goes to the left
+	/// channel and the second to the right, each channel carrying both tones of its stream. With a
+	/// level, the two streams are mixed with that percentage for the first, as
+	/// ArrayOps.AddByteArrays does. It ends when both streams have ended.
+	/// </summary>
+	public class DualFrequencyStream : Stream
+	{
+		private readonly Stream first;
+		private readonly Stream second;
+		private readonly int level = -1;
+		private long position;
+
+		public DualFrequencyStream(Stream left, Stream right)
+		{
+			first = left;
+			second = right;
+		}
+
+		public DualFrequencyStream(Stream mask, Stream program, int maskVolume)
+			: this(mask, program)
+		{
+			level = maskVolume;
+		}
+
+		public override int Read(byte[] buffer, int offset, int count)
+		{
+			count -= count % 4;
+			byte[] a = new byte[count], b = new byte[count];
+			int read = Math.Max(ReadFully(first, a), ReadFully(second, b));
+			read -= read % 4;
+			if (level >= 0)
+			{
+				Buffer.BlockCopy(ArrayOps.AddByteArrays(a, b, level), 0, buffer, offset, read);
+			}
+			else
+			{
+				short[] x = Conversion.ToShortArray(a), y = Conversion.ToShortArray(b), mixed = new short[read / 2];
+				for (int i = 0; i < mixed.Length; i += 2)
+				{
+					mixed[i] = (short)((x[i] + x[i + 1]) / 2);
+					mixed[i + 1] = (short)((y[i] + y[i + 1]) / 2);
+				}
+				Buffer.BlockCopy(Conversion.FromShortArray(mixed), 0, buffer, offset, read);
+			}
+			position += read;
+			return read;
+		}
+
+		private static int ReadFully(Stream stream, byte[] buffer)
+		{
+			int total = 0, read;
+			while (total < buffer.Length && (read = stream.Read(buffer, total, buffer.Length - total)) > 0)
+				total += read;
+			return total;
+		}
+
+		public override long Length => Math.Max(first.Length, second.Length);
+
+		public override long Position
+		{
+			get { return position; }
+			set { throw new NotSupportedException("A dual frequency stream is read once, from its start."); }
+		}
+
+		public override bool CanRead => true;
+		public override bool CanSeek => false;
+		public override bool CanWrite => false;
+
+		public override void Flush()
+		{
+			throw new InvalidOperationException("A dual frequency stream is read-only.");
+		}
+
+		public override long Seek(long offset, SeekOrigin origin)
+		{
+			throw new NotSupportedException("A dual frequency stream is read once, from its start.");
+		}
+
+		public override void SetLength(long value)
+		{
+			throw new NotSupportedException("A dual frequency stream is read-only.");
+		}
+
+		public override void Write(byte[] buffer, int offset, int count)
+		{
+			throw new NotSupportedException("A dual frequency stream is read-only.");
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				first.Dispose();
+				second.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+	}
+}

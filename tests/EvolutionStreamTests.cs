@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using Evolution.IO;
+using Evolution.Synthesis;
+using Evolution.Win32;
+using NAudio.Wave;
+using Xunit;
+
+namespace VoiceAnalysis.Tests
+{
+	public class EvolutionStreamTests
+	{
+		static byte[] Frames(params short[] samples) => Conversion.FromShortArray(samples);
+
+		static byte[] ReadAll(Stream stream)
+		{
+			var all = new MemoryStream();
+			stream.CopyTo(all);
+			return all.ToArray();
+		}
+
+		[Fact]
+		public void ChainReadsItsStreamsInTurnAndGoesOnWithStreamsAddedLater()
+		{
+			var chain = new StreamChain();
+			chain.AddStream(new MemoryStream(Frames(1, 2)));
+			chain.AddStream(new MemoryStream(Frames(3, 4)));
+			Assert.Equal(8, chain.Length);
+			Assert.Equal(Frames(1, 2, 3, 4), ReadAll(chain));
+
+			var later = new MemoryStream(Frames(5, 6));
+			chain.AddStream(later);
+			Assert.Equal(Frames(5, 6), ReadAll(chain));
+			chain.Dispose();
+			Assert.False(later.CanRead);
+		}
+
+		[Fact]
+		public void DualStreamPutsEachStreamOnItsOwnChannelOrMixesAtTheLevel()
+		{
+			var dual = new DualFrequencyStream(new MemoryStream(Frames(100, 300, 1000, 3000)), new MemoryStream(Frames(-10, -30)));
+			Assert.Equal(Frames(200, -20, 2000, 0), ReadAll(dual));
+
+			var mixed = new DualFrequencyStream(new MemoryStream(Frames(400, 400)), new MemoryStream(Frames(800, 800, 800, 800)), 75);
+			Assert.Equal(Frames(500, 500, 200, 200), ReadAll(mixed));
+		}
+
+		[Fact]
+		public void WritersProduceAWavAndAnMp3OfThePcm()
+		{
+			byte[] pcm = new byte[44100 * 4 * 2];
+			for (int i = 0; i < pcm.Length / 2; i++)
+				BitConverter.GetBytes((short)(8000 * Math.Sin(i * 0.03))).CopyTo(pcm, i * 2);
+			string folder = Path.Combine(Path.GetTempPath(), "va-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+
+			var wav = new WaveWriter(File.Create(Path.Combine(folder, "a.wav")), MultiMediaInterface.WaveFormat.DefaultPlayFormat);
+			wav.Write(pcm, 0, 1000);
+			wav.Write(new ArraySegment<byte>(pcm, 1000, pcm.Length - 1000).ToArray());
+			wav.Close();
+			using (var reader = new WaveFileReader(Path.Combine(folder, "a.wav")))
+			{
+				Assert.Equal(new NAudio.Wave.WaveFormat(44100, 16, 2), reader.WaveFormat);
+				Assert.Equal(pcm, ReadAll(reader));
+			}
+
+			var mp3 = new Mp3Writer(File.Create(Path.Combine(folder, "a.mp3")), MultiMediaInterface.WaveFormat.DefaultPlayFormat);
+			mp3.Write(pcm);
+			mp3.Close();
+			var header = new Mp3Header(Path.Combine(folder, "a.mp3"));
+			Assert.True(header.Valid);
+			Assert.Equal("0:02", header.FormattedLength);
+			Assert.False(new Mp3Header(Path.Combine(folder, "a.wav")).Valid);
+		}
+	}
+}
