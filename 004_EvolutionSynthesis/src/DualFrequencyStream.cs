@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Evolution.IO;
 
 namespace Evolution.Synthesis
 {
@@ -9,12 +10,11 @@ namespace Evolution.Synthesis
 	/// level, the two streams are mixed with that percentage for the first, as
 	/// ArrayOps.AddByteArrays does. It ends when both streams have ended.
 	/// </summary>
-	public class DualFrequencyStream : Stream
+	public class DualFrequencyStream : ReadOnceStream
 	{
 		private readonly Stream first;
 		private readonly Stream second;
 		private readonly int level = -1;
-		private long position;
 
 		public DualFrequencyStream(Stream left, Stream right)
 		{
@@ -28,7 +28,7 @@ namespace Evolution.Synthesis
 			level = maskVolume;
 		}
 
-		public override int Read(byte[] buffer, int offset, int count)
+		protected override int ReadNext(byte[] buffer, int offset, int count)
 		{
 			count -= count % 4;
 			byte[] a = new byte[count], b = new byte[count];
@@ -48,7 +48,6 @@ namespace Evolution.Synthesis
 				}
 				Buffer.BlockCopy(Conversion.FromShortArray(mixed), 0, buffer, offset, read);
 			}
-			position += read;
 			return read;
 		}
 
@@ -61,36 +60,6 @@ namespace Evolution.Synthesis
 		}
 
 		public override long Length => Math.Max(first.Length, second.Length);
-
-		public override long Position
-		{
-			get { return position; }
-			set { throw new NotSupportedException("A dual frequency stream is read once, from its start."); }
-		}
-
-		public override bool CanRead => true;
-		public override bool CanSeek => false;
-		public override bool CanWrite => false;
-
-		public override void Flush()
-		{
-			throw new InvalidOperationException("A dual frequency stream is read-only.");
-		}
-
-		public override long Seek(long offset, SeekOrigin origin)
-		{
-			throw new NotSupportedException("A dual frequency stream is read once, from its start.");
-		}
-
-		public override void SetLength(long value)
-		{
-			throw new NotSupportedException("A dual frequency stream is read-only.");
-		}
-
-		public override void Write(byte[] buffer, int offset, int count)
-		{
-			throw new NotSupportedException("A dual frequency stream is read-only.");
-		}
 
 		protected override void Dispose(bool disposing)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Evolution.IO;
 
 namespace Evolution.Synthesis
 {
@@ -9,18 +10,17 @@ namespace Evolution.Synthesis
 	/// on from where it stopped, so a stream added later is read after the earlier ones.
 	/// Disposing the chain disposes its streams.
 	/// </summary>
-	public class StreamChain : Stream
+	public class StreamChain : ReadOnceStream
 	{
 		private readonly List<Stream> streams = new List<Stream>();
 		private int current;
-		private long position;
 
 		public void AddStream(Stream stream)
 		{
 			streams.Add(stream);
 		}
 
-		public override int Read(byte[] buffer, int offset, int count)
+		protected override int ReadNext(byte[] buffer, int offset, int count)
 		{
 			int total = 0;
 			while (total < count && current < streams.Count)
@@ -31,7 +31,6 @@ namespace Evolution.Synthesis
 				else
 					total += read;
 			}
-			position += total;
 			return total;
 		}
 
@@ -44,36 +43,6 @@ namespace Evolution.Synthesis
 					length += stream.Length;
 				return length;
 			}
-		}
-
-		public override long Position
-		{
-			get { return position; }
-			set { throw new NotSupportedException("A stream chain is read once, from its start."); }
-		}
-
-		public override bool CanRead => true;
-		public override bool CanSeek => false;
-		public override bool CanWrite => false;
-
-		public override void Flush()
-		{
-			throw new InvalidOperationException("A stream chain is read-only.");
-		}
-
-		public override long Seek(long offset, SeekOrigin origin)
-		{
-			throw new NotSupportedException("A stream chain is read once, from its start.");
-		}
-
-		public override void SetLength(long value)
-		{
-			throw new NotSupportedException("A stream chain is read-only.");
-		}
-
-		public override void Write(byte[] buffer, int offset, int count)
-		{
-			throw new NotSupportedException("A stream chain is read-only.");
 		}
 
 		protected override void Dispose(bool disposing)

@@ -8,11 +8,10 @@ namespace Evolution.IO
 	/// <summary>
 	/// An MP3 file read as 44.1 kHz, 16-bit, stereo PCM, the format the programs are played in.
 	/// </summary>
-	public class Mp3Stream : Stream
+	public class Mp3Stream : ReadOnceStream
 	{
 		private readonly Mp3FileReader reader;
 		private readonly IWaveProvider pcm;
-		private long position;
 
 		public Mp3Stream(string path)
 		{
@@ -25,44 +24,12 @@ namespace Evolution.IO
 			pcm = samples.ToWaveProvider16();
 		}
 
-		public override int Read(byte[] buffer, int offset, int count)
+		protected override int ReadNext(byte[] buffer, int offset, int count)
 		{
-			int read = pcm.Read(buffer, offset, count);
-			position += read;
-			return read;
+			return pcm.Read(buffer, offset, count);
 		}
 
 		public override long Length => (long)(reader.TotalTime.TotalSeconds * 44100) * 4;
-
-		public override long Position
-		{
-			get { return position; }
-			set { throw new NotSupportedException("An MP3 stream is read once, from its start."); }
-		}
-
-		public override bool CanRead => true;
-		public override bool CanSeek => false;
-		public override bool CanWrite => false;
-
-		public override void Flush()
-		{
-			throw new InvalidOperationException("An MP3 stream is read-only.");
-		}
-
-		public override long Seek(long offset, SeekOrigin origin)
-		{
-			throw new NotSupportedException("An MP3 stream is read once, from its start.");
-		}
-
-		public override void SetLength(long value)
-		{
-			throw new NotSupportedException("An MP3 stream is read-only.");
-		}
-
-		public override void Write(byte[] buffer, int offset, int count)
-		{
-			throw new NotSupportedException("An MP3 stream is read-only.");
-		}
 
 		protected override void Dispose(bool disposing)
 		{
