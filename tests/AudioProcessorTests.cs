@@ -46,6 +46,26 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void WavModeWritesATaggedWavDecodedFromAnMp3AndRemovesTheMp3()
+		{
+			string folder = NewFolder();
+			string mix = MakeTone(folder, "mix.wav");
+			string target = Path.Combine(folder, "program.wav");
+
+			Assert.Equal(0, AppDomain.CurrentDomain.ExecuteAssembly(Exe, new[] { "fg", mix, target, "program", "wav" }));
+
+			Assert.False(File.Exists(mix));
+			Assert.False(File.Exists(Path.ChangeExtension(target, ".mp3")));
+			using (var file = TagLib.File.Create(target))
+				Assert.Equal("Calm Wave Studio", file.Tag.Title);
+			using (var reader = new WaveFileReader(target))
+			{
+				Assert.Equal(new WaveFormat(44100, 16, 2), reader.WaveFormat);
+				Assert.InRange(reader.TotalTime.TotalSeconds, 1.9, 2.2);
+			}
+		}
+
+		[Fact]
 		public void TooFewArgumentsIsAUsageErrorAndAMissingMixFailsWithoutOutput()
 		{
 			string folder = NewFolder();

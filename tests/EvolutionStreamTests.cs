@@ -71,6 +71,8 @@ namespace VoiceAnalysis.Tests
 			var header = new Mp3Header(Path.Combine(folder, "a.mp3"));
 			Assert.True(header.Valid);
 			Assert.Equal("0:02", header.FormattedLength);
+			using (var decoded = new Mp3Stream(Path.Combine(folder, "a.mp3")))
+				Assert.InRange(ReadAll(decoded).Length, pcm.Length, pcm.Length + 44100);
 			Assert.False(new Mp3Header(Path.Combine(folder, "a.wav")).Valid);
 		}
 	}

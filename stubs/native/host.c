@@ -1,0 +1,43 @@
+#include <dlfcn.h>
+#include <stddef.h>
+#include "host.h"
+
+typedef void *(*fn0)(void);
+typedef void *(*fn1)(void *);
+typedef void *(*fn3)(void *, const char *, const char *);
+typedef void *(*fni)(void *, const char *, int);
+typedef void *(*fninv)(void *, void *, void **, void **);
+
+static __thread void *attached;
+
+static void *sym(const char *name)
+{
+	return dlsym(RTLD_DEFAULT, name);
+}
+
+/* assembly is the simple name of a loaded assembly, or NULL for the core library. */
+int host_invoke(const char *assembly, const char *ns, const char *cls, const char *method, int argc, void **args)
+{
+	fn0 root = (fn0)sym("mono_get_root_domain");
+	if (!root)
+		return -1;
+	if (!attached)
+		attached = ((fn1)sym("mono_thread_attach"))(root());
+	void *image = assembly ? ((fn1)sym("mono_image_loaded"))((void *)assembly) : ((fn0)sym("mono_get_corlib"))();
+	if (!image)
+		return -1;
+	void *klass = ((fn3)sym("mono_class_from_name"))(image, ns, cls);
+	void *m = klass ? ((fni)sym("mono_class_get_method_from_name"))(klass, method, argc) : NULL;
+	if (!m)
+		return -1;
+	void *exception = NULL;
+	((fninv)sym("mono_runtime_invoke"))(m, NULL, args, &exception);
+	return exception ? -1 : 0;
+}
+
+void host_detach(void)
+{
+	if (attached)
+		((fn1)sym("mono_thread_detach"))(attached);
+	attached = NULL;
+}
