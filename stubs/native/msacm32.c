@@ -4,6 +4,7 @@
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
+#include "waveformat.h"
 #include <mpg123.h>
 
 #define ACMERR_NOTPOSSIBLE 512
@@ -13,14 +14,6 @@
 #define ACM_STREAMCONVERTF_START 0x10
 #define ACMSTREAMHEADER_STATUSF_DONE 0x10000
 #define ACMSTREAMHEADER_STATUSF_PREPARED 0x20000
-
-#pragma pack(push, 2)
-typedef struct {
-	uint16_t tag, channels;
-	uint32_t rate, bytes_per_second;
-	uint16_t block_align, bits, extra;
-} WAVEFORMATEX;
-#pragma pack(pop)
 
 typedef struct {
 	uint32_t size, status;

@@ -9,6 +9,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include "waveformat.h"
 #include <time.h>
 #include <unistd.h>
 #include "host.h"
@@ -32,14 +33,6 @@
 #define WIM_CLOSE 0x3BF
 #define WIM_DATA 0x3C0
 #define TIME_BYTES 4
-
-#pragma pack(push, 2)
-typedef struct {
-	uint16_t tag, channels;
-	uint32_t rate, bytes_per_second;
-	uint16_t block_align, bits, extra;
-} WAVEFORMATEX;
-#pragma pack(pop)
 
 typedef struct WAVEHDR {
 	char *data;
