@@ -13,7 +13,8 @@ namespace Evolution.Synthesis
 			Sine,
 			Square,
 			Sawtooth,
-			Triangle
+			Triangle,
+			Source
 		}
 
 		private double _freq = 0;

@@ -2,7 +2,7 @@ namespace Extensions
 {
     using System.Threading.Tasks;
     using System.Windows.Forms;
-    using Voice_Analysis.Security;
+    using Security;
 
     public static class ControlExtensions
     {

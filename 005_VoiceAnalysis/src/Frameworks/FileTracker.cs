@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using VoiceAnalyzerApplication.Models;
-using VoiceAnalyzerApplication.Utilz.Extensions;
+using Models;
+using Extensions;
 
 namespace Frameworks
 {

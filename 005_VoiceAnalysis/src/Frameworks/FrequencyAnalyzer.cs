@@ -185,7 +185,7 @@ namespace Frameworks
                 // 40 × 44100 = 1,764,000, and the same 44100 is passed as each stream's last
                 // argument.
                 int divEvenBits = 44100 * 40;
-                Evolution.Synthesis.FrequencyGenerator.Waveform waveForm1 = Evolution.Synthesis.FrequencyGenerator.Waveform.SineWave;
+                Evolution.Synthesis.FrequencyGenerator.Waveform waveForm1 = Evolution.Synthesis.FrequencyGenerator.Waveform.Sine;
                 VoiceAnalyzerApplication.Frameworks.FrequencyAudioStream fas1, fas2;
                 var notes = _octaveMap.OrderByIntensity(); // Get notes once
 
@@ -250,8 +250,8 @@ namespace Frameworks
                 return;
             }
             
-            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm1 = Evolution.Synthesis.FrequencyGenerator.Waveform.SquareWave;
-            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm2 = Evolution.Synthesis.FrequencyGenerator.Waveform.SineWave;
+            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm1 = Evolution.Synthesis.FrequencyGenerator.Waveform.Square;
+            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm2 = Evolution.Synthesis.FrequencyGenerator.Waveform.Sine;
             VoiceAnalyzerApplication.Frameworks.FrequencyAudioStream fas1, fas2;
             
             // Segment 4: notes[0..2]
@@ -444,8 +444,8 @@ namespace Frameworks
 
             _elements.Add(element);
 
-            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm1 = Evolution.Synthesis.FrequencyGenerator.Waveform.SquareWave;
-            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm2 = Evolution.Synthesis.FrequencyGenerator.Waveform.SineWave;
+            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm1 = Evolution.Synthesis.FrequencyGenerator.Waveform.Square;
+            Evolution.Synthesis.FrequencyGenerator.Waveform waveForm2 = Evolution.Synthesis.FrequencyGenerator.Waveform.Sine;
             float elementFreqA = element.FreqA;
             float elementFreqB = element.FreqB;
             float harmonic = 0;

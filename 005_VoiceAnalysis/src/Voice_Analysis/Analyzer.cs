@@ -149,11 +149,11 @@ namespace Voice_Analysis {
 
 			for (int i = 0; i < 3; i++) {
 				float freq = orderedNotes[i].Frequency;
-				FrequencyStream fsLeft = new FrequencyStream(samples, wave, freq, wave, freq);
-				FrequencyStream fsRight = new FrequencyStream(samples, wave, freq, wave, freq);
+				FrequencyAudioStream fsLeft = new FrequencyAudioStream(samples, wave, freq, wave, freq);
+				FrequencyAudioStream fsRight = new FrequencyAudioStream(samples, wave, freq, wave, freq);
 				DualFrequencyStream dualStream = new DualFrequencyStream(fsLeft, fsRight);
 				// The gap here is a fixed 10 s rather than the silenceLength setting.
-				FrequencyStream silenceStream = GetSilence(10);
+				FrequencyAudioStream silenceStream = GetSilence(10);
 
 				currentAudioProgram.AddStream(dualStream);
 				currentAudioProgram.AddStream(silenceStream);
@@ -188,10 +188,10 @@ namespace Voice_Analysis {
 			// FOR_1  do first 3 freqs
 			for (int i = 0; i < 3; i++) {
 				float freq = orderedNotes[i].Frequency;
-				FrequencyStream fsLeftTone = new FrequencyStream(samples, toneWave, freq, toneWave, freq);
-				FrequencyStream fsRightMonaural = new FrequencyStream(samples, monauralWave, freq, monauralWave, freq);
+				FrequencyAudioStream fsLeftTone = new FrequencyAudioStream(samples, toneWave, freq, toneWave, freq);
+				FrequencyAudioStream fsRightMonaural = new FrequencyAudioStream(samples, monauralWave, freq, monauralWave, freq);
 				DualFrequencyStream dsMonauralTone = new DualFrequencyStream(fsLeftTone, fsRightMonaural);
-				FrequencyStream silenceStream = GetSilence(silenceLength);
+				FrequencyAudioStream silenceStream = GetSilence(silenceLength);
 
 				current.AddStream(dsMonauralTone);
 				current.AddStream(silenceStream);
@@ -210,10 +210,10 @@ namespace Voice_Analysis {
 
 			// FOR_2  do lowest isochronic self beat
 			float scaleFreq = orderedNotes[0].Frequency;
-			FrequencyStream fsLeftIso = new FrequencyStream(samples, toneWave, scaleFreq, toneWave, scaleFreq);
-			FrequencyStream fsRightIso = new FrequencyStream(samples, monauralWave, scaleFreq, monauralWave, scaleFreq);
+			FrequencyAudioStream fsLeftIso = new FrequencyAudioStream(samples, toneWave, scaleFreq, toneWave, scaleFreq);
+			FrequencyAudioStream fsRightIso = new FrequencyAudioStream(samples, monauralWave, scaleFreq, monauralWave, scaleFreq);
 			DualFrequencyStream dsIso = new DualFrequencyStream(fsLeftIso, fsRightIso);
-			FrequencyStream doSilenceStream = GetSilence(silenceLength);
+			FrequencyAudioStream doSilenceStream = GetSilence(silenceLength);
 
 			current.AddStream(dsIso);
 			current.AddStream(doSilenceStream);
@@ -236,10 +236,10 @@ namespace Voice_Analysis {
 				// octave below the right, each for half the tone length.
 				float left = orderedNotes[i].Frequency / 2;
 				float right = orderedNotes[i].Frequency;
-				FrequencyStream fsLeft = new FrequencyStream(samples / 2, toneWave, left, toneWave, left);
-				FrequencyStream fsRight = new FrequencyStream(samples / 2, monauralWave, right, monauralWave, right);
+				FrequencyAudioStream fsLeft = new FrequencyAudioStream(samples / 2, toneWave, left, toneWave, left);
+				FrequencyAudioStream fsRight = new FrequencyAudioStream(samples / 2, monauralWave, right, monauralWave, right);
 				DualFrequencyStream dualStream = new DualFrequencyStream(fsLeft, fsRight);
-				FrequencyStream silence = GetSilence(silenceLength);
+				FrequencyAudioStream silence = GetSilence(silenceLength);
 
 				current.AddStream(dualStream);
 				current.AddStream(silence);
@@ -257,11 +257,11 @@ namespace Voice_Analysis {
 			}
 
 			// For- add the real 441 set
-			DualFrequencyStream ds = new DualFrequencyStream(new FrequencyStream(
+			DualFrequencyStream ds = new DualFrequencyStream(new FrequencyAudioStream(
 					6615000, toneWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[29].Frequency),
-					new FrequencyStream(6615000, toneWave, orderedNotes[30].Frequency, monauralWave, orderedNotes[59].Frequency));
+					new FrequencyAudioStream(6615000, toneWave, orderedNotes[30].Frequency, monauralWave, orderedNotes[59].Frequency));
 
-			FrequencyStream doubleLow = GetSilence(silenceLength);
+			FrequencyAudioStream doubleLow = GetSilence(silenceLength);
 
 			// The stream above runs 6,615,000 samples, 150 s at 44.1 kHz, pairing note 0 with 29
 			// and note 30 with 59.
@@ -281,12 +281,12 @@ namespace Voice_Analysis {
 
 
 			// For- add the only partial 441 set :~)
-			DualFrequencyStream ds2 = new DualFrequencyStream(new FrequencyStream(
+			DualFrequencyStream ds2 = new DualFrequencyStream(new FrequencyAudioStream(
 				5292000, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency),
-				new FrequencyStream(5292000, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency));
+				new FrequencyAudioStream(5292000, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency));
 
 			// silence time
-			FrequencyStream silentTime = GetSilence(silenceLength);
+			FrequencyAudioStream silentTime = GetSilence(silenceLength);
 
 			// The stream above runs 5,292,000 samples, 120 s at 44.1 kHz, with notes 29 and 30 on
 			// both channels.
@@ -357,14 +357,14 @@ namespace Voice_Analysis {
 				mix = ((left * right) / Math.Abs(left + right));
 			}
 
-			FrequencyStream fsLeft;
-			FrequencyStream fsRight;
+			FrequencyAudioStream fsLeft;
+			FrequencyAudioStream fsRight;
 			DualFrequencyStream dual;
-			FrequencyStream silenceStream;
+			FrequencyAudioStream silenceStream;
 
 			// 5,292,000 samples is 120 s at 44.1 kHz for each channel.
-			fsLeft = new FrequencyStream(5292000, toneWave, left, monauralWave, mix);
-			fsRight = new FrequencyStream(5292000, toneWave, right, monauralWave, mix);
+			fsLeft = new FrequencyAudioStream(5292000, toneWave, left, monauralWave, mix);
+			fsRight = new FrequencyAudioStream(5292000, toneWave, right, monauralWave, mix);
 			dual = new DualFrequencyStream(fsLeft, fsRight);
 
 			silenceStream = GetSilence(silenceLength);
@@ -410,10 +410,10 @@ namespace Voice_Analysis {
 			// FOR_1  do first 3 freqs
 			for (int i = 0; i < 3; i++) {
 				float freq = orderedNotes[i].Frequency;
-				FrequencyStream fsLeftTone = new FrequencyStream(samples, toneWave, freq, toneWave, freq);
-				FrequencyStream fsRightMonaural = new FrequencyStream(samples, monauralWave, freq, monauralWave, freq);
+				FrequencyAudioStream fsLeftTone = new FrequencyAudioStream(samples, toneWave, freq, toneWave, freq);
+				FrequencyAudioStream fsRightMonaural = new FrequencyAudioStream(samples, monauralWave, freq, monauralWave, freq);
 				DualFrequencyStream dsMonauralTone = new DualFrequencyStream(fsLeftTone, fsRightMonaural);
-				FrequencyStream silenceStream = GetSilence(silenceLength);
+				FrequencyAudioStream silenceStream = GetSilence(silenceLength);
 
 				current.AddStream(dsMonauralTone);
 				current.AddStream(silenceStream);
@@ -432,10 +432,10 @@ namespace Voice_Analysis {
 
 			// FOR_2  do lowest isochronic self beat
 			float scaleFreq = orderedNotes[0].Frequency;
-			FrequencyStream fsLeftIso = new FrequencyStream(samples, toneWave, scaleFreq, toneWave, scaleFreq);
-			FrequencyStream fsRightIso = new FrequencyStream(samples, monauralWave, scaleFreq, monauralWave, scaleFreq);
+			FrequencyAudioStream fsLeftIso = new FrequencyAudioStream(samples, toneWave, scaleFreq, toneWave, scaleFreq);
+			FrequencyAudioStream fsRightIso = new FrequencyAudioStream(samples, monauralWave, scaleFreq, monauralWave, scaleFreq);
 			DualFrequencyStream dsIso = new DualFrequencyStream(fsLeftIso, fsRightIso);
-			FrequencyStream doSilenceStream = GetSilence(silenceLength);
+			FrequencyAudioStream doSilenceStream = GetSilence(silenceLength);
 
 			current.AddStream(dsIso);
 			current.AddStream(doSilenceStream);
@@ -456,10 +456,10 @@ namespace Voice_Analysis {
 			for (int i = 59; i > 57; i--) {
 				float left = orderedNotes[i].Frequency / 2;
 				float right = orderedNotes[i].Frequency;
-				FrequencyStream fsLeft = new FrequencyStream(samples / 2, toneWave, left, toneWave, left);
-				FrequencyStream fsRight = new FrequencyStream(samples / 2, monauralWave, right, monauralWave, right);
+				FrequencyAudioStream fsLeft = new FrequencyAudioStream(samples / 2, toneWave, left, toneWave, left);
+				FrequencyAudioStream fsRight = new FrequencyAudioStream(samples / 2, monauralWave, right, monauralWave, right);
 				DualFrequencyStream dualStream = new DualFrequencyStream(fsLeft, fsRight);
-				FrequencyStream silence = GetSilence(silenceLength);
+				FrequencyAudioStream silence = GetSilence(silenceLength);
 
 				current.AddStream(dualStream);
 				current.AddStream(silence);
@@ -672,8 +672,8 @@ namespace Voice_Analysis {
 
 			// Both channels play the most intense note at a third of its frequency for 441,000
 			// samples, which is 10 s.
-			FrequencyStream fsLeft = new FrequencyStream(samples, toneWave, orderedNotes[0].Frequency / 3, toneWave, orderedNotes[0].Frequency / 3);
-			FrequencyStream fsRight = new FrequencyStream(samples, monauralWave, orderedNotes[0].Frequency / 3, monauralWave, orderedNotes[0].Frequency / 3);
+			FrequencyAudioStream fsLeft = new FrequencyAudioStream(samples, toneWave, orderedNotes[0].Frequency / 3, toneWave, orderedNotes[0].Frequency / 3);
+			FrequencyAudioStream fsRight = new FrequencyAudioStream(samples, monauralWave, orderedNotes[0].Frequency / 3, monauralWave, orderedNotes[0].Frequency / 3);
 			current.AddStream(new DualFrequencyStream(fsLeft, fsRight));
 		}
 
@@ -684,26 +684,26 @@ namespace Voice_Analysis {
 		/// </summary>
 		public void DoOctavesFirstThree() {
 			// Get the top notes samples
-			AnalysisAverageSet.TopNotes top3 = analysisMax.GetTopN(3);
+			float[] top3 = analysisMax.GetTopN(3);
 			int samples = 44100 * 40; // 40 seconds
 			FrequencyGenerator.Waveform toneWave = FrequencyGenerator.Waveform.Sine;
 			FrequencyGenerator.Waveform monauralWave = FrequencyGenerator.Waveform.Source;
 			Note[] orderedNotes = OctaveMap.OrderByIntensity();
 
-			FrequencyStream fsLeft1 = new FrequencyStream(samples, toneWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
-			FrequencyStream fsRight1 = new FrequencyStream(samples, monauralWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
+			FrequencyAudioStream fsLeft1 = new FrequencyAudioStream(samples, toneWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
+			FrequencyAudioStream fsRight1 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
 			DualFrequencyStream dual1 = new DualFrequencyStream(fsLeft1, fsRight1);
 			currentAudioProgram.AddStream(dual1);
 			currentAudioProgram.AddStream(GetSilence(10));
 
-			FrequencyStream fsLeft2 = new FrequencyStream(samples, toneWave, orderedNotes[1].Frequency, monauralWave, orderedNotes[1].Frequency);
-			FrequencyStream fsRight2 = new FrequencyStream(samples, monauralWave, orderedNotes[1].Frequency, monauralWave, orderedNotes[1].Frequency);
+			FrequencyAudioStream fsLeft2 = new FrequencyAudioStream(samples, toneWave, orderedNotes[1].Frequency, monauralWave, orderedNotes[1].Frequency);
+			FrequencyAudioStream fsRight2 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[1].Frequency, monauralWave, orderedNotes[1].Frequency);
 			DualFrequencyStream dual2 = new DualFrequencyStream(fsLeft2, fsRight2);
 			currentAudioProgram.AddStream(dual2);
 			currentAudioProgram.AddStream(GetSilence(10));
 
-			FrequencyStream fsLeft3 = new FrequencyStream(samples, toneWave, orderedNotes[2].Frequency, monauralWave, orderedNotes[2].Frequency);
-			FrequencyStream fsRight3 = new FrequencyStream(samples, monauralWave, orderedNotes[2].Frequency, monauralWave, orderedNotes[2].Frequency);
+			FrequencyAudioStream fsLeft3 = new FrequencyAudioStream(samples, toneWave, orderedNotes[2].Frequency, monauralWave, orderedNotes[2].Frequency);
+			FrequencyAudioStream fsRight3 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[2].Frequency, monauralWave, orderedNotes[2].Frequency);
 			DualFrequencyStream dual3 = new DualFrequencyStream(fsLeft3, fsRight3);
 			currentAudioProgram.AddStream(dual3);
 			currentAudioProgram.AddStream(GetSilence(10));
@@ -718,45 +718,45 @@ namespace Voice_Analysis {
 			FrequencyGenerator.Waveform monauralWave = FrequencyGenerator.Waveform.Source;
 
 			StreamChain current = currentImprintingProgram;
-			FrequencyStream fsLeft1 = new FrequencyStream(samples, toneWave, orderedNotes[0].Frequency, toneWave, orderedNotes[0].Frequency);
-			FrequencyStream fsRight1 = new FrequencyStream(samples, monauralWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
+			FrequencyAudioStream fsLeft1 = new FrequencyAudioStream(samples, toneWave, orderedNotes[0].Frequency, toneWave, orderedNotes[0].Frequency);
+			FrequencyAudioStream fsRight1 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft1, fsRight1));
 			current.AddStream(GetSilence(silenceLength));
 
-			FrequencyStream fsLeft2 = new FrequencyStream(samples, toneWave, orderedNotes[1].Frequency, toneWave, orderedNotes[1].Frequency); 
-			FrequencyStream fsRight2 = new FrequencyStream(samples, monauralWave, orderedNotes[1].Frequency, monauralWave, orderedNotes[1].Frequency);
+			FrequencyAudioStream fsLeft2 = new FrequencyAudioStream(samples, toneWave, orderedNotes[1].Frequency, toneWave, orderedNotes[1].Frequency); 
+			FrequencyAudioStream fsRight2 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[1].Frequency, monauralWave, orderedNotes[1].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft2, fsRight2));
 			current.AddStream(GetSilence(silenceLength));
 
-			FrequencyStream fsLeft3 = new FrequencyStream(samples, toneWave, orderedNotes[2].Frequency, toneWave, orderedNotes[2].Frequency);
-			FrequencyStream fsRight3 = new FrequencyStream(samples, monauralWave, orderedNotes[2].Frequency, monauralWave, orderedNotes[2].Frequency);
+			FrequencyAudioStream fsLeft3 = new FrequencyAudioStream(samples, toneWave, orderedNotes[2].Frequency, toneWave, orderedNotes[2].Frequency);
+			FrequencyAudioStream fsRight3 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[2].Frequency, monauralWave, orderedNotes[2].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft3, fsRight3));
 			current.AddStream(GetSilence(silenceLength));
 
-			FrequencyStream fsLeft4 = new FrequencyStream(samples, toneWave, orderedNotes[0].Frequency, toneWave, orderedNotes[0].Frequency);
-			FrequencyStream fsRight4 = new FrequencyStream(samples, monauralWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
+			FrequencyAudioStream fsLeft4 = new FrequencyAudioStream(samples, toneWave, orderedNotes[0].Frequency, toneWave, orderedNotes[0].Frequency);
+			FrequencyAudioStream fsRight4 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[0].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft4, fsRight4));
 			current.AddStream(GetSilence(silenceLength));
 
-			FrequencyStream fsLeft5 = new FrequencyStream(samples, toneWave, orderedNotes[59].Frequency, toneWave, orderedNotes[59].Frequency);
-			FrequencyStream fsRight5 = new FrequencyStream(samples, monauralWave, orderedNotes[59].Frequency, monauralWave, orderedNotes[59].Frequency);
+			FrequencyAudioStream fsLeft5 = new FrequencyAudioStream(samples, toneWave, orderedNotes[59].Frequency, toneWave, orderedNotes[59].Frequency);
+			FrequencyAudioStream fsRight5 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[59].Frequency, monauralWave, orderedNotes[59].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft5, fsRight5));
 			current.AddStream(GetSilence(silenceLength));
 
-			FrequencyStream fsLeft6 = new FrequencyStream(samples, toneWave, orderedNotes[58].Frequency, toneWave, orderedNotes[58].Frequency);
-			FrequencyStream fsRight6 = new FrequencyStream(samples, monauralWave, orderedNotes[58].Frequency, monauralWave, orderedNotes[58].Frequency);
+			FrequencyAudioStream fsLeft6 = new FrequencyAudioStream(samples, toneWave, orderedNotes[58].Frequency, toneWave, orderedNotes[58].Frequency);
+			FrequencyAudioStream fsRight6 = new FrequencyAudioStream(samples, monauralWave, orderedNotes[58].Frequency, monauralWave, orderedNotes[58].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft6, fsRight6));
 			current.AddStream(GetSilence(silenceLength));
 
 			// These two sets need 60 ordered notes, pairing index 0 with 29 and 30 with 59, then
 			// 29 with 30.
-			FrequencyStream fsLeft7 = new FrequencyStream(octaveLength * 44100, toneWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[29].Frequency);
-			FrequencyStream fsRight7 = new FrequencyStream(octaveLength * 44100, toneWave, orderedNotes[30].Frequency, monauralWave, orderedNotes[59].Frequency);
+			FrequencyAudioStream fsLeft7 = new FrequencyAudioStream(octaveLength * 44100, toneWave, orderedNotes[0].Frequency, monauralWave, orderedNotes[29].Frequency);
+			FrequencyAudioStream fsRight7 = new FrequencyAudioStream(octaveLength * 44100, toneWave, orderedNotes[30].Frequency, monauralWave, orderedNotes[59].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft7, fsRight7));
 			current.AddStream(GetSilence(silenceLength));
 
-			FrequencyStream fsLeft8 = new FrequencyStream(octaveLength * 44100, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency);
-			FrequencyStream fsRight8 = new FrequencyStream(octaveLength * 44100, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency);
+			FrequencyAudioStream fsLeft8 = new FrequencyAudioStream(octaveLength * 44100, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency);
+			FrequencyAudioStream fsRight8 = new FrequencyAudioStream(octaveLength * 44100, toneWave, orderedNotes[29].Frequency, monauralWave, orderedNotes[30].Frequency);
 			current.AddStream(new DualFrequencyStream(fsLeft8, fsRight8));
 			current.AddStream(GetSilence(silenceLength));
 
@@ -793,8 +793,8 @@ namespace Voice_Analysis {
 
 			// Both channels use the note's own frequency for 3,307,500 samples, 75 s at 44.1 kHz;
 			// the element pair is only recorded in Elements.
-			FrequencyStream fsLeft = new FrequencyStream(3307500, toneWave, notes[notesValue].Frequency, toneWave, notes[notesValue].Frequency);
-			FrequencyStream fsRight = new FrequencyStream(3307500, monauralWave, notes[notesValue].Frequency, monauralWave, notes[notesValue].Frequency);
+			FrequencyAudioStream fsLeft = new FrequencyAudioStream(3307500, toneWave, notes[notesValue].Frequency, toneWave, notes[notesValue].Frequency);
+			FrequencyAudioStream fsRight = new FrequencyAudioStream(3307500, monauralWave, notes[notesValue].Frequency, monauralWave, notes[notesValue].Frequency);
 			DualFrequencyStream dual = new DualFrequencyStream(fsLeft, fsRight);
 
 			current.AddStream(dual);
@@ -811,8 +811,8 @@ namespace Voice_Analysis {
 		/// Silence is a zero-frequency stream of 44100 samples per second; 5 s gives 220,500
 		/// samples.
 		/// </summary>
-		private FrequencyStream GetSilence(int seconds) {
-			return new FrequencyStream(44100 * seconds, FrequencyGenerator.Waveform.Source,
+		private FrequencyAudioStream GetSilence(int seconds) {
+			return new FrequencyAudioStream(44100 * seconds, FrequencyGenerator.Waveform.Source,
 				0, FrequencyGenerator.Waveform.Source, 0);
 		}
 

@@ -311,11 +311,11 @@ namespace Voice_Analysis
 
 			switch (state)
 			{
-				case Burner.BurnState.Idle:
+				case Burner.BurnState.Preparing:
 					EndFake();
 					StatusLabel.Text = Strings.PreparingProgress;
 					break;
-				case Burner.BurnState.Formatting:
+				case Burner.BurnState.Adding:
 					EndFake();
 					StatusLabel.Text = Strings.AddBlocksProgress;
 					break;
@@ -324,10 +324,10 @@ namespace Voice_Analysis
 					StatusLabel.Text = Strings.BurningProgress;
 					break;
 				// This stage leaves the animation state as it was.
-				case Burner.BurnState.ClearingMedia:
+				case Burner.BurnState.Staging:
 					StatusLabel.Text = "Staging data for burn.";
 					break;
-				case Burner.BurnState.Finishing:
+				case Burner.BurnState.Closing:
 					EndFake();
 					StatusLabel.Text = Strings.ClosingProgress;
 					break;

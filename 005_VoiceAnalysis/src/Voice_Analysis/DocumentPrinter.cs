@@ -1,4 +1,3 @@
-using Evolution.IO.File.wav;
 using Evolution.Synthesis;
 using System;
 using System.Drawing;

@@ -550,7 +550,7 @@ namespace Voice_Analysis
                 var target = ofd.FileName;
                 var fileName = Path.GetFileName(target);
                 var directory = Path.GetDirectoryName(target);
-                if (Settings1.Default.WaveformGenerationMode == WaveformGenerationMode.Normal)
+                if (Settings1.Default.WaveformGenerationMode == (int)Enums.WaveformMode.Normal)
                 {
                     ProgressCallback?.Invoke(70);
                     String FileName = FrequencyAnalyzer._filename;
@@ -567,7 +567,7 @@ namespace Voice_Analysis
                         // In Normal mode the converter is given the analyzer's internal file name,
                         // not the name the user chose. The temporary names come from
                         // ToTemporaryFile and ToMixFile.
-                        await RunConversionDemoAsync(Enums.AudioGenerationMode.MP3, selectedMask, audioSourceForConvert, target, FileName);
+                        await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.MP3, selectedMask, audioSourceForConvert, target, FileName);
                     }
                     catch (Exception e)
                     {
@@ -601,7 +601,7 @@ namespace Voice_Analysis
                     {
                         // In other modes the converter is given the chosen target's file name. The
                         // temporary names come from ToTemporaryFilename and ToMixFilename.
-                        await RunConversionDemoAsync(Enums.AudioGenerationMode.MP3, selectedMask, fkeepaudioflag, target, fileName);
+                        await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.MP3, selectedMask, fkeepaudioflag, target, fileName);
                     }
                     catch (Exception e)
                     {
@@ -878,7 +878,7 @@ namespace Voice_Analysis
         /// This method runs the external AudioProcessor.exe from the Tools folder next to the
         /// application. Its progress messages go to the console only.
         /// </summary>
-        static async Task RunConversionDemoAsync(Enums.AudioGenerationMode audioGenerationMode,string foreground, string mixOrToneFile, string target, string fileName)
+        static async Task RunConversionDemoAsync(AudioProcessor.AudioGenerationMode audioGenerationMode,string foreground, string mixOrToneFile, string target, string fileName)
         {
             // Path to the audio processor executable next to the application
             var audioProcessorPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Tools\AudioProcessor.exe");
@@ -977,7 +977,7 @@ namespace Voice_Analysis
 
             ProgressCallback?.Invoke(85);
             var target = ofd.FileName;
-            var fileName = Settings1.Default.WaveformGenerationMode == WaveformGenerationMode.Normal
+            var fileName = Settings1.Default.WaveformGenerationMode == (int)Enums.WaveformMode.Normal
                           ? FrequencyAnalyzer._filename
                           : Path.GetFileName(target);
 
@@ -990,7 +990,7 @@ namespace Voice_Analysis
             // The await is on the ContinueWith task, not on the conversion itself. A faulted
             // conversion is reported inside the continuation and never rethrown here, so the
             // tracking and Finished steps below still run.
-            await RunConversionDemoAsync(Enums.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName).ContinueWith(task =>
+            await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName).ContinueWith(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -1049,7 +1049,7 @@ namespace Voice_Analysis
             var target = ofd.FileName;
             var directory = Path.GetDirectoryName(target);
             var fileName = Path.GetFileName(target);
-            if (Settings1.Default.WaveformGenerationMode == WaveformGenerationMode.Normal)
+            if (Settings1.Default.WaveformGenerationMode == (int)Enums.WaveformMode.Normal)
             {
                 ProgressCallback?.Invoke(85);
                 var fileName2 = FrequencyAnalyzer._filename;
@@ -1060,7 +1060,7 @@ namespace Voice_Analysis
 
                 try
                 {
-                    await RunConversionDemoAsync(Enums.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName2);
+                    await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName2);
                 }
                 catch (Exception e)
                 {
@@ -1089,7 +1089,7 @@ namespace Voice_Analysis
                 var fkeepaudioflag = PrepareTempFileForNonStandardModes(selectedMask, target);
                 try
                 {
-                    await RunConversionDemoAsync(Enums.AudioGenerationMode.WAV, selectedMask, fkeepaudioflag, target, fileName);
+                    await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, fkeepaudioflag, target, fileName);
                 }
                 catch (Exception e)
                 {
@@ -2576,7 +2576,7 @@ namespace Voice_Analysis
             {
                 DefaultPageSettings = { PaperSize = new System.Drawing.Printing.PaperSize("A4", 827, 1169) }
             };
-            // The page is drawn by ResultPrinter, and PrintToFile sends the driver output to the
+            // The page is drawn by DocumentPrinter, and PrintToFile sends the driver output to the
             // chosen file instead of the printer.
             document.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(PreviewResultPage);
 
@@ -2606,7 +2606,7 @@ namespace Voice_Analysis
 
         public static void PreviewResultPage(object sender, PrintPageEventArgs e)
         {
-            ResultPrinter.DrawToPrinter(sender, e);
+            DocumentPrinter.DrawToPrinter(sender, e);
         }
 
         public static void PrintAnalysis()

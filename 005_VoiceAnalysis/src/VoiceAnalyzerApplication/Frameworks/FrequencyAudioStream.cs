@@ -3,7 +3,7 @@ using Evolution.Synthesis;
 using NAudio.Wave;
 using System;
 using System.IO;
-using static VoiceAnalyzerApplication.Synthesis.FrequencyGenerator;
+using static Evolution.Synthesis.FrequencyGenerator;
 
 namespace VoiceAnalyzerApplication.Frameworks
 {
@@ -61,9 +61,9 @@ namespace VoiceAnalyzerApplication.Frameworks
             rightChannelGenerator.Reset();
         }
 
-        public FrequencyStream Clone()
+        public FrequencyAudioStream Clone()
         {
-            return new FrequencyStream(
+            return new FrequencyAudioStream(
                 samplesToRender,
                 leftChannelGenerator.CurrentWaveform,
                 leftChannelGenerator.Frequency,

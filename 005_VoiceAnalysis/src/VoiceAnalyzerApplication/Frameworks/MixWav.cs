@@ -2,7 +2,7 @@ using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
 using System;
 using System.IO;
-using VoiceAnalyzerApplication.Utilz.Extensions;
+using Extensions;
 
 namespace VoiceAnalyzerApplication.Frameworks
 {

@@ -1,0 +1,9 @@
+namespace Voice_Analysis.SamplingEvents
+{
+    public enum SampleStatus
+    {
+        InProgress,
+        Completed,
+        Error
+    }
+}
