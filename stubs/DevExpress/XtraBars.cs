@@ -252,7 +252,7 @@ namespace DevExpress.XtraBars
 
 		private void ShowValue(ToolStripComboBox combo)
 		{
-			int index = combo.Items.IndexOf(editValue);
+			int index = editValue == null ? -1 : combo.Items.IndexOf(editValue);
 			if (index >= 0)
 				combo.SelectedIndex = index;
 			else
