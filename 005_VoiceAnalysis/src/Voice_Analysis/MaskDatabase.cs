@@ -42,7 +42,7 @@ namespace Voice_Analysis
 		{
 			// These built-in names, compared ignoring case, are never removed here, and Load adds
 			// any that are missing.
-			var exemptMixes = new[] { "Whales", "Surf", "OM", "None" };
+			var exemptMixes = new[] { "Whales", "Surf", "Eternal OM", "None" };
 
 			if (exemptMixes.Contains(item?.Name, StringComparer.OrdinalIgnoreCase))
 			{
@@ -160,13 +160,13 @@ namespace Voice_Analysis
 			{
 				("Whales", @"C:\ProgramData\Taltevo Imprinting LLC\Quantum Sound Therapy\Mp3 Files\Whales150.mp3"),
 				("Surf",   @"C:\ProgramData\Taltevo Imprinting LLC\Quantum Sound Therapy\Mp3 Files\Surf150.mp3"),
-				("OM",     @"C:\ProgramData\Taltevo Imprinting LLC\Quantum Sound Therapy\Mp3 Files\OM150.mp3"),
+				("Eternal OM", @"C:\ProgramData\Taltevo Imprinting LLC\Quantum Sound Therapy\Mp3 Files\OM150.mp3"),
 				("None",   "") // Add None with empty path
 			};
 			var masksList = new System.Collections.Generic.List<MaskDefinition>(database.Masks);
 
 			// Reversed and each inserted at index 0, so missing defaults lead the list as Whales,
-			// Surf, OM, None. Defaults already present keep their place.
+			// Surf, Eternal OM, None. Defaults already present keep their place.
 			foreach (var (name, path) in defaults.Reverse())
 			{
 				if (!masksList.Any(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)))
