@@ -41,7 +41,8 @@ namespace Frameworks
         private List<TrackedFile> LoadTrackedFiles()
         {
 
-            if (File.Exists(_storageFilePath))
+            // A new, empty store holds no files; Mono refuses to decrypt zero bytes.
+            if (File.Exists(_storageFilePath) && new FileInfo(_storageFilePath).Length > 0)
             {
                 string encryptedJson = File.ReadAllText(_storageFilePath);
                 string decryptedJson = EncryptionHelper.Decrypt(encryptedJson);
