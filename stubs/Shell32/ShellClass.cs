@@ -1,5 +1,5 @@
 // Stand-in for Shell32 (the Windows shell through COM, not served): Open hands its argument, a
-// folder, file or web address, to the system's opener.
+// folder, file or web address, to the system's opener, xdg-open.
 using System.Diagnostics;
 
 namespace Shell32
@@ -8,7 +8,7 @@ namespace Shell32
 	{
 		public void Open(object dir)
 		{
-			Process.Start(new ProcessStartInfo(dir.ToString()) { UseShellExecute = true });
+			Process.Start(new ProcessStartInfo("xdg-open", "\"" + dir + "\"") { UseShellExecute = false });
 		}
 	}
 }
