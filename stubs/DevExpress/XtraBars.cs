@@ -264,7 +264,7 @@ namespace DevExpress.XtraBars
 			ToolStripItem item;
 			if (Edit is RepositoryItemComboBox comboItem)
 			{
-				var combo = new ToolStripComboBox { ToolTipText = Caption };
+				var combo = new ToolStripComboBox();
 				comboItem.Items.Changed += (s, e) => Fill(combo, comboItem);
 				Fill(combo, comboItem);
 				combo.SelectedIndexChanged += (s, e) =>
@@ -286,7 +286,7 @@ namespace DevExpress.XtraBars
 			}
 			else
 			{
-				var text = new ToolStripTextBox { ToolTipText = Caption, Text = editValue?.ToString() };
+				var text = new ToolStripTextBox { Text = editValue?.ToString() };
 				text.TextChanged += (s, e) =>
 				{
 					if (!updating)
@@ -387,7 +387,7 @@ namespace DevExpress.XtraBars
 
 			foreach (Bar bar in Bars.OrderByDescending(b => b.DockRow))
 			{
-				var strip = new ToolStrip { Text = bar.Text, GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top };
+				var strip = new ToolStrip { Text = bar.Text, GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, ShowItemToolTips = false };
 				AddLinks(strip.Items, bar.LinksPersistInfo, false);
 				DockStyle side = bar == StatusBar || bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom
 					: bar.DockStyle == BarDockStyle.Left ? DockStyle.Left : bar.DockStyle == BarDockStyle.Right ? DockStyle.Right : DockStyle.Top;

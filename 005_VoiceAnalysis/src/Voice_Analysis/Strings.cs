@@ -17,7 +17,7 @@ namespace Voice_Analysis
         public const string CurrentMaskCaption = "No mix selected";
         public const string EmptyMask = "The selected mix has no MP3 files.";
         public const string InBurnMode = "A disc is being burned. Please wait until it is finished.";
-        public const string IntentMessage = "Speak your affirmation now.";
+        public const string IntentMessage = "Recording. Please speak now.";
         public const string NoAnalysis = "Please analyse a sample first.";
         public const string NoAnalysisBurn = "Please analyse a sample before burning a program.";
         public const string NoAnalysisSave = "Please analyse a sample before saving a program.";
