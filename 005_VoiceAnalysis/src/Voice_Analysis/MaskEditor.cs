@@ -5,7 +5,7 @@ using DevExpress.XtraEditors;
 namespace Voice_Analysis
 {
     /// <summary>
-    /// The window of the audio mix editor (MaskEditorControl).
+    /// The window of the audio mix editor (MaskEditorControl), showing the mix database.
     /// </summary>
     public class MaskEditor : XtraForm
     {
@@ -13,7 +13,9 @@ namespace Voice_Analysis
         {
             Text = "Audio Mixes";
             ClientSize = new Size(532, 315);
-            Controls.Add(new MaskEditorControl { Dock = DockStyle.Fill });
+            var editor = new MaskEditorControl { Dock = DockStyle.Fill };
+            Controls.Add(editor);
+            Load += (s, e) => editor.LoadDatabase();
         }
     }
 }
