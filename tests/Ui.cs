@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using NAudio.Wave;
+using Voice_Analysis;
+using Xunit;
+
+namespace VoiceAnalysis.Tests
+{
+	/// <summary>
+	/// Runs program code on a UI thread of its own, answering the program's message dialogs with
+	/// their default button and keeping their texts.
+	/// </summary>
+	internal static class Ui
+	{
+		public static List<string> Run(Action action)
+		{
+			var texts = new List<string>();
+			Exception error = null;
+			var thread = new Thread(() =>
+			{
+				var timer = new System.Windows.Forms.Timer { Interval = 100 };
+				timer.Tick += (s, e) =>
+				{
+					foreach (MessageDialog dialog in Application.OpenForms.OfType<MessageDialog>().ToList())
+					{
+						texts.Add(dialog.Controls.OfType<Label>().First().Text);
+						dialog.Close();
+					}
+				};
+				timer.Start();
+				try { action(); }
+				catch (Exception e) { error = e; }
+				timer.Dispose();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(TimeSpan.FromMinutes(5)), "the UI thread did not finish");
+			if (error != null)
+				throw new Exception("UI thread failed", error);
+			return texts;
+		}
+
+		/// <summary>
+		/// Raw 16-bit stereo PCM of a sine tone at 44.1 kHz.
+		/// </summary>
+		public static byte[] Tone(double frequency, double seconds)
+		{
+			var pcm = new byte[(int)(44100 * seconds) * 4];
+			for (int i = 0; i < pcm.Length / 4; i++)
+			{
+				short s = (short)(12000 * Math.Sin(2 * Math.PI * frequency * i / 44100));
+				BitConverter.GetBytes(s).CopyTo(pcm, i * 4);
+				BitConverter.GetBytes(s).CopyTo(pcm, i * 4 + 2);
+			}
+			return pcm;
+		}
+
+		public static string NewFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "va-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			return folder;
+		}
+
+		public static string WriteWav(string path, byte[] pcm)
+		{
+			using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 2)))
+				writer.Write(pcm, 0, pcm.Length);
+			return path;
+		}
+	}
+}
