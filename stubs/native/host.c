@@ -7,8 +7,17 @@ typedef void *(*fn1)(void *);
 typedef void *(*fn3)(void *, const char *, const char *);
 typedef void *(*fni)(void *, const char *, int);
 typedef void *(*fninv)(void *, void *, void **, void **);
+typedef void *(*coop_attach)(void *, void **);
+typedef void (*coop_detach)(void *, void **);
 
-static __thread void *attached;
+static __thread int own;
+
+void host_own_thread(void)
+{
+	own = 1;
+}
+
+static int invoke(const char *assembly, const char *ns, const char *cls, const char *method, int argc, void **args);
 
 static void *sym(const char *name)
 {
@@ -21,8 +30,17 @@ int host_invoke(const char *assembly, const char *ns, const char *cls, const cha
 	fn0 root = (fn0)sym("mono_get_root_domain");
 	if (!root)
 		return -1;
-	if (!attached)
-		attached = ((fn1)sym("mono_thread_attach"))(root());
+	if (!own)
+		return invoke(assembly, ns, cls, method, argc, args);
+	void *dummy;
+	void *cookie = ((coop_attach)sym("mono_threads_attach_coop"))(root(), &dummy);
+	int result = invoke(assembly, ns, cls, method, argc, args);
+	((coop_detach)sym("mono_threads_detach_coop"))(cookie, &dummy);
+	return result;
+}
+
+static int invoke(const char *assembly, const char *ns, const char *cls, const char *method, int argc, void **args)
+{
 	void *image = assembly ? ((fn1)sym("mono_image_loaded"))((void *)assembly) : ((fn0)sym("mono_get_corlib"))();
 	if (!image)
 		return -1;
@@ -33,11 +51,4 @@ int host_invoke(const char *assembly, const char *ns, const char *cls, const cha
 	void *exception = NULL;
 	((fninv)sym("mono_runtime_invoke"))(m, NULL, args, &exception);
 	return exception ? -1 : 0;
-}
-
-void host_detach(void)
-{
-	if (attached)
-		((fn1)sym("mono_thread_detach"))(attached);
-	attached = NULL;
 }

@@ -1,8 +1,10 @@
 /* Calls into the Mono runtime that runs the program, for the stand-ins that must reach managed
-   code: a managed method is looked up by name and invoked on the calling thread, which is
-   attached to the runtime first. */
+   code: a managed method is looked up by name and invoked on the calling thread. A thread of the
+   stand-ins' own enters the runtime only for the call, so the collector does not wait for it; such
+   threads end when they have nothing to do, so the runtime does not wait for them at exit. */
 #ifndef HOST_H
 #define HOST_H
 int host_invoke(const char *assembly, const char *ns, const char *cls, const char *method, int argc, void **args);
-void host_detach(void);
+/* Marks the calling thread as one of the stand-ins' own, not known to the runtime. */
+void host_own_thread(void);
 #endif

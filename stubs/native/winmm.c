@@ -55,12 +55,12 @@ typedef struct {
 	WAVEFORMATEX format;
 	uintptr_t callback, instance;
 	uint32_t callback_type;
-	pthread_t thread;
 	pthread_mutex_t lock;
 	pthread_cond_t wake;
 	WAVEHDR *queue[1024];
 	int head, count;
-	int running, paused, closing;
+	int running, paused, working;
+	FILE *source;
 	uint64_t position;
 	FILE *file;
 	uint32_t written;
@@ -139,20 +139,18 @@ static void finish(Device *d, WAVEHDR *h)
 	notify(d, d->input ? WIM_DATA : WOM_DONE, h);
 }
 
+/* The device's thread works through the queue in real time and ends when there is nothing to
+   do; start() starts it again. */
 static void *run(void *arg)
 {
 	Device *d = arg;
-	FILE *source = d->input ? open_source() : NULL;
+	host_own_thread();
 	pthread_mutex_lock(&d->lock);
-	while (!d->closing) {
-		if (!d->running || d->paused || d->count == 0) {
-			pthread_cond_wait(&d->wake, &d->lock);
-			continue;
-		}
+	while (d->running && !d->paused && d->count > 0) {
 		WAVEHDR *h = d->queue[d->head];
 		pthread_mutex_unlock(&d->lock);
 		if (d->input) {
-			size_t got = source ? fread(h->data, 1, h->length, source) : 0;
+			size_t got = d->source ? fread(h->data, 1, h->length, d->source) : 0;
 			memset(h->data + got, 0, h->length - got);
 			h->recorded = h->length;
 		} else if (d->file) {
@@ -178,11 +176,21 @@ static void *run(void *arg)
 			pthread_mutex_lock(&d->lock);
 		}
 	}
+	d->working = 0;
+	pthread_cond_broadcast(&d->wake);
 	pthread_mutex_unlock(&d->lock);
-	if (source)
-		fclose(source);
-	host_detach();
 	return NULL;
+}
+
+/* Called with the lock held. */
+static void start(Device *d)
+{
+	if (d->working || !d->running || d->paused || d->count == 0)
+		return;
+	pthread_t thread;
+	d->working = 1;
+	pthread_create(&thread, NULL, run, d);
+	pthread_detach(thread);
 }
 
 static int open_device(Device **out, int input, uintptr_t id, const WAVEFORMATEX *format, uintptr_t callback, uintptr_t instance, uint32_t flags)
@@ -210,7 +218,7 @@ static int open_device(Device **out, int input, uintptr_t id, const WAVEFORMATEX
 		if (d->file)
 			write_wav_header(d);
 	}
-	pthread_create(&d->thread, NULL, run, d);
+	d->source = input ? open_source() : NULL;
 	*out = d;
 	notify(d, input ? WIM_OPEN : WOM_OPEN, NULL);
 	return 0;
@@ -227,7 +235,7 @@ static int queue_buffer(Device *d, WAVEHDR *h)
 	}
 	h->flags = (h->flags & ~WHDR_DONE) | WHDR_INQUEUE;
 	d->queue[(d->head + d->count++) % 1024] = h;
-	pthread_cond_signal(&d->wake);
+	start(d);
 	pthread_mutex_unlock(&d->lock);
 	return 0;
 }
@@ -259,7 +267,7 @@ static int set_state(Device *d, int running, int paused)
 	pthread_mutex_lock(&d->lock);
 	d->running = running;
 	d->paused = paused;
-	pthread_cond_signal(&d->wake);
+	start(d);
 	pthread_mutex_unlock(&d->lock);
 	return 0;
 }
@@ -270,10 +278,11 @@ static int close_device(Device *d)
 		return MMSYSERR_INVALHANDLE;
 	reset(d, 1);
 	pthread_mutex_lock(&d->lock);
-	d->closing = 1;
-	pthread_cond_signal(&d->wake);
+	while (d->working)
+		pthread_cond_wait(&d->wake, &d->lock);
 	pthread_mutex_unlock(&d->lock);
-	pthread_join(d->thread, NULL);
+	if (d->source)
+		fclose(d->source);
 	if (d->file) {
 		write_wav_header(d);
 		fclose(d->file);
@@ -332,7 +341,21 @@ int waveOutWrite(Device *d, WAVEHDR *h, uint32_t size) { return queue_buffer(d, 
 int waveInAddBuffer(Device *d, WAVEHDR *h, uint32_t size) { return queue_buffer(d, h); }
 
 int waveInStart(Device *d) { return set_state(d, 1, 0); }
-int waveInStop(Device *d) { return set_state(d, 0, 0); }
+/* Stopping returns the buffer being filled, as the device does, so the caller hears of it. */
+int waveInStop(Device *d)
+{
+	int result = set_state(d, 0, 0);
+	if (result == 0) {
+		pthread_mutex_lock(&d->lock);
+		WAVEHDR *h = d->count > 0 ? take(d) : NULL;
+		pthread_mutex_unlock(&d->lock);
+		if (h) {
+			h->recorded = 0;
+			finish(d, h);
+		}
+	}
+	return result;
+}
 int waveOutPause(Device *d) { return set_state(d, 1, 1); }
 int waveOutRestart(Device *d) { return set_state(d, 1, 0); }
 int waveOutReset(Device *d) { return reset(d, 0); }

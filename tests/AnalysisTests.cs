@@ -1,0 +1,78 @@
+using System;
+using System.Diagnostics;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Evolution.IO;
+using Evolution.StaticData;
+using Voice_Analysis;
+using Xunit;
+
+namespace VoiceAnalysis.Tests
+{
+	public class AnalysisTests
+	{
+		/// <summary>
+		/// A 10 s sample of a 440 Hz tone, analysed as the program does it.
+		/// </summary>
+		internal static readonly Lazy<Analyzer> Analysed = new Lazy<Analyzer>(() =>
+		{
+			VAApplication.CurrentSample = new NonClosableMemoryStream(Ui.Tone(440, 10));
+			VAApplication.Analyzer = new Analyzer();
+			VAApplication.Analyzer.DoAnalysis(VAApplication.CurrentSample);
+			return VAApplication.Analyzer;
+		});
+
+		[Fact]
+		public void AnalysisFindsTheNoteOfTheVoiceAndItsElementPairs()
+		{
+			Analyzer analyzer = Analysed.Value;
+
+			Assert.Equal("A", analyzer.OctaveMap.OrderByIntensity()[0].Symbol);
+			Assert.NotEmpty(analyzer.Elements.Cast<ElementPair>());
+			Assert.NotNull(analyzer.Linogram.DoubleBuffer);
+			Assert.NotNull(analyzer.Octavegram.DoubleBuffer);
+			Assert.NotNull(analyzer.Sonogram.DoubleBuffer);
+			Assert.True(analyzer.CurrentAudioProgram.Length > 0);
+		}
+
+		[Fact]
+		public void ClientDetailsEnteredInTheEditorArePrintedWithTheResults()
+		{
+			VAApplication.Analyzer = Analysed.Value;
+			Ui.Run(() =>
+			{
+				var editor = new ClientEditor();
+				editor.Shown += (s, e) =>
+				{
+					var edits = editor.Controls.OfType<TableLayoutPanel>().Single().Controls.OfType<TextBox>().ToArray();
+					edits[0].Text = "Ada";
+					edits[1].Text = "Lovelace";
+					edits[2].Text = "Row 12";
+					editor.AcceptButton.PerformClick();
+				};
+				editor.ShowDialog();
+			});
+			Assert.Equal("Lovelace", VAApplication.Client.Lastname);
+
+			string pdfs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+			string[] before = Directory.Exists(pdfs) ? Directory.GetFiles(pdfs) : new string[0];
+			var document = new PrintDocument { PrintController = new StandardPrintController() };
+			document.PrintPage += DocumentPrinter.DrawToPrinter;
+			document.Print();
+
+			string pdf = null;
+			for (int i = 0; i < 60 && pdf == null; i++, Thread.Sleep(500))
+				pdf = Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Except(before).FirstOrDefault() : null;
+			Assert.NotNull(pdf);
+			Thread.Sleep(1000);
+			var text = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd();
+			Assert.Contains("Ada Lovelace", text);
+			Assert.Contains("Row 12", text);
+			Assert.Contains("Frequency Plot", text);
+			Assert.Contains("Element pairs of the voice", text);
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using NAudio.Wave;
+using Voice_Analysis;
+using Voice_Analysis.SamplingEvents;
+using Xunit;
+
+namespace VoiceAnalysis.Tests
+{
+	public class SamplingAndPlaybackTests
+	{
+		[Fact]
+		public void AVowelSampleRecordsTenSecondsOfTheMicrophone()
+		{
+			byte[] voice = Ui.Tone(300, 12);
+			Environment.SetEnvironmentVariable("VA_INPUT_WAV", Ui.WriteWav(Path.Combine(Ui.NewFolder(), "mic.wav"), voice));
+			HelperClass.CaptureType = "Vowel";
+			var done = new ManualResetEventSlim();
+
+			VAApplication.Sampler(30, (s, e) => { if (e.Status == SampleStatus.Completed) done.Set(); }).Start();
+
+			Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+			Thread.Sleep(500);
+			byte[] recorded = ((MemoryStream)VAApplication.CurrentSample).ToArray();
+			Assert.InRange(recorded.Length, 44100 * 4 * 9, 44100 * 4 * 11);
+			Assert.True(voice.Take(44100 * 4).SequenceEqual(recorded.Take(44100 * 4)));
+		}
+
+		[Fact]
+		public void PlayingSendsTheStreamToTheOutputDeviceUntilStopped()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			byte[] program = Ui.Tone(440, 0.5);
+
+			VAApplication.PlayStream(new MemoryStream(program));
+			Thread.Sleep(1500);
+			VAApplication.StopPlaying();
+
+			Assert.Null(VAApplication.Player);
+			using (var played = new WaveFileReader(Directory.GetFiles(folder).Single()))
+			{
+				byte[] data = new byte[played.Length];
+				played.Read(data, 0, data.Length);
+				Assert.Equal(program, data.Take(program.Length));
+			}
+		}
+	}
+}
