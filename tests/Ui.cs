@@ -11,8 +11,8 @@ using Xunit;
 namespace VoiceAnalysis.Tests
 {
 	/// <summary>
-	/// Runs program code on a UI thread of its own, answering the program's message dialogs with
-	/// their default button and keeping their texts.
+	/// Runs program code on a UI thread of its own, answering the program's message dialogs and
+	/// message boxes with their default button and keeping their texts (a message box's title).
 	/// </summary>
 	internal static class Ui
 	{
@@ -25,9 +25,9 @@ namespace VoiceAnalysis.Tests
 				var timer = new System.Windows.Forms.Timer { Interval = 100 };
 				timer.Tick += (s, e) =>
 				{
-					foreach (MessageDialog dialog in Application.OpenForms.OfType<MessageDialog>().ToList())
+					foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f is MessageDialog || f.GetType().Name == "MessageBoxForm").ToList())
 					{
-						texts.Add(dialog.Controls.OfType<Label>().First().Text);
+						texts.Add(dialog is MessageDialog ? dialog.Controls.OfType<Label>().First().Text : dialog.Text);
 						dialog.Close();
 					}
 				};

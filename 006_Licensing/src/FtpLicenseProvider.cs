@@ -6,6 +6,8 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Configuration;
+using ActivationForm = Voice_Analysis.LicenseActivationForm;
+using ApplicationInformation = Frameworks.AppInfo;
 
 namespace Licensing
 {
