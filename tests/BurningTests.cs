@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Evolution.Burning;
 using Evolution.IO;
+using Voice_Analysis;
 using Xunit;
 
 namespace VoiceAnalysis.Tests
@@ -13,7 +14,7 @@ namespace VoiceAnalysis.Tests
 		[Fact]
 		public void BurnWritesTheTrackReportsEachStageAndCallsTheCompletionHandler()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "va-tests", Guid.NewGuid().ToString("N"));
+			string folder = Ui.NewFolder();
 			Environment.SetEnvironmentVariable("VA_BURN_DIR", folder);
 			byte[] track = new byte[44100 * 4];
 			new Random(3).NextBytes(track);
@@ -36,6 +37,16 @@ namespace VoiceAnalysis.Tests
 			Assert.True(states.IndexOf(Burner.BurnState.Burning) < states.IndexOf(Burner.BurnState.Closing));
 			byte[] disc = File.ReadAllBytes(Path.Combine(folder, "Disc1.wav"));
 			Assert.Equal(track, new ArraySegment<byte>(disc, 44, disc.Length - 44));
+		}
+
+		[Fact]
+		public void ABurnAskedForWhileOneRunsIsRefused()
+		{
+			VAApplication.InBurnMode = true;
+			var messages = Ui.Run(VAApplication.BurnAudioStream);
+			VAApplication.InBurnMode = false;
+
+			Assert.Equal(new[] { Strings.InBurnMode }, messages);
 		}
 	}
 }

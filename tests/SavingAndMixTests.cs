@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using Evolution.IO;
+using Evolution.Win32;
+using Extensions;
+using Frameworks;
+using Models;
+using Voice_Analysis;
+using Xunit;
+
+namespace VoiceAnalysis.Tests
+{
+	public class SavingAndMixTests
+	{
+		static readonly string Converter = typeof(AudioProcessor.AudioMixer).Assembly.Location;
+
+		[Fact]
+		public void TheConverterMakesATaggedMp3OfTheProgramAndReportsAFailure()
+		{
+			string folder = Ui.NewFolder();
+			string program = Ui.WriteWav(Path.Combine(folder, "program.tmp"), Ui.Tone(440, 2));
+			string target = Path.Combine(folder, "program.mp3");
+
+			bool done = AudioConverterRunner.ConvertAsync(Converter, "None", program, target, "program",
+				AudioProcessor.AudioGenerationMode.MP3, new Progress<string>(), default).Result;
+			bool again = AudioConverterRunner.ConvertAsync(Converter, "None", program, Path.Combine(folder, "again.mp3"), "again",
+				AudioProcessor.AudioGenerationMode.MP3, new Progress<string>(), default).Result;
+
+			Assert.True(done);
+			Assert.False(File.Exists(program));
+			Assert.Equal("0:02", new Mp3Header(target).FormattedLength);
+			using (var file = TagLib.File.Create(target))
+				Assert.Equal("Calm Wave Studio", file.Tag.Title);
+			Assert.False(again);
+		}
+
+		[Fact]
+		public void SavedProgramsAreListedNewestFirstAndKeptEncrypted()
+		{
+			string name = Guid.NewGuid().ToString("N");
+			var newer = new TrackedFile { FileName = name + ".mp3", FilePath = "/programs", SavedAt = DateTime.Now.AddDays(1) };
+			var older = new TrackedFile { FileName = name + ".wav", FilePath = "/programs", SavedAt = DateTime.Now };
+
+			FileTracker.Instance.AddFile(newer);
+			FileTracker.Instance.AddFile(older);
+
+			Assert.Same(newer, FileTracker.Instance.GetLastAudio());
+			var listed = FileTracker.Instance.GetTrackedFiles();
+			Assert.True(listed.IndexOf(newer) < listed.IndexOf(older));
+			string stored = File.ReadAllText(StringExtensions.GetTempFilePath("trackedFiles.json"));
+			Assert.DoesNotContain(name, stored);
+			Assert.Contains(name + ".wav", EncryptionHelper.Decrypt(stored));
+		}
+
+		[Fact]
+		public void TheMixDatabaseKeepsItsBuiltInMixesRefusesDuplicatesAndSavesMixes()
+		{
+			string folder = Ui.NewFolder();
+			string database = Path.Combine(folder, "mixes.xml");
+			string mp3 = Path.Combine(folder, "waves.mp3");
+			var writer = new Mp3Writer(File.Create(mp3), MultiMediaInterface.WaveFormat.DefaultPlayFormat);
+			writer.Write(Ui.Tone(220, 2));
+			writer.Close();
+
+			MaskDatabase mixes = MaskDatabase.Load(database);
+			mixes.Add("WHALES");
+			mixes.Add("Mine");
+			mixes.Remove(mixes.Masks.First(m => m.Name == "Surf"));
+			mixes.Masks.First(m => m.Name == "Mine").Add(mp3);
+			mixes.Save(database);
+			MaskDatabase loaded = MaskDatabase.Load(database);
+
+			Assert.Equal(new[] { "Whales", "Surf", "Eternal OM", "None", "Mine" }, loaded.Masks.Select(m => m.Name));
+			Assert.Equal("waves.mp3 (0:02)", loaded.Masks.Last().Items.Single().ToString());
+			Assert.True(loaded.Masks.Last().Verify());
+		}
+	}
+}
