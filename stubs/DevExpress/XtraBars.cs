@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using DevExpress.Utils;
+using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 
@@ -276,12 +277,18 @@ namespace DevExpress.XtraBars
 			}
 			else if (Edit is RepositoryItemPopupContainerEdit popupItem)
 			{
-				var button = new ToolStripDropDownButton();
-				if (popupItem.PopupControl != null)
+				var button = new ToolStripButton();
+				button.Click += (s, e) =>
 				{
-					popupItem.PopupControl.Visible = true;
-					button.DropDownItems.Add(new ToolStripControlHost(popupItem.PopupControl) { AutoSize = false, Size = popupItem.PopupControl.Size });
-				}
+					PopupContainerControl popup = popupItem.PopupControl;
+					if (popup != null)
+					{
+						if (popup.Visible)
+							popup.Visible = false;
+						else
+							popup.ShowAt(button.Owner, button.Owner.PointToScreen(new Point(button.Bounds.Left, button.Bounds.Bottom)));
+					}
+				};
 				item = button;
 			}
 			else

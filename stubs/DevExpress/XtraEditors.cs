@@ -308,13 +308,32 @@ namespace DevExpress.XtraEditors
 	}
 
 	/// <summary>
-	/// The panel that a PopupContainerEdit drops down; hidden until then.
+	/// The panel that a PopupContainerEdit drops down: hidden until then.
 	/// </summary>
 	public class PopupContainerControl : Panel, ISupportInitialize
 	{
 		public PopupContainerControl()
 		{
 			Visible = false;
+		}
+
+		private Form window;
+
+		/// <summary>
+		/// Shows the panel in a borderless window of its own at the point, over its owner's form.
+		/// </summary>
+		internal void ShowAt(Control owner, Point screenPoint)
+		{
+			if (window == null)
+			{
+				window = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, ClientSize = Size, Owner = owner.FindForm() };
+				Dock = DockStyle.Fill;
+				window.Controls.Add(this);
+				VisibleChanged += (s, e) => window.Visible = Visible;
+			}
+			window.Location = screenPoint;
+			Visible = true;
+			window.Show();
 		}
 
 		public void BeginInit()
@@ -335,7 +354,6 @@ namespace DevExpress.XtraEditors
 	{
 		private readonly TextBox text = new TextBox { ReadOnly = true, Dock = DockStyle.Fill };
 		private readonly Button drop = new Button { Text = "\u25BE", Dock = DockStyle.Right, Width = 20 };
-		private ToolStripDropDown popup;
 
 		public PopupContainerEdit()
 		{
@@ -355,22 +373,13 @@ namespace DevExpress.XtraEditors
 
 		public void ShowPopup()
 		{
-			Control content = Properties.PopupControl;
-			if (content == null)
-				return;
-			if (popup == null)
-			{
-				popup = new ToolStripDropDown { Padding = Padding.Empty };
-				popup.Items.Add(new ToolStripControlHost(content) { AutoSize = false, Size = content.Size, Margin = Padding.Empty });
-				popup.Closed += (s, e) => content.Visible = false;
-			}
-			content.Visible = true;
-			popup.Show(this, new Point(0, Height));
+			Properties.PopupControl?.ShowAt(this, PointToScreen(new Point(0, Height)));
 		}
 
 		public void ClosePopup()
 		{
-			popup?.Close();
+			if (Properties.PopupControl != null)
+				Properties.PopupControl.Visible = false;
 		}
 	}
 }
