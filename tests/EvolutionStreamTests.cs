@@ -21,7 +21,7 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
-		public void ChainReadsItsStreamsInTurnAndGoesOnWithStreamsAddedLater()
+		public void ChainReadsItsStreamsInTurnGoesOnWithStreamsAddedLaterAndRewinds()
 		{
 			var chain = new StreamChain();
 			chain.AddStream(new MemoryStream(Frames(1, 2)));
@@ -32,6 +32,8 @@ namespace VoiceAnalysis.Tests
 			var later = new MemoryStream(Frames(5, 6));
 			chain.AddStream(later);
 			Assert.Equal(Frames(5, 6), ReadAll(chain));
+			chain.Seek(0, SeekOrigin.Begin);
+			Assert.Equal(Frames(1, 2, 3, 4, 5, 6), ReadAll(chain));
 			chain.Dispose();
 			Assert.False(later.CanRead);
 		}

@@ -8,7 +8,8 @@ namespace Evolution.Synthesis
 	/// Combines two 16-bit stereo streams into one. With two streams, the first goes to the left
 	/// channel and the second to the right, each channel carrying both tones of its stream. With a
 	/// level, the two streams are mixed with that percentage for the first, as
-	/// ArrayOps.AddByteArrays does. It ends when both streams have ended.
+	/// ArrayOps.AddByteArrays does. It ends when both streams have ended. Going back to the start
+	/// rewinds the streams that can seek.
 	/// </summary>
 	public class DualFrequencyStream : ReadOnceStream
 	{
@@ -57,6 +58,15 @@ namespace Evolution.Synthesis
 			while (total < buffer.Length && (read = stream.Read(buffer, total, buffer.Length - total)) > 0)
 				total += read;
 			return total;
+		}
+
+		protected override bool CanRewind => true;
+
+		protected override void Rewind()
+		{
+			foreach (Stream stream in new[] { first, second })
+				if (stream.CanSeek)
+					stream.Seek(0, SeekOrigin.Begin);
 		}
 
 		public override long Length => Math.Max(first.Length, second.Length);

@@ -7,7 +7,8 @@ namespace Evolution.Synthesis
 {
 	/// <summary>
 	/// A read-only stream that plays the streams given to AddStream one after another. Reading goes
-	/// on from where it stopped, so a stream added later is read after the earlier ones.
+	/// on from where it stopped, so a stream added later is read after the earlier ones. Going
+	/// back to the start rewinds the streams that can seek, so the whole chain plays again.
 	/// Disposing the chain disposes its streams.
 	/// </summary>
 	public class StreamChain : ReadOnceStream
@@ -32,6 +33,16 @@ namespace Evolution.Synthesis
 					total += read;
 			}
 			return total;
+		}
+
+		protected override bool CanRewind => true;
+
+		protected override void Rewind()
+		{
+			foreach (Stream stream in streams)
+				if (stream.CanSeek)
+					stream.Seek(0, SeekOrigin.Begin);
+			current = 0;
 		}
 
 		public override long Length

@@ -4,8 +4,8 @@ using System.IO;
 namespace Evolution.IO
 {
 	/// <summary>
-	/// The common part of the generated streams: they are read once, from their start, and
-	/// refuse seeking and writing.
+	/// The common part of the generated streams: they are read from their start and refuse
+	/// writing. Seeking is refused, except back to the start by a stream that can rewind.
 	/// </summary>
 	public abstract class ReadOnceStream : Stream
 	{
@@ -23,14 +23,24 @@ namespace Evolution.IO
 			return read;
 		}
 
+		/// <summary>
+		/// True for a stream that can start again from its first byte through Rewind.
+		/// </summary>
+		protected virtual bool CanRewind => false;
+
+		protected virtual void Rewind()
+		{
+			throw new NotSupportedException("This stream is read once, from its start.");
+		}
+
 		public override long Position
 		{
 			get { return position; }
-			set { throw new NotSupportedException("This stream is read once, from its start."); }
+			set { Seek(value, SeekOrigin.Begin); }
 		}
 
 		public override bool CanRead => true;
-		public override bool CanSeek => false;
+		public override bool CanSeek => CanRewind;
 		public override bool CanWrite => false;
 
 		public override void Flush()
@@ -40,7 +50,11 @@ namespace Evolution.IO
 
 		public override long Seek(long offset, SeekOrigin origin)
 		{
-			throw new NotSupportedException("This stream is read once, from its start.");
+			if (offset != 0 || origin != SeekOrigin.Begin)
+				throw new NotSupportedException("This stream only goes back to its start.");
+			Rewind();
+			position = 0;
+			return 0;
 		}
 
 		public override void SetLength(long value)

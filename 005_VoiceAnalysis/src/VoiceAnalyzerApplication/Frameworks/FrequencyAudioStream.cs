@@ -44,7 +44,7 @@ namespace VoiceAnalyzerApplication.Frameworks
 
         public override bool CanRead => true;
 
-        public override bool CanSeek => false;
+        public override bool CanSeek => true;
 
         public override bool CanWrite => false;
 
@@ -158,7 +158,11 @@ namespace VoiceAnalyzerApplication.Frameworks
 
         public override long Seek(long position, SeekOrigin origin)
         {
-            return 0;
+            // Only a seek from the start is kept: four bytes make one stereo sample.
+            if (origin != SeekOrigin.Begin)
+                throw new NotSupportedException("This stream seeks from its start only.");
+            currentSample = samplesRendered = position / 4;
+            return position;
         }
     }
 }
