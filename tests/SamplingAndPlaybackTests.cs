@@ -47,5 +47,27 @@ namespace VoiceAnalysis.Tests
 				Assert.Equal(program, data.Take(program.Length));
 			}
 		}
+
+		[Fact]
+		public void TheAudioProgramPlaysWholeAfterItsSegmentsAreWritten()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			HelperClass.CaptureType = "Vowel";
+			HelperClass.IsImprint = false;
+
+			VAApplication.PlayAudioProgram();
+			Thread.Sleep(1500);
+			VAApplication.StopPlaying();
+
+			using (var played = new WaveFileReader(Directory.GetFiles(folder).Single()))
+			{
+				byte[] data = new byte[played.Length];
+				played.Read(data, 0, data.Length);
+				Assert.True(data.Length > 44100 * 4 / 2);
+				Assert.Contains(data, b => b != 0);
+			}
+		}
 	}
 }
