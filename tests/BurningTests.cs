@@ -40,6 +40,24 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void TheImprintingProgramBurnsOnThePickedRecorderAndEndsBurnMode()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_BURN_DIR", folder);
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			VAApplication.CurrentBurner = new ImapiEngine().Recorders[0];
+
+			VAApplication.ImprintBurn();
+			Assert.True(VAApplication.InBurnMode);
+			for (int i = 0; i < 1200 && VAApplication.InBurnMode; i++)
+				Thread.Sleep(100);
+
+			Assert.False(VAApplication.InBurnMode);
+			long program = VAApplication.Analyzer.CurrentImprintingProgram.Length;
+			Assert.InRange(new FileInfo(Path.Combine(folder, "Disc1.wav")).Length, program * 9 / 10, program + 44);
+		}
+
+		[Fact]
 		public void ABurnAskedForWhileOneRunsIsRefused()
 		{
 			VAApplication.InBurnMode = true;
