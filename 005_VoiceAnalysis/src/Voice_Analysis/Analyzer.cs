@@ -534,6 +534,9 @@ namespace Voice_Analysis {
 					((IDisposable)CurrentAudioProgram)?.Dispose();
 					CurrentAudioProgram = analyzer.CurrentAudioProgram;
 				}
+				// Writing the segment files read the program's streams, so the program is rewound
+				// for the callers that play, burn or copy it next.
+				currentAudioProgram?.Seek(0, SeekOrigin.Begin);
 			}
 		}
 		/// <summary>

@@ -25,7 +25,7 @@ namespace Voice_Analysis
             {
                 case DirectoryContext.Mask: return Path.Combine(root, "Mixes");
                 case DirectoryContext.Mp3: return Path.Combine(root, "Mp3 Files");
-                case DirectoryContext.Sample: return Path.Combine(root, DirectorySpecifications.Samples);
+                case DirectoryContext.Sample: return Path.Combine(root, DirectorySpecifications.Samples.TrimStart('\\'));
                 case DirectoryContext.Audio: return Path.Combine(root, "Audio Programs");
                 default: return Path.Combine(root, "Imprinting Programs");
             }

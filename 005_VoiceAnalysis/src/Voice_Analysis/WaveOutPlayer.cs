@@ -6,8 +6,7 @@ namespace Voice_Analysis
 {
     /// <summary>
     /// Plays a stream of 44.1 kHz, 16-bit, stereo PCM from the moment it is created until the
-    /// stream ends or StopPlaying is called. A stream that can seek is played from its start,
-    /// as Burner burns it, so a program already written to its segment files plays whole.
+    /// stream ends or StopPlaying is called.
     /// </summary>
     public class WaveOutPlayer : IDisposable
     {
@@ -15,8 +14,6 @@ namespace Voice_Analysis
 
         public WaveOutPlayer(Stream stream)
         {
-            if (stream.CanSeek)
-                stream.Seek(0, SeekOrigin.Begin);
             output.Init(new RawSourceWaveStream(stream, new WaveFormat(44100, 16, 2)));
             output.Play();
         }
