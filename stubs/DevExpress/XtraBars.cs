@@ -277,7 +277,8 @@ namespace DevExpress.XtraBars
 			}
 			else if (Edit is RepositoryItemPopupContainerEdit popupItem)
 			{
-				var button = new ToolStripButton();
+				// The drop-down arrow of the edit's Combo button opens the popup.
+				var button = new ToolStripButton("\u25BE");
 				button.Click += (s, e) =>
 				{
 					PopupContainerControl popup = popupItem.PopupControl;
@@ -302,7 +303,10 @@ namespace DevExpress.XtraBars
 				item = text;
 			}
 			if (link.Width > 0)
+			{
+				item.AutoSize = false;
 				item.Width = link.Width;
+			}
 			return item;
 		}
 

@@ -350,6 +350,10 @@ namespace Voice_Analysis
             this.repositoryItemPopupContainerEdit1.ShowPopupCloseButton = false;
             this.repositoryItemPopupContainerEdit1.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             // 
+            // barEditItem1
+            // 
+            this.barEditItem1.Edit = this.repositoryItemPopupContainerEdit1;
+            // 
             // volumeContainer
             // 
             this.volumeContainer.Controls.Add(this.VolumeTrack);
