@@ -39,6 +39,28 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void CancelOnTheProgressDialogStopsTheAnalysisAndClosesTheDialog()
+		{
+			var analyzer = new Analyzer();
+			bool closed = false;
+			Ui.Run(() =>
+			{
+				var dialog = new AnalysisProgress();
+				dialog.Shown += (s, e) =>
+				{
+					dialog.Controls.OfType<Button>().Single().PerformClick();
+					analyzer.Callback += dialog.AnalysisEvent;
+					analyzer.DoAnalysis(new NonClosableMemoryStream(Ui.Tone(440, 2)));
+				};
+				dialog.FormClosed += (s, e) => closed = true;
+				dialog.ShowDialog();
+			});
+
+			Assert.True(closed);
+			Assert.Null(analyzer.OctaveMap);
+		}
+
+		[Fact]
 		public void ClientDetailsEnteredInTheEditorArePrintedWithTheResults()
 		{
 			VAApplication.Analyzer = Analysed.Value;
