@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using NAudio.Wave;
+using Security;
 using Voice_Analysis;
 using Voice_Analysis.SamplingEvents;
 using Xunit;
@@ -26,6 +29,32 @@ namespace VoiceAnalysis.Tests
 			byte[] recorded = ((MemoryStream)VAApplication.CurrentSample).ToArray();
 			Assert.InRange(recorded.Length, 44100 * 4 * 9, 44100 * 4 * 11);
 			Assert.True(voice.Take(44100 * 4).SequenceEqual(recorded.Take(44100 * 4)));
+		}
+
+		[Fact]
+		public void TheFourthSessionInARowAsksForTheCodeAndARefusedCodeStopsIt()
+		{
+			var allowed = new List<bool>();
+			bool asked = false;
+			Ui.Run(() =>
+			{
+				var timer = new System.Windows.Forms.Timer { Interval = 100 };
+				timer.Tick += (s, e) =>
+				{
+					foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "OfflineCaptchaForm").ToList())
+					{
+						asked = true;
+						form.Close();
+					}
+				};
+				timer.Start();
+				for (int i = 0; i < 4; i++)
+					allowed.Add(CaptchaGate.EnsureSessionAllowedAsync(new Form()).Result);
+				timer.Dispose();
+			});
+
+			Assert.Equal(new[] { true, true, true, false }, allowed);
+			Assert.True(asked);
 		}
 
 		[Fact]
