@@ -36,6 +36,21 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void TheImprintingProgramIsWrittenToTheTemporaryFileThatTheSavesConvert()
+		{
+			Analyzer analyzer = AnalysisTests.Analysed.Value;
+			VAApplication.MaskDef = null;
+			HelperClass.IsImprint = true;
+			analyzer.GenerateAudioProgram(false);
+			HelperClass.IsImprint = false;
+
+			string program = StringExtensions.GetTempFilePath(FrequencyAnalyzer._filename.ToTemporaryFilename());
+			long length = analyzer.CurrentImprintingProgram.Length;
+			using (var reader = new NAudio.Wave.WaveFileReader(program))
+				Assert.InRange(reader.Length, length * 9 / 10, length);
+		}
+
+		[Fact]
 		public void SavedProgramsAreListedNewestFirstAndKeptEncrypted()
 		{
 			string name = Guid.NewGuid().ToString("N");

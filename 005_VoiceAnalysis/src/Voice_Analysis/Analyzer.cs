@@ -492,6 +492,17 @@ namespace Voice_Analysis {
 			// Imprint mode takes precedence over the waveform mode setting.
 			if (HelperClass.IsImprint) {
 				GenerateImprintProgram();
+				if (!isToAnalyze) {
+					// The saves read the program from the temporary files that the segments are
+					// combined and mixed into, as for the Legacy program; the imprinting program
+					// is written as one segment and then rewound.
+					FrequencyAnalyzer._filename = "Imprint_" + StringExtensions.GetDateTimeString(DateTime.Now) + ".wav";
+					FrequencyAnalyzer._foreground = VAApplication.MaskDef?.Items?.FirstOrDefault()?.FilePath ?? "None";
+					segments = new string[1].GetSegmentFiles(FrequencyAnalyzer._filename);
+					currentImprintingProgram.WriteToWavFile_Legacy(segments[0], 0);
+					currentImprintingProgram.Seek(0, SeekOrigin.Begin);
+					FinalizeSegmentsAndMix(isToAnalyze);
+				}
 			}
 			else {
 				Enums.WaveformMode GenerationMode = (Enums.WaveformMode)Settings1.Default.WaveformGenerationMode;
