@@ -49,7 +49,7 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
-		public void WritersProduceAWavAndAnMp3OfThePcm()
+		public void WritersProduceAWavWhoseHeaderIsKeptCurrentAndAnMp3OfThePcm()
 		{
 			byte[] pcm = new byte[44100 * 4 * 2];
 			for (int i = 0; i < pcm.Length / 2; i++)
@@ -66,6 +66,11 @@ namespace VoiceAnalysis.Tests
 				Assert.Equal(new NAudio.Wave.WaveFormat(44100, 16, 2), reader.WaveFormat);
 				Assert.Equal(pcm, ReadAll(reader));
 			}
+
+			var unclosed = new MemoryStream();
+			new WaveWriter(unclosed, MultiMediaInterface.WaveFormat.DefaultPlayFormat).Write(pcm, 0, 4000);
+			using (var reader = new WaveFileReader(new MemoryStream(unclosed.ToArray())))
+				Assert.Equal(4000, reader.Length);
 
 			var mp3 = new Mp3Writer(File.Create(Path.Combine(folder, "a.mp3")), MultiMediaInterface.WaveFormat.DefaultPlayFormat);
 			mp3.Write(pcm);

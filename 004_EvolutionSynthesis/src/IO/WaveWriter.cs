@@ -5,7 +5,8 @@ using NAudio.Wave;
 namespace Evolution.IO
 {
 	/// <summary>
-	/// Writes PCM into a RIFF WAV on the given stream; the header is completed on Close.
+	/// Writes PCM into a RIFF WAV on the given stream. The header is brought up to date after each
+	/// write, so the file is whole even where its caller closes only the stream.
 	/// </summary>
 	public class WaveWriter
 	{
@@ -24,6 +25,7 @@ namespace Evolution.IO
 		public void Write(byte[] buffer, int offset, int count)
 		{
 			writer.Write(buffer, offset, count);
+			writer.Flush();
 		}
 
 		public void Close()
