@@ -39,12 +39,15 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
-		public void DualStreamPutsEachStreamOnItsOwnChannelOrMixesAtTheLevel()
+		public void DualStreamPutsEachStreamOnItsOwnChannelOrMixesTheWholeProgramAtTheLevel()
 		{
 			var dual = new DualFrequencyStream(new MemoryStream(Frames(100, 300, 1000, 3000)), new MemoryStream(Frames(-10, -30)));
 			Assert.Equal(Frames(200, -20, 2000, 0), ReadAll(dual));
 
-			var mixed = new DualFrequencyStream(new MemoryStream(Frames(400, 400)), new MemoryStream(Frames(800, 800, 800, 800)), 75);
+			var program = new StreamChain();
+			program.AddStream(new MemoryStream(Frames(800, 800, 800, 800)));
+			ReadAll(program);
+			var mixed = new DualFrequencyStream(new MemoryStream(Frames(400, 400)), program, 75);
 			Assert.Equal(Frames(500, 500, 200, 200), ReadAll(mixed));
 		}
 

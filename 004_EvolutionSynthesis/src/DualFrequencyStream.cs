@@ -23,10 +23,14 @@ namespace Evolution.Synthesis
 			second = right;
 		}
 
+		/// <summary>
+		/// A program put under a mask is played from its start, however much of it was read before.
+		/// </summary>
 		public DualFrequencyStream(Stream mask, Stream program, int maskVolume)
 			: this(mask, program)
 		{
 			level = maskVolume;
+			Rewind();
 		}
 
 		protected override int ReadNext(byte[] buffer, int offset, int count)
