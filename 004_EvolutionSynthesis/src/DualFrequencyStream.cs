@@ -64,13 +64,11 @@ namespace Evolution.Synthesis
 			return total;
 		}
 
-		protected override bool CanRewind => true;
+		public override bool CanSeek => true;
 
 		protected override void Rewind()
 		{
-			foreach (Stream stream in new[] { first, second })
-				if (stream.CanSeek)
-					stream.Seek(0, SeekOrigin.Begin);
+			Rewind(new[] { first, second });
 		}
 
 		public override long Length => Math.Max(first.Length, second.Length);

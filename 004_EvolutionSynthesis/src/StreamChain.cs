@@ -35,13 +35,11 @@ namespace Evolution.Synthesis
 			return total;
 		}
 
-		protected override bool CanRewind => true;
+		public override bool CanSeek => true;
 
 		protected override void Rewind()
 		{
-			foreach (Stream stream in streams)
-				if (stream.CanSeek)
-					stream.Seek(0, SeekOrigin.Begin);
+			Rewind(streams);
 			current = 0;
 		}
 

@@ -277,8 +277,7 @@ namespace DevExpress.XtraBars
 			}
 			else if (Edit is RepositoryItemPopupContainerEdit popupItem)
 			{
-				// The drop-down arrow of the edit's Combo button opens the popup.
-				var button = new ToolStripButton("\u25BE");
+				var button = new ToolStripButton();
 				button.Click += (s, e) =>
 				{
 					PopupContainerControl popup = popupItem.PopupControl;

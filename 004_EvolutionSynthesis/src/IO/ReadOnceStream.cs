@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Evolution.IO
@@ -24,13 +25,22 @@ namespace Evolution.IO
 		}
 
 		/// <summary>
-		/// True for a stream that can start again from its first byte through Rewind.
+		/// Starts the stream again from its first byte; a stream that overrides it also reports
+		/// CanSeek.
 		/// </summary>
-		protected virtual bool CanRewind => false;
-
 		protected virtual void Rewind()
 		{
 			throw new NotSupportedException("This stream is read once, from its start.");
+		}
+
+		/// <summary>
+		/// Rewinds the streams that can seek; the others are left where they are.
+		/// </summary>
+		protected static void Rewind(IEnumerable<Stream> streams)
+		{
+			foreach (Stream stream in streams)
+				if (stream.CanSeek)
+					stream.Seek(0, SeekOrigin.Begin);
 		}
 
 		public override long Position
@@ -40,7 +50,7 @@ namespace Evolution.IO
 		}
 
 		public override bool CanRead => true;
-		public override bool CanSeek => CanRewind;
+		public override bool CanSeek => false;
 		public override bool CanWrite => false;
 
 		public override void Flush()
