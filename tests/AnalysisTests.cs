@@ -39,6 +39,19 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void TheLegacyProgramBeginsWithTheDominantNoteOnBothChannels()
+		{
+			Analyzer analyzer = AnalysisTests.Analysed.Value;
+			analyzer.GenerateLegacyAudioProgram(true);
+
+			var start = new byte[44100 * 4 * 4];
+			analyzer.CurrentAudioProgram.Read(start, 0, start.Length);
+			short[] samples = Enumerable.Range(0, start.Length / 2).Select(i => BitConverter.ToInt16(start, i * 2)).ToArray();
+			Assert.Contains(samples.Where((s, i) => i % 2 == 0), s => Math.Abs(s) > 10000);
+			Assert.Contains(samples.Where((s, i) => i % 2 == 1), s => Math.Abs(s) > 10000);
+		}
+
+		[Fact]
 		public void CancelOnTheProgressDialogStopsTheAnalysisAndClosesTheDialog()
 		{
 			var analyzer = new Analyzer();

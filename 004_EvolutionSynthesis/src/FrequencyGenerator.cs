@@ -176,7 +176,7 @@ namespace Evolution.Synthesis
 		{
 				if (_currentWaveform == Waveform.Sawtooth)
 					return PaintSawtooth(sampleIndex);
-				else if (_currentWaveform == Waveform.Sine)
+				else if (_currentWaveform == Waveform.Sine || _currentWaveform == Waveform.Source)
 					return PaintSine(sampleIndex);
 				else if (_currentWaveform == Waveform.Square)
 					return PaintSquare(sampleIndex);
