@@ -51,6 +51,29 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void LastAudioShowsTheNewestSavedProgramInTheExplorer()
+		{
+			string folder = Ui.NewFolder();
+			string program = Ui.WriteWav(Path.Combine(folder, "program.wav"), Ui.Tone(440, 1));
+			string opened = Path.Combine(folder, "opened.txt");
+			string stubs = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Converter), "../../../stubs/bin"));
+			Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+			Environment.SetEnvironmentVariable("VA_OPEN_LOG", opened);
+			FileTracker.Instance.AddFile(new TrackedFile { FileName = "program.wav", FilePath = folder, SavedAt = DateTime.Now.AddYears(1) });
+
+			Ui.Run(() =>
+			{
+				var form = new MainForm();
+				form.Shown += (s, e) => { Ui.Click(form, "Analysis Tools", "Open", "Last Audio"); form.Close(); };
+				form.ShowDialog();
+			});
+
+			for (int i = 0; i < 50 && !File.Exists(opened); i++)
+				System.Threading.Thread.Sleep(100);
+			Assert.Equal("explorer.exe /select," + program + "\n", File.ReadAllText(opened));
+		}
+
+		[Fact]
 		public void SavedProgramsAreListedNewestFirstAndKeptEncrypted()
 		{
 			string name = Guid.NewGuid().ToString("N");

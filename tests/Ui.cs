@@ -45,6 +45,21 @@ namespace VoiceAnalysis.Tests
 		}
 
 		/// <summary>
+		/// Clicks the main window's menu item found by its captions from the menu bar down.
+		/// </summary>
+		public static void Click(MainForm form, params string[] captions)
+		{
+			IEnumerable<ToolStripItem> items = form.Controls[0].Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<ToolStrip>()).SelectMany(t => t.Items.OfType<ToolStripItem>());
+			ToolStripItem item = null;
+			foreach (string caption in captions)
+			{
+				item = items.First(i => i.Text == caption);
+				items = (item as ToolStripDropDownItem)?.DropDownItems.OfType<ToolStripItem>();
+			}
+			item.PerformClick();
+		}
+
+		/// <summary>
 		/// Raw 16-bit stereo PCM of a sine tone at 44.1 kHz.
 		/// </summary>
 		public static byte[] Tone(double frequency, double seconds)
