@@ -59,7 +59,7 @@ namespace VoiceAnalysis.Tests
 			string stubs = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Converter), "../../../stubs/bin"));
 			Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
 			Environment.SetEnvironmentVariable("VA_OPEN_LOG", opened);
-			FileTracker.Instance.AddFile(new TrackedFile { FileName = "program.wav", FilePath = folder, SavedAt = DateTime.Now.AddYears(1) });
+			FileTracker.Instance.AddFile(new TrackedFile { FileName = "program.wav", FilePath = folder, SavedAt = (FileTracker.Instance.GetLastAudio()?.SavedAt ?? DateTime.Now).AddSeconds(1) });
 
 			Ui.Run(() =>
 			{
