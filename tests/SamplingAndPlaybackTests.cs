@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using NAudio.Wave;
+using Evolution.IO;
 using Security;
 using Voice_Analysis;
 using Voice_Analysis.SamplingEvents;
@@ -75,6 +76,87 @@ namespace VoiceAnalysis.Tests
 				played.Read(data, 0, data.Length);
 				Assert.Equal(program, data.Take(program.Length));
 			}
+		}
+
+		[Fact]
+		public void AnUntaggedSampleOfAnOddLengthOpensAsAVowelWhoseProgramPlays()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			string sample = Ui.WriteWav(Path.Combine(Ui.NewFolder(), "untagged.wav"), Ui.Tone(440, 3));
+			typeof(HelperClass).TypeInitializer.Invoke(null, null);
+
+			Ui.Run(() =>
+			{
+				Ui.AnswerFileDialog(sample);
+				VAApplication.OpenSample();
+			});
+			VAApplication.PlayAudioProgram();
+			Thread.Sleep(1500);
+			VAApplication.StopPlaying();
+
+			Assert.Equal("Vowel", HelperClass.CaptureType);
+			Assert.Contains(File.ReadAllBytes(Directory.GetFiles(folder).Single()).Skip(44), b => b != 0);
+		}
+
+		[Fact]
+		public void StopPlayingEndsPlaySample()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			VAApplication.CurrentSample = new NonClosableMemoryStream(Ui.Tone(440, 10));
+
+			Ui.Run(() =>
+			{
+				var form = new MainForm();
+				form.Shown += (s, e) =>
+				{
+					Ui.Click(form, "Sampling", "Play Sample");
+					Thread.Sleep(1000);
+					Ui.Click(form, "Sampling", "Stop Playing");
+					form.Close();
+				};
+				form.ShowDialog();
+			});
+			Thread.Sleep(1500);
+
+			Assert.Null(VAApplication.WaveOut);
+			Assert.InRange(new FileInfo(Directory.GetFiles(folder).Single()).Length, 44, 44100 * 4 * 3);
+		}
+
+		[Fact]
+		public void QuickPlayAfterAnImprintingPlayPlaysTheAudioProgram()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			HelperClass.CaptureType = "Vowel";
+
+			Ui.Run(() =>
+			{
+				var form = new MainForm();
+				form.Shown += (s, e) =>
+				{
+					Ui.Click(form, "Analysis Tools", "Playing", "Imprinting", "Play Imprinting Program");
+					Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "Play");
+					form.Close();
+				};
+				form.ShowDialog();
+			});
+			Thread.Sleep(1000);
+			VAApplication.StopPlaying();
+
+			byte[] played;
+			using (var output = new WaveFileReader(Directory.GetFiles(folder).OrderBy(f => f.Length).ThenBy(f => f).Last()))
+			{
+				played = new byte[output.Length];
+				output.Read(played, 0, played.Length);
+			}
+			var program = new byte[played.Length];
+			VAApplication.Analyzer.CurrentAudioProgram.Seek(0, SeekOrigin.Begin);
+			VAApplication.Analyzer.CurrentAudioProgram.Read(program, 0, program.Length);
+			Assert.True(played.Length > 44100);
+			Assert.Equal(program, played);
 		}
 
 		[Fact]

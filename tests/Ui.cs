@@ -60,6 +60,26 @@ namespace VoiceAnalysis.Tests
 		}
 
 		/// <summary>
+		/// Answers the next open-file dialog with the file, as the user types its name and presses Open.
+		/// </summary>
+		public static void AnswerFileDialog(string path)
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Open");
+				if (dialog == null)
+					return;
+				timer.Dispose();
+				Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+				Controls(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+			};
+			timer.Start();
+		}
+
+		static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+		/// <summary>
 		/// Raw 16-bit stereo PCM of a sine tone at 44.1 kHz.
 		/// </summary>
 		public static byte[] Tone(double frequency, double seconds)

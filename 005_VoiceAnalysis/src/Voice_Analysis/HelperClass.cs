@@ -6,9 +6,10 @@ namespace Voice_Analysis
     public static class HelperClass
     {
         /// <summary>
-        /// "Vowel" or "Affirmation": the kind of sample being taken or opened.
+        /// "Vowel" or "Affirmation": the kind of sample being taken or opened; a sample that
+        /// says neither is the sampler's default 10 s vowel.
         /// </summary>
-        public static string CaptureType { get; set; }
+        public static string CaptureType { get; set; } = "Vowel";
 
         public static bool IsImprint { get; set; }
 

@@ -123,9 +123,8 @@ namespace Voice_Analysis
         }
         public void SampleDelegate(Sampler sender, SampleProgressEventArgs e)
         {
-            // For example, 15 of 60 samples taken gives 25. The int cast below truncates, so 99.9
-            // shows as 99 until the count reaches SamplesToTake.
-            double percentComplete = ((double)e.SamplesTaken / (double)e.SamplesToTake) * 100; //Ratio of two divides so that we have a number from zero through 1, then we multiple by 100 for percentWhole.
+            // The sampler reports the share of the recording or playback done as Percentage.
+            double percentComplete = e.Percentage;
 
             progressBarControl1.Position = (int)percentComplete; //Setting progress bar position to be on a scale of 0 to 100.
             this.progressBarControl1.Refresh();

@@ -1458,6 +1458,7 @@ namespace Voice_Analysis
         /// </summary>
         private void PlayOM_Click(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsImprint = false;
             VAApplication.QuickPlayMaskDef = "Eternal OM";
             VAApplication.PlayQuickMask();
             MaskSelector.EditValue = "Eternal OM";
@@ -1465,6 +1466,7 @@ namespace Voice_Analysis
 
         private void PlaySurf_Click(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsImprint = false;
             VAApplication.QuickPlayMaskDef = "Surf";
             VAApplication.PlayQuickMask();
             MaskSelector.EditValue = "Surf";
@@ -1472,6 +1474,7 @@ namespace Voice_Analysis
 
         private void PlayWhales_Click(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsImprint = false;
             VAApplication.QuickPlayMaskDef = "Whales";
             VAApplication.PlayQuickMask();
             MaskSelector.EditValue = "Whales";
@@ -1501,6 +1504,7 @@ namespace Voice_Analysis
 
         private void PlayAudioProgramSoundTrackVolume_ItemClick(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsImprint = false;
             analysisControl1.Visible = false;
             VAApplication.PlayAudioProgramSoundTrackVolume();
         }                  
@@ -1652,6 +1656,7 @@ namespace Voice_Analysis
         /// </summary>
         private void PlayAnalysis_ItemClick(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsImprint = false;
             HelperClass.IsRepeating = true;
             analysisControl1.Visible = false;
 
@@ -1861,6 +1866,7 @@ namespace Voice_Analysis
         /// </summary>
         private void barButtonItem2_ItemClick_1(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsImprint = false;
             analysisControl1.Visible = false;
 
             VAApplication.QuickPlayMaskDef = MaskSelector.EditValue.ToString();
@@ -1939,7 +1945,7 @@ namespace Voice_Analysis
                 if (deviceCount >= 1)
                 {
                     analysisControl1.Visible = false;
-                    VAApplication.TakeSample();
+                    VAApplication.TakeIntentSample();
                 }
                 else
                 {
@@ -2007,9 +2013,14 @@ namespace Voice_Analysis
             shell.Open(Settings1.Default.WebHelpURL);
         }
 
+        /// <summary>
+        /// Stops as the toolbar's Stop does, so playback through waveOut ends too.
+        /// </summary>
         private void barButtonItem12_ItemClick(object sender, ItemClickEventArgs e)
         {
+            HelperClass.IsRepeating = false;
             VAApplication.StopPlaying();
+            VAApplication.DisposeStream();
         }
 
         /// <summary>
