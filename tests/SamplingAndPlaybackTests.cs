@@ -106,17 +106,11 @@ namespace VoiceAnalysis.Tests
 			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
 			VAApplication.CurrentSample = new NonClosableMemoryStream(Ui.Tone(440, 10));
 
-			Ui.Run(() =>
+			Ui.InMainWindow(form =>
 			{
-				var form = new MainForm();
-				form.Shown += (s, e) =>
-				{
-					Ui.Click(form, "Sampling", "Play Sample");
-					Thread.Sleep(1000);
-					Ui.Click(form, "Sampling", "Stop Playing");
-					form.Close();
-				};
-				form.ShowDialog();
+				Ui.Click(form, "Sampling", "Play Sample");
+				Thread.Sleep(1000);
+				Ui.Click(form, "Sampling", "Stop Playing");
 			});
 			Thread.Sleep(1500);
 
@@ -132,16 +126,10 @@ namespace VoiceAnalysis.Tests
 			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
 			HelperClass.CaptureType = "Vowel";
 
-			Ui.Run(() =>
+			Ui.InMainWindow(form =>
 			{
-				var form = new MainForm();
-				form.Shown += (s, e) =>
-				{
-					Ui.Click(form, "Analysis Tools", "Playing", "Imprinting", "Play Imprinting Program");
-					Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "Play");
-					form.Close();
-				};
-				form.ShowDialog();
+				Ui.Click(form, "Analysis Tools", "Playing", "Imprinting", "Play Imprinting Program");
+				Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "Play");
 			});
 			Thread.Sleep(1000);
 			VAApplication.StopPlaying();

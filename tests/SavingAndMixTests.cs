@@ -61,12 +61,7 @@ namespace VoiceAnalysis.Tests
 			Environment.SetEnvironmentVariable("VA_OPEN_LOG", opened);
 			FileTracker.Instance.AddFile(new TrackedFile { FileName = "program.wav", FilePath = folder, SavedAt = (FileTracker.Instance.GetLastAudio()?.SavedAt ?? DateTime.Now).AddSeconds(1) });
 
-			Ui.Run(() =>
-			{
-				var form = new MainForm();
-				form.Shown += (s, e) => { Ui.Click(form, "Analysis Tools", "Open", "Last Audio"); form.Close(); };
-				form.ShowDialog();
-			});
+			Ui.InMainWindow(form => Ui.Click(form, "Analysis Tools", "Open", "Last Audio"));
 
 			for (int i = 0; i < 50 && !File.Exists(opened); i++)
 				System.Threading.Thread.Sleep(100);

@@ -45,6 +45,16 @@ namespace VoiceAnalysis.Tests
 		}
 
 		/// <summary>
+		/// Shows the main window on a UI thread of its own, uses it, then closes it.
+		/// </summary>
+		public static void InMainWindow(Action<MainForm> use) => Run(() =>
+		{
+			var form = new MainForm();
+			form.Shown += (s, e) => { use(form); form.Close(); };
+			form.ShowDialog();
+		});
+
+		/// <summary>
 		/// Clicks the main window's menu item found by its captions from the menu bar down.
 		/// </summary>
 		public static void Click(MainForm form, params string[] captions)
