@@ -148,6 +148,22 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void IQubeVolumeBuffersTheProgramAsAnMp3AndPlaysIt()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+
+			Ui.InMainWindow(form => Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "IQube Volume"));
+			Thread.Sleep(1000);
+			Ui.InMainWindow(form => Ui.Click(form, "Sampling", "Stop Playing"));
+
+			Assert.StartsWith(VAApplication.AudioSampleDirectory(), VAApplication.Sample);
+			Assert.True(new Mp3Header(VAApplication.Sample).Valid);
+			Assert.Contains(File.ReadAllBytes(Directory.GetFiles(folder).Single()).Skip(44), b => b != 0);
+		}
+
+		[Fact]
 		public void TheAudioProgramPlaysWholeAfterItsSegmentsAreWritten()
 		{
 			string folder = Ui.NewFolder();
