@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Evolution.IO;
 using Evolution.Win32;
 using Extensions;
@@ -84,6 +85,29 @@ namespace VoiceAnalysis.Tests
 			string stored = File.ReadAllText(StringExtensions.GetTempFilePath("trackedFiles.json"));
 			Assert.DoesNotContain(name, stored);
 			Assert.Contains(name + ".wav", EncryptionHelper.Decrypt(stored));
+		}
+
+		[Fact]
+		public void TheVolumeSetOnTheMixEditorsSliderIsTheMixVolumeOnceItsPopupCloses()
+		{
+			int volume = -1;
+			Ui.Run(() =>
+			{
+				var editor = new MaskEditor();
+				editor.Shown += (s, e) =>
+				{
+					ToolStripButton button = Ui.Controls(editor).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(i => string.IsNullOrEmpty(i.Text));
+					button.PerformClick();
+					TrackBar slider = Ui.Controls(editor.OwnedForms.Single()).OfType<TrackBar>().Single();
+					slider.Value = slider.Value == 40 ? 60 : 40;
+					button.PerformClick();
+					volume = slider.Value;
+					editor.Close();
+				};
+				editor.ShowDialog();
+			});
+
+			Assert.Equal(volume, VAApplication.MaskVolume);
 		}
 
 		[Fact]

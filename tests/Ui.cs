@@ -87,7 +87,7 @@ namespace VoiceAnalysis.Tests
 			timer.Start();
 		}
 
-		static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+		internal static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
 		/// <summary>
 		/// Raw 16-bit stereo PCM of a sine tone at 44.1 kHz.

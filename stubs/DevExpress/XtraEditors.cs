@@ -321,6 +321,7 @@ namespace DevExpress.XtraEditors
 
 		/// <summary>
 		/// Shows the panel in a borderless window of its own at the point, over its owner's form.
+		/// When it closes, it commits what was edited in it: its controls' data bindings are written.
 		/// </summary>
 		internal void ShowAt(Control owner, Point screenPoint)
 		{
@@ -330,10 +331,21 @@ namespace DevExpress.XtraEditors
 				Dock = DockStyle.Fill;
 				window.Controls.Add(this);
 				VisibleChanged += (s, e) => window.Visible = Visible;
+				window.VisibleChanged += (s, e) => { if (!window.Visible) WriteBindings(this); };
 			}
 			window.Location = screenPoint;
 			Visible = true;
 			window.Show();
+		}
+
+		private static void WriteBindings(Control parent)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				foreach (Binding binding in control.DataBindings)
+					binding.WriteValue();
+				WriteBindings(control);
+			}
 		}
 
 		public void BeginInit()
