@@ -13,12 +13,15 @@ namespace VoiceAnalysis.Tests
 	/// <summary>
 	/// Runs program code on a UI thread of its own, answering the program's message dialogs and
 	/// message boxes with their default button and keeping their texts (a message box's title).
+	/// A dialog that a worker thread of the program shows is closed on that thread; with a text to
+	/// await, the run goes on until a dialog with that text has been answered.
 	/// </summary>
 	internal static class Ui
 	{
-		public static List<string> Run(Action action)
+		public static List<string> Run(Action action, string awaited = null)
 		{
 			var texts = new List<string>();
+			var answered = new HashSet<Form>();
 			Exception error = null;
 			var thread = new Thread(() =>
 			{
@@ -27,13 +30,20 @@ namespace VoiceAnalysis.Tests
 				{
 					foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f is MessageDialog || f.GetType().Name == "MessageBoxForm").ToList())
 					{
+						if (!answered.Add(dialog))
+							continue;
 						texts.Add(dialog is MessageDialog ? dialog.Controls.OfType<Label>().First().Text : dialog.Text);
-						dialog.Close();
+						dialog.BeginInvoke(new Action(dialog.Close));
 					}
 				};
 				timer.Start();
 				try { action(); }
 				catch (Exception e) { error = e; }
+				while (awaited != null && !texts.Contains(awaited))
+				{
+					Application.DoEvents();
+					Thread.Sleep(50);
+				}
 				timer.Dispose();
 			});
 			thread.SetApartmentState(ApartmentState.STA);
