@@ -90,7 +90,7 @@ namespace VoiceAnalysis.Tests
 			{
 				Ui.AnswerFileDialog(sample);
 				VAApplication.OpenSample();
-			});
+			}, Strings.AnalysisComplete);
 			VAApplication.PlayAudioProgram();
 			Thread.Sleep(1500);
 			VAApplication.StopPlaying();
@@ -125,6 +125,7 @@ namespace VoiceAnalysis.Tests
 			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
 			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
 			HelperClass.CaptureType = "Vowel";
+			new WaveOutEvent().Volume = 1;
 
 			Ui.InMainWindow(form =>
 			{
@@ -148,19 +149,27 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
-		public void IQubeVolumeBuffersTheProgramAsAnMp3AndPlaysIt()
+		public void IQubeVolumeBuffersTheProgramAsAnMp3AndPlaysItAgainWhenTheFirstPlayerIsCollected()
 		{
 			string folder = Ui.NewFolder();
 			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
 			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
 
-			Ui.InMainWindow(form => Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "IQube Volume"));
+			Ui.InMainWindow(form =>
+			{
+				Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "IQube Volume");
+				Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "IQube Volume");
+			});
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			Thread.Sleep(1000);
 			Ui.InMainWindow(form => Ui.Click(form, "Sampling", "Stop Playing"));
 
 			Assert.StartsWith(VAApplication.AudioSampleDirectory(), VAApplication.Sample);
 			Assert.True(new Mp3Header(VAApplication.Sample).Valid);
-			Assert.Contains(File.ReadAllBytes(Directory.GetFiles(folder).Single()).Skip(44), b => b != 0);
+			string[] played = Directory.GetFiles(folder);
+			Assert.Equal(2, played.Length);
+			Assert.All(played, output => Assert.Contains(File.ReadAllBytes(output).Skip(44), b => b != 0));
 		}
 
 		[Fact]

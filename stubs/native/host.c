@@ -1,4 +1,7 @@
+#define _GNU_SOURCE
 #include <dlfcn.h>
+#include <pthread.h>
+#include <string.h>
 #include <stddef.h>
 #include "host.h"
 
@@ -24,18 +27,35 @@ static void *sym(const char *name)
 	return dlsym(RTLD_DEFAULT, name);
 }
 
+void *host_enter(void)
+{
+	fn0 root = (fn0)sym("mono_get_root_domain");
+	void *dummy;
+	return own && root ? ((coop_attach)sym("mono_threads_attach_coop"))(root(), &dummy) : NULL;
+}
+
+void host_leave(void *cookie)
+{
+	void *dummy;
+	if (cookie)
+		((coop_detach)sym("mono_threads_detach_coop"))(cookie, &dummy);
+}
+
+int host_finalizing(void)
+{
+	char name[16] = "";
+	pthread_getname_np(pthread_self(), name, sizeof name);
+	return strcmp(name, "Finalizer") == 0;
+}
+
 /* assembly is the simple name of a loaded assembly, or NULL for the core library. */
 int host_invoke(const char *assembly, const char *ns, const char *cls, const char *method, int argc, void **args)
 {
-	fn0 root = (fn0)sym("mono_get_root_domain");
-	if (!root)
+	if (!sym("mono_get_root_domain"))
 		return -1;
-	if (!own)
-		return invoke(assembly, ns, cls, method, argc, args);
-	void *dummy;
-	void *cookie = ((coop_attach)sym("mono_threads_attach_coop"))(root(), &dummy);
+	void *cookie = host_enter();
 	int result = invoke(assembly, ns, cls, method, argc, args);
-	((coop_detach)sym("mono_threads_detach_coop"))(cookie, &dummy);
+	host_leave(cookie);
 	return result;
 }
 

@@ -7,4 +7,11 @@
 int host_invoke(const char *assembly, const char *ns, const char *cls, const char *method, int argc, void **args);
 /* Marks the calling thread as one of the stand-ins' own, not known to the runtime. */
 void host_own_thread(void);
+/* Enters the runtime from a thread of the stand-ins' own, for a call into managed code, and
+   leaves it; on other threads they do nothing. */
+void *host_enter(void);
+void host_leave(void *cookie);
+/* Whether the calling thread is the runtime's finalizer thread (Mono names it "Finalizer"), where
+   an object that was never disposed is closed late, after its callback may have gone. */
+int host_finalizing(void);
 #endif

@@ -4,6 +4,7 @@
    WAV file per opened device in the folder named by VA_OUTPUT_DIR (out-<pid>-<n>.wav), scaled by
    the output volume. Buffers are returned through the callback the caller chose: a function is
    called, an event is set and a window is posted its message, through the Mono runtime. */
+#include <errno.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -69,11 +70,16 @@ typedef struct {
 static uint32_t volume = 0xFFFFFFFF;
 static int opened_outputs;
 
+/* A function is called from the device's thread through the runtime, which that thread enters
+   only for the call. */
 static void notify(Device *d, uint32_t message, WAVEHDR *header)
 {
 	uint32_t kind = d->callback_type & CALLBACK_TYPEMASK;
-	if (kind == CALLBACK_FUNCTION && d->callback) {
-		((wave_proc)d->callback)(d, message, d->instance, (uintptr_t)header, 0);
+	wave_proc function = (wave_proc)d->callback;
+	if (kind == CALLBACK_FUNCTION && function) {
+		void *cookie = host_enter();
+		function(d, message, d->instance, (uintptr_t)header, 0);
+		host_leave(cookie);
 	} else if (kind == CALLBACK_EVENT && d->callback && message != WOM_CLOSE && message != WIM_CLOSE) {
 		/* After closing, the caller may have closed its event already. */
 		void *args[] = { &d->callback };
@@ -90,7 +96,9 @@ static void sleep_for(uint64_t bytes, const WAVEFORMATEX *f)
 {
 	uint64_t ns = f->bytes_per_second ? bytes * 1000000000ull / f->bytes_per_second : 0;
 	struct timespec t = { (time_t)(ns / 1000000000ull), (long)(ns % 1000000000ull) };
-	nanosleep(&t, NULL);
+	/* The runtime's signals interrupt the sleep; it goes on for the time left. */
+	while (nanosleep(&t, &t) == -1 && errno == EINTR)
+		;
 }
 
 static void write_wav_header(Device *d)
@@ -248,6 +256,10 @@ static int reset(Device *d, int stop)
 	pthread_mutex_lock(&d->lock);
 	if (stop)
 		d->running = 0;
+	/* A caller that was never disposed is closed by its finalizer, which may have finalized its
+	   callback first, so the caller hears of the device no more. */
+	if (host_finalizing())
+		d->callback = 0;
 	while (d->count > 0) {
 		WAVEHDR *h = take(d);
 		if (d->input)

@@ -38,6 +38,7 @@ namespace Frameworks
 		{
 			activationForm = new LicenseActivationForm();
 			activationForm.ShowDialog();
+			activationForm.Dispose();
 		}
 
 

@@ -88,6 +88,7 @@ namespace Voice_Analysis
                 gfx.DrawLine(pixelPen, pixelLast, pixelLast = new Point(i, (int)pieceOf));
             }
             bitmapDone = true;
+            gfx.Dispose();
             pixelPen.Dispose();
             // fillPen stays null when width is 2 or less, because the loop never runs.
             if (fillPen != null)

@@ -113,6 +113,7 @@ namespace Voice_Analysis
                 }
             }
             bitmapDone = true;
+            gfx.Dispose();
         }
     }
 }
