@@ -125,7 +125,6 @@ namespace VoiceAnalysis.Tests
 			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
 			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
 			HelperClass.CaptureType = "Vowel";
-			new WaveOutEvent().Volume = 1;
 
 			Ui.InMainWindow(form =>
 			{
@@ -164,6 +163,8 @@ namespace VoiceAnalysis.Tests
 			GC.WaitForPendingFinalizers();
 			Thread.Sleep(1000);
 			Ui.InMainWindow(form => Ui.Click(form, "Sampling", "Stop Playing"));
+			// IQube Volume turns the device down; the other tests compare what is played at full volume.
+			new WaveOutEvent().Volume = 1;
 
 			Assert.StartsWith(VAApplication.AudioSampleDirectory(), VAApplication.Sample);
 			Assert.True(new Mp3Header(VAApplication.Sample).Valid);
