@@ -148,28 +148,33 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
-		public void IQubeVolumeBuffersTheProgramAsAnMp3AndPlaysItAgainWhenTheFirstPlayerIsCollected()
+		public void IQubeVolumeBuffersTheProgramAndPlaysItAgainWhenTheFirstPlayerIsCollectedOrItsBufferIsRewritten()
 		{
 			string folder = Ui.NewFolder();
 			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
 			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
 
+			// One window for all: each buffering reports to every buffer dialog shown before it.
 			Ui.InMainWindow(form =>
 			{
 				Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "IQube Volume");
 				Ui.Click(form, "Analysis Tools", "Playing", "Quick Play", "IQube Volume");
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				Thread.Sleep(1000);
+				Ui.Click(form, "Analysis Tools", "Playing", "Imprinting", "Play IQube Volume");
+				Thread.Sleep(1000);
+				Ui.Click(form, "Analysis Tools", "Playing", "Imprinting", "Play IQube Volume");
+				Thread.Sleep(1000);
+				Ui.Click(form, "Sampling", "Stop Playing");
 			});
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
-			Thread.Sleep(1000);
-			Ui.InMainWindow(form => Ui.Click(form, "Sampling", "Stop Playing"));
 			// IQube Volume turns the device down; the other tests compare what is played at full volume.
 			new WaveOutEvent().Volume = 1;
 
 			Assert.StartsWith(VAApplication.AudioSampleDirectory(), VAApplication.Sample);
 			Assert.True(new Mp3Header(VAApplication.Sample).Valid);
 			string[] played = Directory.GetFiles(folder);
-			Assert.Equal(2, played.Length);
+			Assert.Equal(4, played.Length);
 			Assert.All(played, output => Assert.Contains(File.ReadAllBytes(output).Skip(44), b => b != 0));
 		}
 

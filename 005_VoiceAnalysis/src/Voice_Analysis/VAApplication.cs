@@ -1426,6 +1426,8 @@ namespace Voice_Analysis
                 return;
             }
 
+            // The playback of an earlier call holds newImprintingAudio.wav, which is rewritten.
+            StopPlaying();
             buffDialog = new BufferProgress();
             callbackBuffer += new BufferProgressDelegate(buffDialog.SaveEvent);
             buffDialog.StartPosition = FormStartPosition.CenterScreen;
