@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Evolution.Burning;
 using Evolution.IO;
 using Voice_Analysis;
@@ -58,13 +61,68 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
-		public void ABurnAskedForWhileOneRunsIsRefused()
+		public void ABurnAskedForWhileOneRunsIsRefusedAndAMixThatCannotBeBurnedEndsBurnMode()
 		{
 			VAApplication.InBurnMode = true;
 			var messages = Ui.Run(VAApplication.BurnAudioStream);
 			VAApplication.InBurnMode = false;
 
 			Assert.Equal(new[] { Strings.InBurnMode }, messages);
+
+			// A mix whose MP3 has been removed.
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			VAApplication.CurrentBurner = new ImapiEngine().Recorders[0];
+			VAApplication.MaskDB.Add("Removed");
+			VAApplication.MaskDB.Masks.Single(m => m.Name == "Removed").Add(Path.Combine(Ui.NewFolder(), "removed.mp3"));
+			VAApplication.BurnMasked = true;
+			VAApplication.QuickPlayMaskDef = "Removed";
+			messages = Ui.Run(VAApplication.BurnAudioStream);
+			VAApplication.BurnMasked = false;
+
+			Assert.Equal(new[] { "Bad Mask" }, messages);
+			Assert.False(VAApplication.InBurnMode);
+		}
+
+		[Fact]
+		public void EscapeClosesTheBurningDialogWithoutBurning()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_BURN_DIR", folder);
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			VAApplication.MaskDef = null;
+			bool closed = false;
+
+			Ui.Run(() =>
+			{
+				VAApplication.ShowAudioBurnerDialog(false);
+				Form dialog = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "BurningDialog");
+				dialog.FormClosed += (s, e) => closed = true;
+				Ui.Controls(dialog).OfType<ListView>().Single().Items[0].Selected = true;
+				typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { Keys.Escape });
+				for (int i = 0; i < 20; i++, Thread.Sleep(100))
+					Application.DoEvents();
+			});
+
+			Assert.True(closed);
+			Assert.False(VAApplication.InBurnMode);
+			Assert.Empty(Directory.GetFiles(folder));
+		}
+
+		[Fact]
+		public void ARecorderThatFailsReportsToTheCallerOfASynchronousBurnAndEndsAnAsynchronousOne()
+		{
+			// The folder that the recorder writes its disc into cannot be made under a file.
+			string file = Path.Combine(Ui.NewFolder(), "file");
+			File.WriteAllText(file, "");
+			Environment.SetEnvironmentVariable("VA_BURN_DIR", Path.Combine(file, "discs"));
+			Burner burner = new ImapiEngine().Recorders[0];
+			var ended = new ManualResetEventSlim();
+			burner.CompletionHandler += () => ended.Set();
+
+			Assert.ThrowsAny<IOException>(() => burner.BurnStream(new MemoryStream(new byte[4096]), false));
+			burner.BurnStream(new MemoryStream(new byte[4096]), true);
+
+			Assert.True(ended.Wait(10000));
 		}
 	}
 }

@@ -95,10 +95,16 @@ namespace Evolution.Burning
 		private void AddBurnHandlers()
 		{
 			Debug.WriteLine("AddBurnHandlers in Burner");
+			// Handlers of an earlier burn are taken off first, so each stage is reported once.
+			master.TrackProgress -= new ImapiWrapper.ProgressEventHandler(master_TrackProgress);
 			master.TrackProgress += new ImapiWrapper.ProgressEventHandler(master_TrackProgress);
+			master.PreparingBurn -= new ImapiWrapper.EstimatedTimeOperationEventHandler(master_PreparingBurn);
 			master.PreparingBurn += new ImapiWrapper.EstimatedTimeOperationEventHandler(master_PreparingBurn);
+			master.ClosingDisc -= new ImapiWrapper.EstimatedTimeOperationEventHandler(master_ClosingDisc);
 			master.ClosingDisc += new ImapiWrapper.EstimatedTimeOperationEventHandler(master_ClosingDisc);
+			master.AddProgress -= new ImapiWrapper.ProgressEventHandler(master_AddProgress);
 			master.AddProgress += new ImapiWrapper.ProgressEventHandler(master_AddProgress);
+			master.BurnComplete -= new ImapiWrapper.CompletionStatusEventHandler(master_BurnComplete);
 			master.BurnComplete += new ImapiWrapper.CompletionStatusEventHandler(master_BurnComplete);
 
 		}
@@ -175,10 +181,9 @@ namespace Evolution.Burning
 			if(!CanBurn)
 				return;
 
-			// The handlers are added again on every burn and never removed, so repeated burns on
-			// one master report each stage more than once.
 			AddBurnHandlers();
 
+			master.BurnComplete -= new ImapiWrapper.CompletionStatusEventHandler(BurnFinished);
 			master.BurnComplete += new ImapiWrapper.CompletionStatusEventHandler(BurnFinished);
 
 			// The active recorder is set and the old content is cleared before the track is added,
@@ -192,32 +197,36 @@ namespace Evolution.Burning
 		
 		/// <summary>
 		/// Runs the burn on a new thread and returns at once; progress and completion arrive
-		/// through the handlers.
+		/// through the handlers. A burn that fails ends there: the completion handler is called
+		/// without a Complete stage, and the program goes on.
 		/// </summary>
 		private void InvokeBurn()
 		{
-			ThreadStart threadStart = new ThreadStart(BurnStream);
+			ThreadStart threadStart = new ThreadStart(() =>
+			{
+				try
+				{
+					BurnStream();
+				}
+				catch(Exception)
+				{
+					BurnCompleteHandler?.Invoke();
+				}
+			});
 			Thread tr = new Thread(threadStart);
 			tr.Start();
 		}
 		
 		/// <summary>
-		/// Exceptions from a synchronous burn are swallowed, so a failed burn shows up only as a
-		/// missing Complete stage.
+		/// An exception from a synchronous burn reaches the caller.
 		/// </summary>
 		public void BurnStream(Stream stream, bool async)
 		{
-			try
-			{
-				currentStream = stream;
-				if(!async)
-					BurnStream();
-				else
-					InvokeBurn();
-			}
-			catch(Exception)
-			{
-			}
+			currentStream = stream;
+			if(!async)
+				BurnStream();
+			else
+				InvokeBurn();
 		}
 
 		/// <summary>

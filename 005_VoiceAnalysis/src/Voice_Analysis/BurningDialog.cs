@@ -362,6 +362,19 @@ namespace Voice_Analysis
 			this.Close();
 		}
 
+		/// <summary>
+		/// Escape closes the dialog as the close picture does; it starts no burn.
+		/// </summary>
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			if (keyData == Keys.Escape)
+			{
+				this.Close();
+				return true;
+			}
+			return base.ProcessDialogKey(keyData);
+		}
+
 		private void FormLoad(object sender, EventArgs e)
 		{
 			// The editor shows SelectedBurnerName, so the prompt text stays until a drive is
@@ -477,8 +490,9 @@ namespace Voice_Analysis
 		private void timer2_Tick(object sender, EventArgs e)
 		{
 			// Steps of 10 every 3000 ms: 0, 10, … 90, then the tick that reaches 100 resets it to
-			// 0 in the same handler, so one sweep takes 30 seconds.
-			if (progressBarControl1.Position <= 90)
+			// 0 in the same handler, so one sweep takes 30 seconds. A position between the steps
+			// also reaches 100, where the bar stops.
+			if (progressBarControl1.Position < 100)
                 progressBarControl1.Increment(10);
 
 			if (progressBarControl1.Position == 100)
@@ -799,7 +813,6 @@ namespace Voice_Analysis
 			this.Appearance.Font = new global::System.Drawing.Font("Segoe UI", 8.25F);
 			this.Appearance.Options.UseBackColor = true;
 			this.Appearance.Options.UseFont = true;
-			this.CancelButton = this.OK;
 			this.ClientSize = new global::System.Drawing.Size(443, 181);
 			this.Controls.Add(this.panelControl1);
 			this.Controls.Add(this.groupControl1);
