@@ -39,6 +39,20 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void ASilentSampleIsAnalysedAndItsGraphsAreDrawn()
+		{
+			VAApplication.CurrentSample = new NonClosableMemoryStream(new byte[44100 * 4 * 2]);
+			VAApplication.Analyzer = new Analyzer();
+			VAApplication.Analyzer.DoAnalysis(VAApplication.CurrentSample);
+
+			Assert.True(VAApplication.Analyzer.Linogram.BitmapDone);
+			Assert.True(VAApplication.Analyzer.Octavegram.BitmapDone);
+			// The notes' names stand at the foot of the octave view.
+			var octaves = VAApplication.Analyzer.Octavegram.DoubleBuffer;
+			Assert.Contains(Enumerable.Range(0, octaves.Width), x => Enumerable.Range(octaves.Height - 20, 20).Any(y => octaves.GetPixel(x, y).A > 0));
+		}
+
+		[Fact]
 		public void TheLegacyProgramBeginsWithTheDominantNoteOnBothChannels()
 		{
 			Analyzer analyzer = AnalysisTests.Analysed.Value;

@@ -80,13 +80,13 @@ namespace Voice_Analysis
             double runningValue = 22000.0;
             double amount = runningValue;
 
-            e.Graphics.DrawString(amount.ToString() + " Khz", Settings1.Default.DisplayAxisFont, Brushes.Black, textPosition);
+            e.Graphics.DrawString((amount / 1000.0).ToString() + " Khz", Settings1.Default.DisplayAxisFont, Brushes.Black, textPosition);
             // The first label is placed at dest.Top. Later labels are raised by half a glyph
             // height so they sit centred on their ticks.
             textPosition.Y -= (int)(charHeight.Height / 2);
 
             e.Graphics.DrawLine(Pens.Black, startPosition, endPosition);
-            while (lineStart.Y <= endPosition.Y)
+            while (runningValue > 0)
             {
                 lineStart.Y = lineStart.Y + lineStep;
                 lineStop.Y = lineStop.Y + lineStep;
@@ -149,7 +149,7 @@ namespace Voice_Analysis
             textPosition.Y -= (int)(charHeight.Height / 2);
 
             e.Graphics.DrawLine(Pens.Black, startPosition, endPosition);
-            while (lineStart.Y <= endPosition.Y)
+            while (runningValue - step > -1)
             {
                 lineStart.Y = lineStart.Y + lineStep;
                 lineStop.Y = lineStop.Y + lineStep;
@@ -342,7 +342,7 @@ namespace Voice_Analysis
             titleBuild.Append(System.Environment.NewLine);
             // Assumes OrderByIntensity returns at least 60 notes. Index 0 is the most intense note
             // and the higher indices are read as the minor ones.
-            valueBuild.Append(notes[56].Symbol);
+            valueBuild.Append(notes[59].Symbol);
             valueBuild.Append(System.Environment.NewLine);
 
             titleBuild.Append(PrintoutDetailStrings.MinorOctaveCaption);

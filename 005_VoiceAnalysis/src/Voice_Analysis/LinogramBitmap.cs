@@ -56,7 +56,8 @@ namespace Voice_Analysis
             height = Screen.PrimaryScreen.Bounds.Height;
             // The bitmap takes its resolution from the desktop device context, which is released
             // once the bitmap exists.
-            doubleBuffer = new Bitmap(width, height, GetDeskGfx());
+            using (Graphics deskGfx = GetDeskGfx())
+                doubleBuffer = new Bitmap(width, height, deskGfx);
             doubleBuffer.MakeTransparent();
             gfx = Graphics.FromImage(doubleBuffer);
             currentHue = 240.0f;
@@ -80,9 +81,15 @@ namespace Voice_Analysis
                 // y = 540.
                 float vertX = source.result[i] * height;
                 float pieceOf = height - vertX;
-                fillBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new PointF(i, height), new PointF(i, pieceOf), Color.LightBlue, Color.Blue);
-                fillPen = new Pen(fillBrush, 1);
-                gfx.DrawLine(fillPen, i, height, i, pieceOf);
+                // A value of 0 has no column to fill, and a gradient needs two distinct points.
+                if (vertX > 0)
+                {
+                    fillBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new PointF(i, height), new PointF(i, pieceOf), Color.LightBlue, Color.Blue);
+                    fillPen?.Dispose();
+                    fillPen = new Pen(fillBrush, 1);
+                    gfx.DrawLine(fillPen, i, height, i, pieceOf);
+                    fillBrush.Dispose();
+                }
                 // pixelLast is reassigned inside the call, so each outline segment starts where
                 // the previous one ended, beginning at the bottom-left corner.
                 gfx.DrawLine(pixelPen, pixelLast, pixelLast = new Point(i, (int)pieceOf));

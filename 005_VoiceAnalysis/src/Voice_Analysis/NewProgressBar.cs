@@ -39,6 +39,7 @@ namespace Voice_Analysis
 
                     LinearGradientBrush brush = new LinearGradientBrush(rect, BackColor, ForeColor, LinearGradientMode.Vertical);
                     offscreen.FillRectangle(brush, inset, inset, rect.Width, rect.Height);
+                    brush.Dispose();
 
                     e.Graphics.DrawImage(offscreenImage, 0, 0);
                 }

@@ -49,7 +49,8 @@ namespace Voice_Analysis
             width = Screen.PrimaryScreen.Bounds.Width;
             height = Screen.PrimaryScreen.Bounds.Height;
             // The desktop DC is only needed to create the bitmap and is released once it exists.
-            doubleBuffer = new Bitmap(width, height, GetDeskGfx());
+            using (Graphics deskGfx = GetDeskGfx())
+                doubleBuffer = new Bitmap(width, height, deskGfx);
             doubleBuffer.MakeTransparent();
             gfx = Graphics.FromImage(doubleBuffer);
             User32.ReleaseDC(deskHwnd, deskHdc);
@@ -95,9 +96,11 @@ namespace Voice_Analysis
                     endColor = HLSRGB.FromHLS(hue, 0.95F, 0.95F);
                     startColor = HLSRGB.FromHLS(hue, 0.5F, 0.5F);
                     int left = barWidth * x;
-                    float scale = 1 - ((source.Notes[horiz, vert].Intensity / maxIntensity));
-                    // With height 1080, the loudest note gives 1078 and half of it gives 538.
-                    int scaledHeight = (int)(height - 2 - (scale * height));
+                    // Silent input leaves every bar at its lowest.
+                    float scale = maxIntensity == 0 ? 1 : 1 - ((source.Notes[horiz, vert].Intensity / maxIntensity));
+                    // With height 1080, the loudest note gives 1078 and half of it gives 538. A
+                    // bar is at least 1 px high, so each label sits on its own bar.
+                    int scaledHeight = Math.Max(1, (int)(height - 2 - (scale * height)));
                     if (scaledHeight != 0)
                     {
                         srcRect = new Rectangle(left, height - scaledHeight, barWidth, scaledHeight);
@@ -114,6 +117,8 @@ namespace Voice_Analysis
             }
             bitmapDone = true;
             gfx.Dispose();
+            f.Dispose();
+            sf.Dispose();
         }
     }
 }

@@ -15,6 +15,8 @@ public class Sonogram : XtraUserControl
 
 	private int drawWidth;
 
+	private bool toBitmap;
+
 	public Sonogram()
 	{
 		InitializeComponent();
@@ -50,8 +52,8 @@ public class Sonogram : XtraUserControl
 		System.Drawing.Point point3 = new System.Drawing.Point(42, point.Y);
 		System.Drawing.Point point4 = new System.Drawing.Point(46, point.Y);
 		System.Drawing.Point point5 = new System.Drawing.Point(0, 0);
-		// The scale has 22 steps of 1 kHz, from 22 kHz at the top. Integer division, so a 194 px
-		// control gives (170 - 0) / 22 = 7 px per step.
+		// The scale has 22 steps of 1 kHz, from 22 kHz at the top down to 0. Integer division, so a
+		// 194 px control gives (170 - 0) / 22 = 7 px per step.
 		int num = (point2.Y - point.Y) / 22;
 		double num2 = System.Math.Round(1000.0);
 		double num3 = 22000.0;
@@ -61,7 +63,7 @@ public class Sonogram : XtraUserControl
 		// text height so they sit centred on their ticks.
 		point5.Y -= (int)(sizeF.Height / 2f);
 		e.Graphics.DrawLine(System.Drawing.Pens.Black, point, point2);
-		while (point3.Y <= point2.Y)
+		while (num3 > 0.0)
 		{
 			point3.Y += num;
 			point4.Y += num;
@@ -85,7 +87,7 @@ public class Sonogram : XtraUserControl
 		double num2 = System.Math.Round((double)Settings1.Default.AudioSampleSize / 20.0, 1);
 		double num3 = 0.0;
 		e.Graphics.DrawLine(System.Drawing.Pens.Black, point, point2);
-		while (point3.X <= point2.X)
+		while (point3.X + num <= point2.X)
 		{
 			point3.X += num;
 			point4.X += num;
@@ -105,8 +107,12 @@ public class Sonogram : XtraUserControl
 		// Nothing is drawn, axes included, in the designer or before the analyzer has a buffer.
 		if (!base.DesignMode && VAApplication.Analyzer != null && VAApplication.Analyzer.Sonogram != null && VAApplication.Analyzer.Sonogram.DoubleBuffer != null)
 		{
-			drawHeight = base.Height;
-			drawWidth = base.Width;
+			// ToBitmap sets the size of its bitmap instead of the control's.
+			if (!toBitmap)
+			{
+				drawHeight = base.Height;
+				drawWidth = base.Width;
+			}
 			// The 48 px left and 24 px bottom margins leave room for the axis labels.
 			e.Graphics.DrawImage(VAApplication.Analyzer.Sonogram.DoubleBuffer, 48, 0, drawWidth - 60, drawHeight - 24);
 			DrawXAxis(e);
@@ -125,11 +131,16 @@ public class Sonogram : XtraUserControl
 		drawHeight = height;
 		drawWidth = width;
 		// Renders through the normal paint path onto the bitmap.
-		System.Windows.Forms.PaintEventArgs e = new System.Windows.Forms.PaintEventArgs(System.Drawing.Graphics.FromImage(bitmap), new System.Drawing.Rectangle(0, 0, width, height));
-		OnPaint(e);
+		using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+		{
+			System.Windows.Forms.PaintEventArgs e = new System.Windows.Forms.PaintEventArgs(graphics, new System.Drawing.Rectangle(0, 0, width, height));
+			toBitmap = true;
+			OnPaint(e);
+			toBitmap = false;
+		}
 		// The same file is overwritten on every call.
 		string path = global::System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "SONOGRAM.BMP");
-		bitmap.Save(path);
+		bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
 		return bitmap;
 	}
 }

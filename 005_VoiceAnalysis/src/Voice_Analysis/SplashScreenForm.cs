@@ -46,12 +46,14 @@ public class SplashScreenForm : Form
         LabelStatus.AutoSize = false;
         LabelStatus.Width = 300;
         LabelStatus.TextAlign = ContentAlignment.MiddleCenter;
-        LabelStatus.Left = (ClientSize.Width - panel.Width) / 3;
+        LabelStatus.Left = (ClientSize.Width - LabelStatus.Width) / 2;
     }
 
     private async void SplashScreenForm_Load(object sender, EventArgs e)
     {
-        LabelStatus.Text = Status;
+        // Without a status from the caller the designer's text stays.
+        if (Status != string.Empty)
+            LabelStatus.Text = Status;
 
         // Should Not Chek licence in case of load
         if (IsLoading)
@@ -82,6 +84,9 @@ public class SplashScreenForm : Form
             // The handler is async void, so errors are caught here rather than escaping to the
             // message loop.
             MessageBox.Show(ex.Message);
+            // The splash may already be hidden; closing it ends the program instead of leaving it
+            // running with no window.
+            Close();
         }
     }
 
@@ -114,8 +119,10 @@ public class SplashScreenForm : Form
     private void Panel_Paint(object sender, PaintEventArgs e)
     {
         // Clearing the whole panel first erases the block's previous position.
-        e.Graphics.FillRectangle(new SolidBrush(panel.BackColor), new Rectangle(0, 0, panel.Width, panel.Height));
-        e.Graphics.FillRectangle(new SolidBrush(panel.ForeColor), new Rectangle(progressValue, 0, blockWidth, panel.Height));
+        using (var back = new SolidBrush(panel.BackColor))
+            e.Graphics.FillRectangle(back, new Rectangle(0, 0, panel.Width, panel.Height));
+        using (var block = new SolidBrush(panel.ForeColor))
+            e.Graphics.FillRectangle(block, new Rectangle(progressValue, 0, blockWidth, panel.Height));
     }
 
     protected override void Dispose(bool disposing)
@@ -124,6 +131,8 @@ public class SplashScreenForm : Form
         {
             components.Dispose();
         }
+        if (disposing)
+            timer.Dispose();
         base.Dispose(disposing);
     }
 

@@ -37,8 +37,8 @@ namespace Voice_Analysis
             int result = MultiMediaInterface.waveOutGetVolume(0, ref intVol);
             byte[] vars = Conversion.ToBytes(intVol);
             // Keeps only the word built from bytes 2 and 3 of the packed value, so the slider
-            // follows one channel.
-            return (uint)Conversion.ToShort(vars[2], vars[3]);            
+            // follows one channel. Byte 3 is the high byte, and the word is unsigned, 0 to 65535.
+            return (uint)(ushort)Conversion.ToShort(vars[3], vars[2]);            
         }
 
         void SetVolume()
@@ -86,7 +86,7 @@ namespace Voice_Analysis
             this.trackBar1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.trackBar1.LargeChange = 6500;
             this.trackBar1.Location = new System.Drawing.Point(0, 0);
-            this.trackBar1.Maximum = 65536;
+            this.trackBar1.Maximum = 65535;
             this.trackBar1.Name = "trackBar1";
             this.trackBar1.Size = new System.Drawing.Size(435, 40);
             this.trackBar1.SmallChange = 3200;
