@@ -5,6 +5,7 @@ using Evolution.IO;
 using Evolution.Synthesis;
 using Evolution.Win32;
 using NAudio.Wave;
+using VoiceAnalyzerApplication.Frameworks;
 using Xunit;
 
 namespace VoiceAnalysis.Tests
@@ -49,6 +50,35 @@ namespace VoiceAnalysis.Tests
 			ReadAll(program);
 			var mixed = new DualFrequencyStream(new MemoryStream(Frames(400, 400)), program, 75);
 			Assert.Equal(Frames(500, 500, 200, 200), ReadAll(mixed));
+		}
+
+		[Fact]
+		public void AToneGivesAllItsSamplesWhereTheyAreAskedForAndPlaysAgainAfterAReset()
+		{
+			var tone = new FrequencyAudioStream(1000, FrequencyGenerator.Waveform.Sine, 441, FrequencyGenerator.Waveform.Sine, 441, 0, 0);
+			var whole = new byte[8000];
+			Assert.Equal(4000, tone.Read(whole, 0, whole.Length));
+			Assert.Equal(0, tone.Read(whole, 0, whole.Length));
+
+			tone.Reset();
+			var again = new byte[8000];
+			Assert.Equal(4000, tone.Read(again, 4000, 4000));
+			Assert.Equal(new byte[4000], again.Take(4000));
+			Assert.Equal(whole.Take(4000), again.Skip(4000));
+			Assert.Contains(again, b => b != 0);
+		}
+
+		[Fact]
+		public void SawtoothAndTriangleRunAtTheirFrequency()
+		{
+			foreach (var wave in new[] { FrequencyGenerator.Waveform.Sawtooth, FrequencyGenerator.Waveform.Triangle })
+			{
+				// 441 Hz at 44.1 kHz: a period of 100 samples.
+				var generator = new FrequencyGenerator(wave, 441);
+				double[] values = Enumerable.Range(0, 1000).Select(n => generator.GetValue(n)).ToArray();
+				int rising = Enumerable.Range(1, 999).Count(n => values[n - 1] < 0 && values[n] >= 0);
+				Assert.InRange(rising, 9, 10);
+			}
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NAudio.Wave;
@@ -30,6 +31,33 @@ namespace VoiceAnalysis.Tests
 			byte[] recorded = ((MemoryStream)VAApplication.CurrentSample).ToArray();
 			Assert.InRange(recorded.Length, 44100 * 4 * 9, 44100 * 4 * 11);
 			Assert.True(voice.Take(44100 * 4).SequenceEqual(recorded.Take(44100 * 4)));
+		}
+
+		[Fact]
+		public void ClosingTheSamplingDialogWhileItRecordsStopsTheRecording()
+		{
+			Environment.SetEnvironmentVariable("VA_INPUT_WAV", Ui.WriteWav(Path.Combine(Ui.NewFolder(), "mic.wav"), Ui.Tone(300, 12)));
+			HelperClass.CaptureType = "Vowel";
+
+			Ui.Run(() =>
+			{
+				var dialog = new IntentSamplingDialog();
+				dialog.Shown += (s, e) =>
+				{
+					Ui.Controls(dialog).OfType<Button>().Single(b => b.Text == "Record").PerformClick();
+					for (int i = 0; i < 10; i++, Thread.Sleep(100))
+						Application.DoEvents();
+					dialog.Close();
+				};
+				dialog.ShowDialog();
+				for (int i = 0; i < 20; i++, Thread.Sleep(100))
+					Application.DoEvents();
+			});
+			long recorded = VAApplication.CurrentSample.Length;
+			Thread.Sleep(1000);
+
+			Assert.InRange(recorded, 1, 44100 * 4 * 3);
+			Assert.Equal(recorded, VAApplication.CurrentSample.Length);
 		}
 
 		[Fact]
@@ -83,7 +111,11 @@ namespace VoiceAnalysis.Tests
 		{
 			string folder = Ui.NewFolder();
 			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
-			string sample = Ui.WriteWav(Path.Combine(Ui.NewFolder(), "untagged.wav"), Ui.Tone(440, 3));
+			// A sample file beside a WAV of the same name.
+			string samples = Ui.NewFolder();
+			Ui.WriteWav(Path.Combine(samples, "untagged.wav"), Ui.Tone(220, 1));
+			string sample = Ui.WriteWav(Path.Combine(samples, "untagged.sample"), Ui.Tone(440, 3));
+			byte[] opened = File.ReadAllBytes(sample);
 			typeof(HelperClass).TypeInitializer.Invoke(null, null);
 
 			Ui.Run(() =>
@@ -97,6 +129,7 @@ namespace VoiceAnalysis.Tests
 
 			Assert.Equal("Vowel", HelperClass.CaptureType);
 			Assert.Contains(File.ReadAllBytes(Directory.GetFiles(folder).Single()).Skip(44), b => b != 0);
+			Assert.Equal(opened, File.ReadAllBytes(sample));
 		}
 
 		[Fact]
@@ -145,6 +178,29 @@ namespace VoiceAnalysis.Tests
 			VAApplication.Analyzer.CurrentAudioProgram.Read(program, 0, program.Length);
 			Assert.True(played.Length > 44100);
 			Assert.Equal(program, played);
+		}
+
+		[Fact]
+		public void RepeatArmsItsTimerOnceAndAPlainPlayAfterItDoesNotRepeat()
+		{
+			string folder = Ui.NewFolder();
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", folder);
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			HelperClass.CaptureType = "Vowel";
+			int handlers = 0;
+
+			Ui.InMainWindow(form =>
+			{
+				Ui.Click(form, "Repeat");
+				Ui.Click(form, "Repeat");
+				handlers = ((Delegate)typeof(System.Windows.Forms.Timer).GetField("Tick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(VAApplication.RepeatTimer)).GetInvocationList().Length;
+				Ui.Click(form, "Stop");
+				Ui.Click(form, "Play");
+			});
+			VAApplication.StopPlaying();
+
+			Assert.Equal(1, handlers);
+			Assert.False(HelperClass.IsRepeating);
 		}
 
 		[Fact]

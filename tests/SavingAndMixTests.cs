@@ -37,6 +37,45 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void ASaveWhoseConversionFailsIsReportedAndNotTracked()
+		{
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			VAApplication.MaskDef = null;
+			HelperClass.IsImprint = false;
+			// The converter cannot write into /proc.
+			string failure = "Error during conversion: The audio converter did not write /proc/program.wav.";
+
+			var messages = Ui.Run(() =>
+			{
+				Ui.AnswerFileDialog("/proc/program.wav", "Save As");
+				VAApplication.SaveAudioProgramAsWAV(false);
+			}, failure);
+
+			Assert.Equal(new[] { failure }, messages);
+			Assert.DoesNotContain(FileTracker.Instance.GetTrackedFiles(), f => f.FileName == "program.wav" && f.FilePath == "/proc");
+		}
+
+		[Fact]
+		public void AMixedSegmentGoesOnWithoutTheForegroundOnceTheForegroundHasEnded()
+		{
+			string name = Guid.NewGuid().ToString("N") + ".wav";
+			string first = Path.Combine(StringExtensions.GetTempFilePath(""), Path.GetFileNameWithoutExtension(name) + "-segment-01.wav");
+			byte[] tone = Ui.Tone(440, 6);
+			for (int i = 1; i <= 18; i++)
+				Ui.WriteWav(first.Replace("-01.wav", "-" + i.ToString("D2") + ".wav"), tone);
+			string foreground = Ui.WriteWav(Path.Combine(Ui.NewFolder(), "foreground.wav"), Ui.Tone(220, 1));
+
+			new VoiceAnalyzerApplication.Frameworks.MixWav().SegmentsMixForegroundToWav(name, foreground);
+
+			var mixed = new float[tone.Length / 2];
+			using (var reader = new NAudio.Wave.AudioFileReader(first))
+				Assert.Equal(mixed.Length, reader.Read(mixed, 0, mixed.Length));
+			// From 1.5 s on, after the foreground's second, the segment is the tone alone.
+			for (int i = 44100 * 3; i < mixed.Length; i++)
+				Assert.Equal(BitConverter.ToInt16(tone, i * 2) / 32768f, mixed[i]);
+		}
+
+		[Fact]
 		public void TheImprintingProgramIsWrittenToTheTemporaryFileThatTheSavesConvert()
 		{
 			Analyzer analyzer = AnalysisTests.Analysed.Value;

@@ -80,19 +80,20 @@ namespace VoiceAnalysis.Tests
 		}
 
 		/// <summary>
-		/// Answers the next open-file dialog with the file, as the user types its name and presses Open.
+		/// Answers the next file dialog with the file, as the user types its name and presses Open
+		/// (or the button of the dialog's title, Save for Save As).
 		/// </summary>
-		public static void AnswerFileDialog(string path)
+		public static void AnswerFileDialog(string path, string title = "Open")
 		{
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (s, e) =>
 			{
-				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Open");
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title);
 				if (dialog == null)
 					return;
 				timer.Dispose();
 				Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-				Controls(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+				Controls(dialog).OfType<Button>().First(b => b.Text == (title == "Open" ? "Open" : "Save")).PerformClick();
 			};
 			timer.Start();
 		}

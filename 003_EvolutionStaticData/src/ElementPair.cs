@@ -23,11 +23,10 @@ namespace Evolution.StaticData
 		}
 
 		/// <summary>
-		/// This declares a new ToString rather than overriding object.ToString, so code holding the
-		/// pair as object (string concatenation, debuggers, list displays) gets the type name
-		/// instead of "Helium -- Carbon".
+		/// The pair as "Helium -- Carbon", also where it is held as an object (string
+		/// concatenation, list displays).
 		/// </summary>
-		public string ToString()
+		public override string ToString()
 		{
 			return string.Format("{0} -- {1}", ElementA, ElementB);
 		}

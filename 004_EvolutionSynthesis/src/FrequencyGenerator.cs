@@ -114,7 +114,8 @@ namespace Evolution.Synthesis
 
 		private void CalculateSawtoothStep()
 		{
-			_sawtoothStep = _minmax / (_sawtoothPeriod);
+			// The ramp climbs from the negative to the positive peak once per period.
+			_sawtoothStep = 2 * _minmax / (_sawtoothPeriod);
 		}
 
 		private void CalculateTrianglePeriod()
@@ -126,7 +127,8 @@ namespace Evolution.Synthesis
 
 		private void CalculateTriangleStep()
 		{
-			_triangleStep = _minmax / _trianglePeriod;
+			// Each half period runs from one peak to the other.
+			_triangleStep = 2 * _minmax / _trianglePeriod;
 		}
 
 		private void CalculateRadiansPerSample()

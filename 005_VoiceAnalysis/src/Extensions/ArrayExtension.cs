@@ -50,6 +50,9 @@ namespace Extensions
             }
             catch (Exception)
             {
+                // No part-written file is left, so the converter that reads it reports the
+                // failure instead of saving a truncated program.
+                File.Delete(toTempFilepath);
             }
         }
         public static void CleanupSegmentFiles(this IEnumerable<string> segmentFiles)

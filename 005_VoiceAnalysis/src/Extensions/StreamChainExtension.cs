@@ -134,8 +134,9 @@ namespace Extensions
                         buffer[i] = modulatedSampleBytes[0];
                         buffer[i + 1] = modulatedSampleBytes[1];
 
-                        // Increment the position for the next sample
-                        position += 1.0 / sampleRate;
+                        // The position moves on once per stereo frame, after the right sample.
+                        if (i % 4 == 2)
+                            position += 1.0 / sampleRate;
                     }
 
                     writer.Write(buffer, 0, bytesRead);
@@ -190,7 +191,9 @@ namespace Extensions
                         buffer[i] = modulatedSampleBytes[0];
                         buffer[i + 1] = modulatedSampleBytes[1];
 
-                        position += 1.0 / sampleRate;
+                        // Once per stereo frame, so both channels get the same modulation.
+                        if (i % 4 == 2)
+                            position += 1.0 / sampleRate;
                     }
 
                     writer.Write(buffer, 0, bytesRead);
@@ -252,7 +255,9 @@ namespace Extensions
                         buffer[i] = modulatedSampleBytes[0];
                         buffer[i + 1] = modulatedSampleBytes[1];
 
-                        position += 1.0 / sampleRate;
+                        // Once per stereo frame, so both channels get the same modulation.
+                        if (i % 4 == 2)
+                            position += 1.0 / sampleRate;
                     }
 
                     writer.Write(buffer, 0, bytesRead);

@@ -43,6 +43,7 @@ namespace Voice_Analysis
             groupControl1.MouseDown += new MouseEventHandler(MoveMouseDown);
             pictureEdit1.MouseClick += new MouseEventHandler(CloseForm);
             groupControl1.MouseDoubleClick += new MouseEventHandler(MaximizeForm);
+            FormClosing += new FormClosingEventHandler(StopSampler);
         }
 
         /// <summary>
@@ -185,6 +186,15 @@ namespace Voice_Analysis
         private void OK_Click(object sender, EventArgs e)
         {
             this.Close();
+        }
+
+        /// <summary>
+        /// However the dialog closes, a recording or playback still running is stopped, so the
+        /// sampler reports nothing more to the closed form.
+        /// </summary>
+        private void StopSampler(object sender, FormClosingEventArgs e)
+        {
+            sampler?.Stop();
         }
 
         /// <summary>

@@ -730,7 +730,7 @@ namespace Voice_Analysis
             // 
             this.PlayingMenu.Caption = "Playing";
             this.PlayingMenu.Glyph = global::Voice_Analysis.Properties.Resources.artsmidimanager1;
-            this.PlayingMenu.Id = 27;
+            this.PlayingMenu.Id = 2;
             this.PlayingMenu.LinksPersistInfo.AddRange(new DevExpress.XtraBars.LinkPersistInfo[] {
             new DevExpress.XtraBars.LinkPersistInfo(this.QuickPlayMenu),
             new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem2, true),
@@ -792,7 +792,7 @@ namespace Voice_Analysis
             // 
             this.PlayAudioProgramSoundTrackVolume.Caption = "IQube Volume";
             this.PlayAudioProgramSoundTrackVolume.Glyph = global::Voice_Analysis.Properties.Resources.playsound;
-            this.PlayAudioProgramSoundTrackVolume.Id = 17;
+            this.PlayAudioProgramSoundTrackVolume.Id = 3;
             this.PlayAudioProgramSoundTrackVolume.Name = "PlayAudioProgramSoundTrackVolume";
             this.PlayAudioProgramSoundTrackVolume.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
             this.PlayAudioProgramSoundTrackVolume.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.PlayAudioProgramSoundTrackVolume_ItemClick);
@@ -895,7 +895,7 @@ namespace Voice_Analysis
             // 
             this.barSaveAudioAsMP3.Caption = "Save as MP3";
             this.barSaveAudioAsMP3.Glyph = global::Voice_Analysis.Properties.Resources.filesave;
-            this.barSaveAudioAsMP3.Id = 72;
+            this.barSaveAudioAsMP3.Id = 4;
             this.barSaveAudioAsMP3.Name = "barSaveAudioAsMP3";
             this.barSaveAudioAsMP3.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barSaveAudioAsMP3_ItemClick);
             // 
@@ -1174,7 +1174,7 @@ namespace Voice_Analysis
             // 
             this.barButtonItem3.Caption = "Voice Analysis Web Site";
             this.barButtonItem3.Glyph = global::Voice_Analysis.Properties.Resources.artsaudiomanager;
-            this.barButtonItem3.Id = 52;
+            this.barButtonItem3.Id = 5;
             this.barButtonItem3.Name = "barButtonItem3";
             this.barButtonItem3.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
             this.barButtonItem3.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItem3_ItemClick);
@@ -1214,7 +1214,7 @@ namespace Voice_Analysis
             // 
             this.barSaveAsMP3.Caption = "Save as MP3";
             this.barSaveAsMP3.Glyph = global::Voice_Analysis.Properties.Resources.filesave;
-            this.barSaveAsMP3.Id = 61;
+            this.barSaveAsMP3.Id = 6;
             this.barSaveAsMP3.Name = "barSaveAsMP3";
             this.barSaveAsMP3.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItem9_ItemClick);
             // 
@@ -1253,7 +1253,7 @@ namespace Voice_Analysis
             // 
             this.barSaveMixAsWAV.Caption = "Save as WAV";
             this.barSaveMixAsWAV.Glyph = Properties.Resources.filesave;
-            this.barSaveMixAsWAV.Id = 71;
+            this.barSaveMixAsWAV.Id = 8;
             this.barSaveMixAsWAV.Name = "barSaveMixAsWAV";
             this.barSaveMixAsWAV.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barSaveMixAsWAV_ItemClick);
             // 
@@ -1261,7 +1261,7 @@ namespace Voice_Analysis
             // 
             this.barSaveMixAsMP3.Caption = "Save as MP3";
             this.barSaveMixAsMP3.Glyph = Properties.Resources.filesave;
-            this.barSaveMixAsMP3.Id = 71;
+            this.barSaveMixAsMP3.Id = 9;
             this.barSaveMixAsMP3.Name = "barSaveMixAsMP3";
             this.barSaveMixAsMP3.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barSaveMixAsMP3_ItemClick);
             // 
@@ -1652,12 +1652,11 @@ namespace Voice_Analysis
         }
 
         /// <summary>
-        /// IsRepeating is set before playback starts, so the audio program plays on repeat.
+        /// IsRepeating is left as the caller set it: Play clears it, Repeat sets it.
         /// </summary>
         private void PlayAnalysis_ItemClick(object sender, ItemClickEventArgs e)
         {
             HelperClass.IsImprint = false;
-            HelperClass.IsRepeating = true;
             analysisControl1.Visible = false;
 
             VAApplication.PlayAudioProgram();
@@ -1796,6 +1795,7 @@ namespace Voice_Analysis
             maskEditor.ShowInTaskbar = false;
             maskEditor.StartPosition = FormStartPosition.CenterParent;
             maskEditor.ShowDialog();
+            maskEditor.Dispose();
         }
 
         /// <summary>
@@ -2105,6 +2105,7 @@ namespace Voice_Analysis
             }
 
             VAApplication.RepeatTimer.Enabled = true;
+            VAApplication.RepeatTimer.Tick -= VAApplication.RepeatTimer_Tick;
             VAApplication.RepeatTimer.Tick += VAApplication.RepeatTimer_Tick;
             VAApplication.RepeatTimer.Interval = 1000;
             HelperClass.IsRepeating = true;

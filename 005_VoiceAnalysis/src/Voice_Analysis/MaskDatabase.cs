@@ -59,9 +59,8 @@ namespace Voice_Analysis
 		public void Save(string filePath)
 		{
 			FileContext.SetContext(FileContext.DirectoryContext.Mask);
-			var fileStream = File.Create(filePath);
-			serializer.Serialize(fileStream, this);
-			fileStream.Close();
+			using (var fileStream = File.Create(filePath))
+				serializer.Serialize(fileStream, this);
 		}
 
 		public void Add(MaskDefinition newDef)

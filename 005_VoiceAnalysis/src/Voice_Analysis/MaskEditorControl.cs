@@ -559,6 +559,9 @@ namespace Voice_Analysis
                 selectedItem.Delete();
             if (selectedMask != null)
                 selectedMask.Delete();
+            // The removed mix or file is no longer selected.
+            selectedItem = null;
+            selectedMask = null;
         }
 
         private void PlayItem_ItemClick(object sender, ItemClickEventArgs e)

@@ -141,7 +141,8 @@ namespace Voice_Analysis
                     mask = new MaskDefinition( "New" );
                 }
             }
-            foreach( TreeNode trackNode in selected )
+            // A copy, as the user may tick or untick tracks while they are ripped.
+            foreach( TreeNode trackNode in selected.ToArray() )
             {
                 CDTrack track = trackNode.Tag as CDTrack ;
 
@@ -250,7 +251,7 @@ namespace Voice_Analysis
 
                 CDTrack track = childNode.Tag as CDTrack ;
 
-                if( track != null && track.Length > ((uint)(0))  )
+                if( track != null && track.Length > ((uint)(0)) && track.IsAudio )
                 {
                     string fileName ;
                         fileName = string.Format( "{0} Track {1}.mp3", basename, track.TrackNumber.ToString() );
@@ -327,6 +328,7 @@ namespace Voice_Analysis
                     this.RippingProgress.DrawToBitmap( bmp, bounds ) ;
     
                     e.Graphics.DrawImage( bmp, new Point( e.Node.Bounds.X, e.Node.Bounds.Y ) ) ;
+                    bmp.Dispose() ;
                 }
                 else
                 {

@@ -97,9 +97,11 @@ namespace Voice_Analysis
             {
                 waveIn?.StopRecording();
             }
-            else if (currentMode == SamplerMode.Playing)
+            else if (currentMode == SamplerMode.Playing && waveOut != null)
             {
-                waveOut?.Stop();
+                // The stop ends the playback without a Completed report after the cancel.
+                waveOut.PlaybackStopped -= WaveOut_PlaybackStopped;
+                waveOut.Stop();
             }
             // Cancellation is reported with Error status, so the receiver cannot tell it apart
             // from a failure by status alone.

@@ -280,24 +280,19 @@ namespace Voice_Analysis
             if (!String.IsNullOrEmpty(ofd.FileName))
             {
                 string filePath = ofd.FileName;
-                string wavFilePath = System.IO.Path.ChangeExtension(filePath, ".wav");
 
                 try
                 {
-                    // TagLib picks its file handler from the extension, so the file is renamed to
-                    // .wav only while the tag is read. After the read it is moved back to its
-                    // chosen name.
-                    System.IO.File.Move(filePath, wavFilePath);
-                    string captureType = ReadCustomTagFromWav(wavFilePath, "CaptureType");
-                    System.IO.File.Move(wavFilePath, filePath);
+                    // The tag is read as a WAV whatever the file's extension, so the file keeps
+                    // its name.
+                    string captureType = ReadCustomTagFromWav(filePath, "CaptureType");
 
                     if (!string.IsNullOrEmpty(captureType))
                     {
                         HelperClass.CaptureType = captureType;
                     }
 
-                    // The file is opened read-only here, after the rename round trip has put it
-                    // back under its own name.
+                    // The file is opened read-only here.
                     System.IO.Stream inFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                     byte[] buffer = new byte[4096];
                     if (currentSample != null)
@@ -350,7 +345,7 @@ namespace Voice_Analysis
         /// </summary>
         private static string ReadCustomTagFromWav(string filePath, string tagName)
         {
-            var file = TagLib.File.Create(filePath);
+            var file = TagLib.File.Create(filePath, "taglib/wav", TagLib.ReadStyle.Average);
             string comment = file.Tag.Comment;
             if (!string.IsNullOrEmpty(comment) && comment.Contains(tagName + ": "))
             {
@@ -547,6 +542,7 @@ namespace Voice_Analysis
                 callback.Invoke(prog);
                 analyzer.GenerateAudioProgram(false);
 
+                bool converted = true;
                 var target = ofd.FileName;
                 var fileName = Path.GetFileName(target);
                 var directory = Path.GetDirectoryName(target);
@@ -571,6 +567,7 @@ namespace Voice_Analysis
                     }
                     catch (Exception e)
                     {
+                        converted = false;
                         ShowMessage("Error during conversion: " + e.Message);
                     }
                     finally
@@ -605,6 +602,7 @@ namespace Voice_Analysis
                     }
                     catch (Exception e)
                     {
+                        converted = false;
                         ShowMessage("Error during conversion: " + e.Message);
                     }
                     finally
@@ -644,9 +642,9 @@ namespace Voice_Analysis
                 prog.Status = FileSaveStatus.Finished;
                 callback.Invoke(prog);
 
-                // If the save was cancelled, the output file is left where it is but is not added
-                // to FileTracker and no success dialog is shown.
-                if (!fsDialog.cancelled)
+                // If the save was cancelled or its conversion failed, the output file is left where
+                // it is but is not added to FileTracker and no success dialog is shown.
+                if (!fsDialog.cancelled && converted)
                 {
                     FileTracker.Instance.AddFile(fileTracker);
                     var form = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
@@ -777,8 +775,8 @@ namespace Voice_Analysis
             int bufferSize = 131072;
 
             // This divisor sets how many 128 KiB blocks pass between one-point increases of
-            // Percent. For example, a 100 MiB program gives 104857600 / 100 / 1024 * 128 = 131072.
-            long totalSize = inSource.Length / 100 / 1024 * 128;
+            // Percent. For example, a 100 MiB program gives 104857600 / 100 / 131072 = 8.
+            long totalSize = inSource.Length / 100 / bufferSize;
             long progressCount = 0;
             byte[] buffer = new byte[bufferSize];
 
@@ -798,7 +796,7 @@ namespace Voice_Analysis
             }
 
             if (readCnt > 0)
-            { ww.Write(buffer); }
+            { ww.Write(buffer, 0, readCnt); }
             ww.Close();
             fDest.Close();
 
@@ -850,7 +848,7 @@ namespace Voice_Analysis
             }
 
             if (readCnt2 > 0)
-            { ww2.Write(buffer2); }
+            { ww2.Write(buffer2, 0, readCnt2); }
             ww2.Close();
             fDest2.Close();
             fSource2.Close();
@@ -890,9 +888,11 @@ namespace Voice_Analysis
 
             bool ok = await AudioConverterRunner.ConvertAsync(audioProcessorPath, foreground, mixOrToneFile, target, fileName, audioGenerationMode, progress, default(CancellationToken));
 
-            // The result flag is only logged. Callers carry on with tagging and tracking whichever
-            // way the conversion went.
+            // A failed conversion is thrown to the caller, which reports it and neither tracks the
+            // target nor reports a saved file.
             Console.WriteLine(ok ? "✅ Conversion finished." : "❌ Conversion failed.");
+            if (!ok)
+                throw new IOException("The audio converter did not write " + target + ".");
         }
         public static void SaveAudioProgramAsWAV(bool mini)
         {
@@ -986,14 +986,16 @@ namespace Voice_Analysis
             var selectedMask = (MaskDef?.Items?.FirstOrDefault()?.FilePath ?? "None");
             var audioSourceForConvert = (selectedMask.ToLower() == "none") ? ftmpFile : fmixFile;
             var directory = Path.GetDirectoryName(target);
+            bool converted = true;
 
             // The await is on the ContinueWith task, not on the conversion itself. A faulted
             // conversion is reported inside the continuation and never rethrown here, so the
-            // tracking and Finished steps below still run.
+            // Finished step below still runs; the file is not tracked.
             await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName).ContinueWith(task =>
             {
                 if (task.IsFaulted)
                 {
+                    converted = false;
                     ShowMessage("Error during conversion: " + task.Exception?.Message);
                 }
             });
@@ -1011,7 +1013,7 @@ namespace Voice_Analysis
             prog.Status = FileSaveStatus.Finished;
             callback.Invoke(prog);
 
-            if (!fsDialog.cancelled)
+            if (!fsDialog.cancelled && converted)
             {
                 FileTracker.Instance.AddFile(fileTracker);
                 ShowMessage(Strings.SaveAudioComplete, "Open File Location", () =>
@@ -1046,6 +1048,7 @@ namespace Voice_Analysis
 
             analyzer.GenerateAudioProgram(false);
 
+            bool converted = true;
             var target = ofd.FileName;
             var directory = Path.GetDirectoryName(target);
             var fileName = Path.GetFileName(target);
@@ -1064,6 +1067,7 @@ namespace Voice_Analysis
                 }
                 catch (Exception e)
                 {
+                    converted = false;
                     ShowMessage("Error during conversion: " + e.Message);
                 }
                 finally
@@ -1093,6 +1097,7 @@ namespace Voice_Analysis
                 }
                 catch (Exception e)
                 {
+                    converted = false;
                     ShowMessage("Error during conversion: " + e.Message);
                 }
                 finally
@@ -1119,7 +1124,7 @@ namespace Voice_Analysis
             prog.Status = FileSaveStatus.Finished;
             callback.Invoke(prog);
 
-            if (!fsDialog.cancelled)
+            if (!fsDialog.cancelled && converted)
             {
                 var fileTracker = new Models.TrackedFile
                 {
@@ -1220,10 +1225,10 @@ namespace Voice_Analysis
                 return;
             }
 
-            int numDevices = WaveIn.DeviceCount;
+            int numDevices = WaveOut.DeviceCount;
             for (int device = 0; device < numDevices; device++)
             {
-                WaveInCapabilities capabilities = WaveIn.GetCapabilities(device);
+                WaveOutCapabilities capabilities = WaveOut.GetCapabilities(device);
             }
 
             if (numDevices >= 1)
@@ -1260,10 +1265,10 @@ namespace Voice_Analysis
                 StopPlaying();
             }
 
-            int numDevices = WaveIn.DeviceCount;
+            int numDevices = WaveOut.DeviceCount;
             for (int device = 0; device < numDevices; device++)
             {
-                WaveInCapabilities capabilities = WaveIn.GetCapabilities(device);
+                WaveOutCapabilities capabilities = WaveOut.GetCapabilities(device);
             }
 
             if (numDevices >= 1)
@@ -1316,10 +1321,10 @@ namespace Voice_Analysis
                 return;
             }
 
-            int numDevices = WaveIn.DeviceCount;
+            int numDevices = WaveOut.DeviceCount;
             for (int device = 0; device < numDevices; device++)
             {
-                WaveInCapabilities capabilities = WaveIn.GetCapabilities(device);
+                WaveOutCapabilities capabilities = WaveOut.GetCapabilities(device);
             }
 
             if (numDevices >= 1)
@@ -1389,7 +1394,7 @@ namespace Voice_Analysis
             }
 
             if (readCnt > 0)
-            { w.Write(buffer); }
+            { Array.Resize(ref buffer, readCnt); w.Write(buffer); }
             w.Close();
 
             outFile.Close();
@@ -1650,10 +1655,10 @@ namespace Voice_Analysis
                 ShowMessage(Strings.NoAnalysis);
                 return;
             }
-            int numDevices = WaveIn.DeviceCount;
+            int numDevices = WaveOut.DeviceCount;
             for (int device = 0; device < numDevices; device++)
             {
-                WaveInCapabilities capabilities = WaveIn.GetCapabilities(device);
+                WaveOutCapabilities capabilities = WaveOut.GetCapabilities(device);
             }
 
             if (numDevices >= 1)
@@ -1705,10 +1710,10 @@ namespace Voice_Analysis
                 StopPlaying();
             }
 
-            int numDevices = WaveIn.DeviceCount;
+            int numDevices = WaveOut.DeviceCount;
             for (int device = 0; device < numDevices; device++)
             {
-                WaveInCapabilities capabilities = WaveIn.GetCapabilities(device);
+                WaveOutCapabilities capabilities = WaveOut.GetCapabilities(device);
             }
 
             if (numDevices >= 1)
@@ -1756,7 +1761,8 @@ namespace Voice_Analysis
 
                             // The quick mask is played as raw 16-bit stereo through a new WaveOut
                             // each time a matching mask is found.
-                            WaveFormat format = new WaveFormat(44000, 16, 2);
+                            WaveFormat format = new WaveFormat(44100, 16, 2);
+                            waveOut?.Dispose();
                             waveOut = new WaveOut();
                             RawSourceWaveStream outputStream = new RawSourceWaveStream(ms2, format);
                             waveOut.Init(outputStream);
@@ -2131,6 +2137,7 @@ namespace Voice_Analysis
 
             if (BurnMasked)
             {
+                bool burning = false;
                 // Only a mask whose ToString equals quickPlayMaskDef is burned. Like
                 // PlayQuickMask, this loop reads the maskDB field directly.
                 foreach (MaskDefinition definition in maskDB.Masks)
@@ -2155,6 +2162,7 @@ namespace Voice_Analysis
                             }
 
                             currentBurner.BurnStream(Analyzer.AudioMaskStream, true);
+                            burning = true;
                         }
                         else
                         {
@@ -2162,6 +2170,9 @@ namespace Voice_Analysis
                         }
                     }
                 }
+                // Without a burn no completion ends burn mode, so it ends here.
+                if (!burning)
+                    inBurnMode = false;
             }
             else
             {
@@ -2216,14 +2227,14 @@ namespace Voice_Analysis
                 if (waveoutDevice != null)
                 {
 
-                    // The device is disposed only while it is not Stopped. The output stream is
+                    // A playing device is stopped first; the device and the output stream are
                     // disposed either way.
                     if (waveoutDevice.PlaybackState != PlaybackState.Stopped)
                     {
                         waveoutDevice.Stop();
-                        waveoutDevice.Dispose();
-                        waveoutDevice = null;
                     }
+                    waveoutDevice.Dispose();
+                    waveoutDevice = null;
                 }
 
 

@@ -57,6 +57,7 @@ namespace VoiceAnalyzerApplication.Frameworks
         public void Reset()
         {
             currentSample = 0;
+            samplesRendered = 0;
             leftChannelGenerator.Reset();
             rightChannelGenerator.Reset();
         }
@@ -94,7 +95,8 @@ namespace VoiceAnalyzerApplication.Frameworks
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            double floatCount = count / 4;
+            // The read that reaches the end renders only the samples that are left.
+            double floatCount = Math.Min(count / 4, this.SamplesToRender - samplesRendered);
 
             double fadeIn = _fadeInSamples;
             double fadeOut = _fadeOutSamples;
@@ -102,6 +104,7 @@ namespace VoiceAnalyzerApplication.Frameworks
             double fadeOutStart = this.SamplesToRender - fadeOut;
 
             NonClosableMemoryStream stream = new NonClosableMemoryStream(buffer);
+            stream.Position = offset;
 
             for (double n = currentSample; n < currentSample + floatCount; n++)
             {
@@ -129,11 +132,11 @@ namespace VoiceAnalyzerApplication.Frameworks
             currentSample += floatCount;
             samplesRendered += floatCount;
 
-            if (samplesRendered >= samplesToRender)
+            if (floatCount <= 0)
             {
                 return 0;
             }
-            return (int)stream.Length;
+            return (int)stream.Position - offset;
         }
 
         private static double Clamp(double value, double min, double max)

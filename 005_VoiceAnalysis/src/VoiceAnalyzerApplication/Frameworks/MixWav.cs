@@ -13,6 +13,7 @@ namespace VoiceAnalyzerApplication.Frameworks
         public void SegmentsMixForegroundToWav(string filename, string foreground)
         {
             string[] names = GetSegmentFilenames(filename);
+            positionInSeconds = 0;
 
             string tempPath = StringExtensions.GetTempFilePath("");
 
@@ -38,11 +39,12 @@ namespace VoiceAnalyzerApplication.Frameworks
                         int samplesRead;
                         while ((samplesRead = readerBackground.Read(backgroundBuffer, 0, bufferSize)) > 0)
                         {
-                            readerForeground.Read(foregroundBuffer, 0, samplesRead);
+                            int foreSamplesRead = readerForeground.Read(foregroundBuffer, 0, samplesRead);
 
                             int lastNonSilenceSampleIndex = DetectNonSilenceLength(backgroundBuffer, samplesRead);
 
-                            for (int i = 0; i < lastNonSilenceSampleIndex; i++)
+                            // Once the foreground has ended, the background is written alone.
+                            for (int i = 0; i < lastNonSilenceSampleIndex && i < foreSamplesRead; i++)
                             {
                                 backgroundBuffer[i] += foregroundBuffer[i] / 2.0f;
                             }
