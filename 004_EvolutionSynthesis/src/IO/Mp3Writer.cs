@@ -17,7 +17,12 @@ namespace Evolution.IO
 
 		public void Write(byte[] buffer)
 		{
-			encoder.Write(buffer, 0, buffer.Length);
+			Write(buffer, 0, buffer.Length);
+		}
+
+		public void Write(byte[] buffer, int offset, int count)
+		{
+			encoder.Write(buffer, offset, count);
 		}
 
 		public void Close()

@@ -101,14 +101,11 @@ namespace Voice_Analysis
                     // With height 1080, the loudest note gives 1078 and half of it gives 538. A
                     // bar is at least 1 px high, so each label sits on its own bar.
                     int scaledHeight = Math.Max(1, (int)(height - 2 - (scale * height)));
-                    if (scaledHeight != 0)
-                    {
-                        srcRect = new Rectangle(left, height - scaledHeight, barWidth, scaledHeight);
-                        Brush b = new LinearGradientBrush(srcRect, startColor, endColor, LinearGradientMode.Vertical);
+                    srcRect = new Rectangle(left, height - scaledHeight, barWidth, scaledHeight);
+                    Brush b = new LinearGradientBrush(srcRect, startColor, endColor, LinearGradientMode.Vertical);
 
-                        gfx.FillRectangle(b, srcRect);
-                        b.Dispose();
-                    }
+                    gfx.FillRectangle(b, srcRect);
+                    b.Dispose();
                     // Label is centred on the bar's bottom edge; NoClip lets it overflow a narrow
                     // bar.
                     gfx.DrawString(source.Notes[horiz, vert].Symbol, f, Brushes.Black, srcRect, sf);

@@ -1394,7 +1394,7 @@ namespace Voice_Analysis
             }
 
             if (readCnt > 0)
-            { Array.Resize(ref buffer, readCnt); w.Write(buffer); }
+            { w.Write(buffer, 0, readCnt); }
             w.Close();
 
             outFile.Close();
