@@ -44,13 +44,12 @@ namespace AudioProcessor
 
                 using (var writer = new WaveFileWriter(outputPath, reader.WaveFormat))
                 {
-                    int read2;
-                    while ((read2 = reader.Read(buffer, 0, buffer.Length)) > 0)
+                    while ((read = reader.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        for (int i = 0; i < read2; i++)
+                        for (int i = 0; i < read; i++)
                             buffer[i] *= (float)linearGainFactor;
 
-                        writer.WriteSamples(buffer, 0, read2);
+                        writer.WriteSamples(buffer, 0, read);
                     }
                 }
             }

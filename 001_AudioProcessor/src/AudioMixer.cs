@@ -72,7 +72,7 @@ namespace AudioProcessor
             });
 
             // stamp the tag
-            SetArtist(mp3FilePath, "Calm Wave Studio");
+            SetTitle(mp3FilePath, "Calm Wave Studio");
         }
 
         private async Task GenerateWav(string mp3FilePath, string wavFilePath)
@@ -82,17 +82,17 @@ namespace AudioProcessor
                 // Decodes the whole MP3 to PCM into the WAV file.
                 WaveFileWriter.CreateWaveFile(wavFilePath, reader);
             }
-            SetArtist(wavFilePath, "Calm Wave Studio");
+            SetTitle(wavFilePath, "Calm Wave Studio");
             await Task.CompletedTask;
         }
 
         /// <summary>
-        /// Writes the given text into the Title tag, not the Artist tag.
+        /// Writes the given text into the Title tag.
         /// </summary>
-        private static void SetArtist(string filePath, string artist)
+        private static void SetTitle(string filePath, string title)
         {
             using var file = TagLib.File.Create(filePath);
-            file.Tag.Title = artist;
+            file.Tag.Title = title;
             file.Save();
         }
     }
