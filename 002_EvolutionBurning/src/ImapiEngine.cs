@@ -33,7 +33,6 @@ namespace Evolution.Burning
 				return;
 
 			ArrayList arr = new ArrayList();
-			ImapiWrapper.DiscRecorders dr = this.master.DiscRecorders;
 
 			// Recorders without a blank recordable disc are left out, so an empty array means none
 			// is ready.
