@@ -21,7 +21,7 @@ namespace Evolution.Synthesis
 				{
 					// Dividing each term before summing keeps partial sums in range of a single
 					// spectrum.
-					result[i]+=(float)(f[i]/setLength);
+					result[i]+=f[i]/setLength;
 				}
 			}
         }

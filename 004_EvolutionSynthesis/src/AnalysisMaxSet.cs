@@ -11,7 +11,6 @@ namespace Evolution.Synthesis
         public AnalysisMaxSet(int bufferSize,int bufferStep, System.IO.Stream source):base(bufferSize,bufferStep,source)
         {
             LoadData();
-			int setLength=buffers.Count;
 
 			// Only the first half of the bins is visited; result starts at zero, so each bin ends
 			// at its maximum over all windows.

@@ -28,15 +28,15 @@ namespace Evolution.Synthesis
 				setCount=setCount/2;
 			}
 
-			float[] left_buffer,right_buffer;
+			float[] leftBuffer,rightBuffer;
 			for (int index=setCount-1;index>0;index--)
 			{
 				for (int i=0;i<size/2;i++)
 				{
-					right_buffer=(float[])results[left];
-					left_buffer=(float[])results[right];
+					leftBuffer=(float[])results[left];
+					rightBuffer=(float[])results[right];
 					// Each step averages neighbouring spectra into the left one in place.
-					right_buffer[i]=(left_buffer[i]+right_buffer[i])/2;
+					leftBuffer[i]=(leftBuffer[i]+rightBuffer[i])/2;
 				}
 				left++;
 				right++;

@@ -205,7 +205,7 @@ namespace Evolution.Synthesis
 		public double PaintSine(double samplePainted)
 		{
 			// Dividing by the sample count per radian gives sin(2πf·n/rate).
-			_previousValue = (double)(Math.Sin(samplePainted / ((double)_sampleRate / _freq / 6.2831853)) * _minmax);
+			_previousValue = Math.Sin(samplePainted / (_sampleRate / _freq / 6.2831853)) * _minmax;
 			return _previousValue;
 		}
 
