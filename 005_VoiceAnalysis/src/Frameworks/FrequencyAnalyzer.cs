@@ -21,7 +21,7 @@ namespace Frameworks
 
         ArrayList _elements;
         Evolution.Synthesis.OctaveMap _octaveMap;
-        Evolution.Synthesis.AnalysisAverageSet _analysisMax;
+        Evolution.Synthesis.AnalysisAverageSet _analysisAverage;
         private readonly int _bufferSize; // Made readonly as it's assigned in ctor
         private readonly int _bufferStep; // Made readonly as it's assigned in ctor
         /// <summary>
@@ -75,7 +75,7 @@ namespace Frameworks
                     return;
                 }
                 
-                string logDir = Path.Combine(Path.Combine(Extensions.StringExtensions.GetTempFilePath("")), "logs");
+                string logDir = Path.Combine(Extensions.StringExtensions.GetTempFilePath(""), "logs");
                 Directory.CreateDirectory(logDir); // Creates directory if it doesn't exist
                 _logFilePath = Path.Combine(logDir, $"{Path.GetFileNameWithoutExtension(_instanceLogFilename)}_frequencies.csv");
 
@@ -146,9 +146,9 @@ namespace Frameworks
         {
             LogFrequencyData(new FrequencyLogEntry("DoAnalysis", null, "Starting."));
             // The step is half the buffer size: 4096 of 8192.
-            _analysisMax = new Evolution.Synthesis.AnalysisAverageSet(_bufferSize, _bufferStep, stream);
+            _analysisAverage = new Evolution.Synthesis.AnalysisAverageSet(_bufferSize, _bufferStep, stream);
             _octaveMap = new Evolution.Synthesis.OctaveMap();
-            _octaveMap.LoadIntensities(_analysisMax.result);
+            _octaveMap.LoadIntensities(_analysisAverage.result);
             GenerateAudioProgram();
             LogFrequencyData(new FrequencyLogEntry("DoAnalysis", null, "Finished."));
         }
@@ -176,7 +176,7 @@ namespace Frameworks
             LogFrequencyData(new FrequencyLogEntry("DoFirstThree", null, "Starting."));
             try
             {
-                if (_octaveMap == null || _analysisMax == null || CurrentAudioProgram == null)
+                if (_octaveMap == null || _analysisAverage == null || CurrentAudioProgram == null)
                 {
                     LogFrequencyData(new FrequencyLogEntry("DoFirstThree", null, $"Prerequisites not met, returning."));
                     return;
@@ -451,7 +451,7 @@ namespace Frameworks
             float harmonic = 0;
             // harmonic = A × B / |A + B|, so A = 200 and B = 300 gives 60000 / 500 = 120. When the
             // sum is zero, harmonic stays 0. The value is used only in the log entry.
-            if (Math.Abs((float)(elementFreqA + elementFreqB)) > float.Epsilon) { harmonic = (float)((elementFreqA * elementFreqB) / Math.Abs((float)(elementFreqA + elementFreqB))); } else { LogFrequencyData(new FrequencyLogEntry("AddAudioElements", null, "Warning: FreqA + FreqB is zero, harmonic calculation skipped to avoid division by zero.")); }
+            if (Math.Abs(elementFreqA + elementFreqB) > float.Epsilon) { harmonic = (elementFreqA * elementFreqB) / Math.Abs(elementFreqA + elementFreqB); } else { LogFrequencyData(new FrequencyLogEntry("AddAudioElements", null, "Warning: FreqA + FreqB is zero, harmonic calculation skipped to avoid division by zero.")); }
             if (!addSilence) { LogFrequencyData(new FrequencyLogEntry("AddAudioElements", null, $"Debug (addSilence=false): ElementPair: {element.ToString()}, PairFreqs: {elementFreqA:F2}, {elementFreqB:F2}, Harmonic: {harmonic:F2}" )); }
             // Element segments follow the eleven note segments. notesValue 0 writes _segments[11]
             // and notesValue 6 writes _segments[17], the last of the 18 slots.

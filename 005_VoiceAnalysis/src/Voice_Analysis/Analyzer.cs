@@ -20,7 +20,7 @@ namespace Voice_Analysis {
 
 		private AnalysisProgressDelegate callback;
 		private bool cancelled;
-		private AnalysisAverageSet analysisMax;
+		private AnalysisAverageSet analysisAverage;
 		private OctaveMap octaveMap;
 		private AnalysisTimeSet analysisTime;
 		float[] top20;
@@ -642,20 +642,20 @@ namespace Voice_Analysis {
 			string mixedFile = Path.Combine(tempDir2, justFilename + ".mix");
 
 			// The array of actual file paths for *.wav
-			var fileArr2 = this.segments
+			var mixedSegments = this.segments
 				.Select(s => Path.Combine(tempDir2, Path.ChangeExtension(s, ".wav")))
 				.Where(File.Exists)
 				.ToArray();
 
-			if (fileArr2.Length == 0) {
+			if (mixedSegments.Length == 0) {
 				return;
 			}
 
 			// Combine them into mixedFile
-			ArrayExtension.CombineWavFiles(fileArr2, mixedFile);
+			ArrayExtension.CombineWavFiles(mixedSegments, mixedFile);
 
 			// Deletion failures are ignored so that one locked file does not stop the rest.
-			foreach (var wavToDelete in fileArr2) {
+			foreach (var wavToDelete in mixedSegments) {
 				try {
 					File.Delete(wavToDelete);
 				}
@@ -678,7 +678,6 @@ namespace Voice_Analysis {
 			// This shit is imprinted       
 			double samples = 441000;
 			Note[] orderedNotes = OctaveMap.OrderByIntensity();
-			float factor = 3 / OctaveMap.Notes[0, 0].Frequency;
 			FrequencyGenerator.Waveform toneWave = FrequencyGenerator.Waveform.Sine;
 			FrequencyGenerator.Waveform monauralWave = FrequencyGenerator.Waveform.Source;
 
@@ -698,7 +697,7 @@ namespace Voice_Analysis {
 		/// </summary>
 		public void DoOctavesFirstThree() {
 			// Get the top notes samples
-			float[] top3 = analysisMax.GetTopN(3);
+			float[] top3 = analysisAverage.GetTopN(3);
 			int samples = 44100 * 40; // 40 seconds
 			FrequencyGenerator.Waveform toneWave = FrequencyGenerator.Waveform.Sine;
 			FrequencyGenerator.Waveform monauralWave = FrequencyGenerator.Waveform.Source;
@@ -727,7 +726,6 @@ namespace Voice_Analysis {
 			// This shit is imprinted       
 			double samples = octaveLength * 44100; // 44100 = 1 second
 			Note[] orderedNotes = OctaveMap.OrderByIntensity();
-			float factor = 3 / OctaveMap.Notes[0, 0].Frequency;
 			FrequencyGenerator.Waveform toneWave = FrequencyGenerator.Waveform.Sine;
 			FrequencyGenerator.Waveform monauralWave = FrequencyGenerator.Waveform.Source;
 
@@ -850,7 +848,7 @@ namespace Voice_Analysis {
 			}
 
 			// do a local analysis
-			analysisMax = new AnalysisAverageSet(
+			analysisAverage = new AnalysisAverageSet(
 				fftBufferSize,
 				fftBufferStep,
 				source);
@@ -886,7 +884,7 @@ namespace Voice_Analysis {
 			octaveMap = new OctaveMap();
 			// The octave map must be loaded before the program is generated below, since every
 			// program orders its notes with OctaveMap.OrderByIntensity.
-			octaveMap.LoadIntensities(analysisMax.result);
+			octaveMap.LoadIntensities(analysisAverage.result);
 
 			//linogram generation
 			if (callback != null) {
@@ -913,7 +911,7 @@ namespace Voice_Analysis {
 				return;
 			}
 
-			linogram = new LinogramBitmap(analysisMax);
+			linogram = new LinogramBitmap(analysisAverage);
 			linogram.DrawLinogram();
 
 			//sonogram generation
@@ -951,7 +949,7 @@ namespace Voice_Analysis {
 		/// values.
 		/// </summary>
 		public void DoReset(Stream source) {
-			analysisMax = new AnalysisAverageSet(
+			analysisAverage = new AnalysisAverageSet(
 				fftBufferSize,
 				fftBufferStep,
 				source);
@@ -974,9 +972,9 @@ namespace Voice_Analysis {
 			set { octaveMap = value; }
 		}
 
-		public AnalysisAverageSet AnalysisMax {
-			get { return analysisMax; }
-			set { analysisMax = value; }
+		public AnalysisAverageSet AnalysisAverage {
+			get { return analysisAverage; }
+			set { analysisAverage = value; }
 		}
 
 		/// <summary>

@@ -88,11 +88,11 @@ namespace VoiceAnalyzerApplication.Frameworks
                             int samplesRead;
                             while ((samplesRead = readerBackground.Read(backgroundBuffer, 0, bufferSize)) > 0)
                             {
-                                int foreBytesRead = readerForeground.Read(foregroundBuffer, 0, samplesRead);
+                                int foreSamplesRead = readerForeground.Read(foregroundBuffer, 0, samplesRead);
 
                                 int lastNonSilenceSampleIndex = DetectNonSilenceLength(backgroundBuffer, samplesRead);
 
-                                for (int i = 0; (i < lastNonSilenceSampleIndex && i < foreBytesRead); i++)
+                                for (int i = 0; (i < lastNonSilenceSampleIndex && i < foreSamplesRead); i++)
                                 {
                                     backgroundBuffer[i] += foregroundBuffer[i] * 0.5f;
                                 }
