@@ -107,8 +107,8 @@ namespace Voice_Analysis
         /// </summary>
         public static DialogResult ShowQuestion(string message, String cancelCaption, String okCaption)
         {
-            OkCancelDialog dialog2 = new OkCancelDialog(message, cancelCaption, okCaption);
-            return dialog2.ShowDialog();
+            OkCancelDialog dialog = new OkCancelDialog(message, cancelCaption, okCaption);
+            return dialog.ShowDialog();
         }
         #endregion
 
@@ -124,12 +124,12 @@ namespace Voice_Analysis
             // one. Title and Performers both receive the same name.
             try
             {
-                using (var file2 = TagLib.File.Create(filePath))
+                using (var file = TagLib.File.Create(filePath))
                 {
-                    TagLib.Tag tag = file2.GetTag(TagLib.TagTypes.RiffInfo, true);
+                    TagLib.Tag tag = file.GetTag(TagLib.TagTypes.RiffInfo, true);
                     tag.Title = artistName;
                     tag.Performers = new[] { artistName };  // Artist tag
-                    file2.Save();
+                    file.Save();
                 }
             }
             catch (Exception ex)
@@ -480,12 +480,12 @@ namespace Voice_Analysis
                 return;
             }
 
-            ofd = new SaveFileDialog();
-            ofd.Filter = "MP3 files (*.mp3)|*.mp3|All files (*.*)|*.*";
-            ofd.InitialDirectory = FileContext.GetDirectoryPath(FileContext.DirectoryContext.Audio);
-            ofd.ShowDialog();
+            saveDialog = new SaveFileDialog();
+            saveDialog.Filter = "MP3 files (*.mp3)|*.mp3|All files (*.*)|*.*";
+            saveDialog.InitialDirectory = FileContext.GetDirectoryPath(FileContext.DirectoryContext.Audio);
+            saveDialog.ShowDialog();
 
-            if (ofd.FileName != string.Empty)
+            if (saveDialog.FileName != string.Empty)
             {
                 // A new progress dialog is created for each save, and its SaveEvent is added to
                 // callback, which the worker reports through.
@@ -543,15 +543,15 @@ namespace Voice_Analysis
                 analyzer.GenerateAudioProgram(false);
 
                 bool converted = true;
-                var target = ofd.FileName;
+                var target = saveDialog.FileName;
                 var fileName = Path.GetFileName(target);
                 var directory = Path.GetDirectoryName(target);
                 if (Settings1.Default.WaveformGenerationMode == (int)Enums.WaveformMode.Normal)
                 {
                     ProgressCallback?.Invoke(70);
-                    String FileName = FrequencyAnalyzer._filename;
-                    string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFile(FileName));
-                    string fmixFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToMixFile(FileName));
+                    String programFileName = FrequencyAnalyzer._filename;
+                    string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFile(programFileName));
+                    string fmixFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToMixFile(programFileName));
                     // The mask is the first item's FilePath. A missing MaskDef, an empty item list
                     // or a null path all count as "None", and the ToLower comparison makes "None"
                     // and "none" equal.
@@ -563,7 +563,7 @@ namespace Voice_Analysis
                         // In Normal mode the converter is given the analyzer's internal file name,
                         // not the name the user chose. The temporary names come from
                         // ToTemporaryFile and ToMixFile.
-                        await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.MP3, selectedMask, audioSourceForConvert, target, FileName);
+                        await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.MP3, selectedMask, audioSourceForConvert, target, programFileName);
                     }
                     catch (Exception e)
                     {
@@ -593,12 +593,12 @@ namespace Voice_Analysis
                     var selectedMask = (MaskDef?.Items?.FirstOrDefault()?.FilePath ?? "None");
                     var FileName = FrequencyAnalyzer._filename;
                     string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFilename(FileName));
-                    var fkeepaudioflag = PrepareTempFileForNonStandardModes(selectedMask, target);
+                    var audioSourceForConvert = PrepareTempFileForNonStandardModes(selectedMask, target);
                     try
                     {
                         // In other modes the converter is given the chosen target's file name. The
                         // temporary names come from ToTemporaryFilename and ToMixFilename.
-                        await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.MP3, selectedMask, fkeepaudioflag, target, fileName);
+                        await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.MP3, selectedMask, audioSourceForConvert, target, fileName);
                     }
                     catch (Exception e)
                     {
@@ -610,8 +610,8 @@ namespace Voice_Analysis
                         // Clean up temporary files
                         try
                         {
-                            if (!string.IsNullOrEmpty(fkeepaudioflag) && File.Exists(fkeepaudioflag))
-                                File.Delete(fkeepaudioflag);
+                            if (!string.IsNullOrEmpty(audioSourceForConvert) && File.Exists(audioSourceForConvert))
+                                File.Delete(audioSourceForConvert);
 
                             if (!string.IsNullOrEmpty(ftmpFile) && File.Exists(ftmpFile))
                                 File.Delete(ftmpFile);
@@ -908,12 +908,12 @@ namespace Voice_Analysis
                 return;
             }
 
-            ofd = new SaveFileDialog();
-            ofd.Filter = Settings1.Default.OpenWAVFilter;
-            ofd.InitialDirectory = FileContext.GetDirectoryPath(FileContext.DirectoryContext.Audio);
-            ofd.ShowDialog();
+            saveDialog = new SaveFileDialog();
+            saveDialog.Filter = Settings1.Default.OpenWAVFilter;
+            saveDialog.InitialDirectory = FileContext.GetDirectoryPath(FileContext.DirectoryContext.Audio);
+            saveDialog.ShowDialog();
 
-            if (ofd.FileName != string.Empty)
+            if (saveDialog.FileName != string.Empty)
             {
                 fsDialog = new FileSaveProgress();
                 callback += new FileSaveProgressDelegate(fsDialog.SaveEvent);
@@ -976,7 +976,7 @@ namespace Voice_Analysis
             analyzer.GenerateAudioProgram(false);
 
             ProgressCallback?.Invoke(85);
-            var target = ofd.FileName;
+            var target = saveDialog.FileName;
             var fileName = Settings1.Default.WaveformGenerationMode == (int)Enums.WaveformMode.Normal
                           ? FrequencyAnalyzer._filename
                           : Path.GetFileName(target);
@@ -1049,21 +1049,21 @@ namespace Voice_Analysis
             analyzer.GenerateAudioProgram(false);
 
             bool converted = true;
-            var target = ofd.FileName;
+            var target = saveDialog.FileName;
             var directory = Path.GetDirectoryName(target);
             var fileName = Path.GetFileName(target);
             if (Settings1.Default.WaveformGenerationMode == (int)Enums.WaveformMode.Normal)
             {
                 ProgressCallback?.Invoke(85);
-                var fileName2 = FrequencyAnalyzer._filename;
+                var programFileName = FrequencyAnalyzer._filename;
                 var selectedMask = (MaskDef?.Items?.FirstOrDefault()?.FilePath ?? "None");
-                string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFile(fileName2));
-                string fmixFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToMixFile(fileName2));
+                string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFile(programFileName));
+                string fmixFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToMixFile(programFileName));
                 var audioSourceForConvert = (selectedMask.ToLower() == "none") ? ftmpFile : fmixFile;
 
                 try
                 {
-                    await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName2);
+                    await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, programFileName);
                 }
                 catch (Exception e)
                 {
@@ -1088,12 +1088,12 @@ namespace Voice_Analysis
             {
                 ProgressCallback?.Invoke(85);
                 var selectedMask = (MaskDef?.Items?.FirstOrDefault()?.FilePath ?? "None");
-                var fileName2 = FrequencyAnalyzer._filename;
-                string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFilename(fileName2));
-                var fkeepaudioflag = PrepareTempFileForNonStandardModes(selectedMask, target);
+                var programFileName = FrequencyAnalyzer._filename;
+                string ftmpFile = Path.Combine(StringExtensions.GetTempFilePath(""), StringExtensions.ToTemporaryFilename(programFileName));
+                var audioSourceForConvert = PrepareTempFileForNonStandardModes(selectedMask, target);
                 try
                 {
-                    await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, fkeepaudioflag, target, fileName);
+                    await RunConversionDemoAsync(AudioProcessor.AudioGenerationMode.WAV, selectedMask, audioSourceForConvert, target, fileName);
                 }
                 catch (Exception e)
                 {
@@ -1105,8 +1105,8 @@ namespace Voice_Analysis
                     // Clean up temporary files
                     try
                     {
-                        if (!string.IsNullOrEmpty(fkeepaudioflag) && File.Exists(fkeepaudioflag))
-                            File.Delete(fkeepaudioflag);
+                        if (!string.IsNullOrEmpty(audioSourceForConvert) && File.Exists(audioSourceForConvert))
+                            File.Delete(audioSourceForConvert);
 
                         if (!string.IsNullOrEmpty(ftmpFile) && File.Exists(ftmpFile))
                             File.Delete(ftmpFile);
@@ -1543,7 +1543,7 @@ namespace Voice_Analysis
             unchecked
             {
 
-                uint useVolume = (uint)1932686130;
+                uint useVolume = 1932686130;
                 NativeMethods.WaveOutSetVolume(IntPtr.Zero, useVolume);
             }
         }
@@ -1757,14 +1757,12 @@ namespace Voice_Analysis
                                 Analyzer.AudioMaskStream = new DualFrequencyStream(Analyzer.MaskStream, Analyzer.CurrentAudioProgram, maskVolume);
                             }
 
-                            DualFrequencyStream ms2 = Analyzer.AudioMaskStream;
-
                             // The quick mask is played as raw 16-bit stereo through a new WaveOut
                             // each time a matching mask is found.
                             WaveFormat format = new WaveFormat(44100, 16, 2);
                             waveOut?.Dispose();
                             waveOut = new WaveOut();
-                            RawSourceWaveStream outputStream = new RawSourceWaveStream(ms2, format);
+                            RawSourceWaveStream outputStream = new RawSourceWaveStream(Analyzer.AudioMaskStream, format);
                             waveOut.Init(outputStream);
                             waveOut.Play();
                         }
@@ -1875,13 +1873,13 @@ namespace Voice_Analysis
                 // File.Open does not create directories, so this folder must already exist.
                 string tempFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), company);
 
-                string binaryFolder = Path.Combine(tempFolder, "toneFile.wav");
+                string toneFile = Path.Combine(tempFolder, "toneFile.wav");
 
                 string tempDestFileName = Path.Combine(tempFolder, "toneFile.mix");
 
                 string mergedFilePath = Path.Combine(tempFolder, "merged.mp3");
 
-                using (Stream fDest2 = File.Open(binaryFolder, FileMode.Create, FileAccess.Write))
+                using (Stream fDest2 = File.Open(toneFile, FileMode.Create, FileAccess.Write))
                 {
                     using (var writer = new WaveFileWriter(fDest2, new WaveFormat(44100, 16, 2)))
                     {
@@ -1937,7 +1935,7 @@ namespace Voice_Analysis
                 // returns only after that dialog closes.
                 Thread t = new Thread(new ThreadStart(delegate ()
                 {
-                    DoMixingJob(mixfile, binaryFolder, tempDestFileName, location);
+                    DoMixingJob(mixfile, toneFile, tempDestFileName, location);
                 }));
                 t.Start();
                 fsDialog.ShowDialog();
@@ -1966,9 +1964,8 @@ namespace Voice_Analysis
 
                         // Every mask item path has to be an MP3, because Mp3FileReader is used for
                         // all of them.
-                        using (Stream fileStream = new Mp3FileReader(filePath))
+                        using (Mp3FileReader reader = new Mp3FileReader(filePath))
                         {
-                            Mp3FileReader reader = (Mp3FileReader)fileStream;
                             // The ID3v2 tag is copied only while the output is still empty, which
                             // means it comes from the first readable file only. The tags of later
                             // files are dropped.
@@ -2003,15 +2000,15 @@ namespace Voice_Analysis
                 arg.Status = FileSaveStatus.Saving;
                 if (!string.IsNullOrEmpty(mixfile))
                 {
-                    using (var file = new Mp3FileReader(mixfile))
-                    using (var file2 = new WaveFileReader(toneFile))
+                    using (var mixReader = new Mp3FileReader(mixfile))
+                    using (var toneReader = new WaveFileReader(toneFile))
                     using (var mixer = new WaveMixerStream32 { AutoStop = true })
-                    using (var tonesOffsetted = new WaveOffsetStream(file2, TimeSpan.Zero, TimeSpan.Zero, file2.TotalTime))
+                    using (var tonesOffsetted = new WaveOffsetStream(toneReader, TimeSpan.Zero, TimeSpan.Zero, toneReader.TotalTime))
                     {
                         // Both inputs are scaled to 0.45 before they are summed. Two full-scale
                         // peaks then add up to 0.9, so the 16-bit conversion below stays under
                         // full scale.
-                        using (var mix = new WaveChannel32(file) { PadWithZeroes = false, Volume = 0.45f })
+                        using (var mix = new WaveChannel32(mixReader) { PadWithZeroes = false, Volume = 0.45f })
                         using (var tones = new WaveChannel32(tonesOffsetted) { PadWithZeroes = false, Volume = 0.45f })
                         {
                             // WaveMixerStream32 requires all of its inputs to share one format.
@@ -2685,7 +2682,7 @@ namespace Voice_Analysis
         private static bool bSaveMini = false;
         private static System.Drawing.Printing.PrintDocument document;
 
-        private static SaveFileDialog ofd = null;
+        private static SaveFileDialog saveDialog = null;
         private static string destName = "";
         public static IWavePlayer waveoutDevice;
         public static WaveStream mainOutputStream;
