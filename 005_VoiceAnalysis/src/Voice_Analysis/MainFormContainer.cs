@@ -229,7 +229,7 @@ namespace Voice_Analysis
             _combo.Items.AddRange(VAApplication.MaskDB.Masks);
         }
 
-        private delegate void UpdateAanlysisDelgate();
+        private delegate void UpdateAnalysisDelegate();
         /// <summary>
         /// This handler is subscribed to VAApplication.AnalysisChanged. Invoke runs both calls on
         /// the control's UI thread and waits for them. The preview is invalidated before Refresh,
@@ -239,8 +239,8 @@ namespace Voice_Analysis
         {
             try
             {
-                this.analysisControl1.Invoke(new UpdateAanlysisDelgate(analysisControl1.InvalidatePreview));
-                this.analysisControl1.Invoke(new UpdateAanlysisDelgate(analysisControl1.Refresh));
+                this.analysisControl1.Invoke(new UpdateAnalysisDelegate(analysisControl1.InvalidatePreview));
+                this.analysisControl1.Invoke(new UpdateAnalysisDelegate(analysisControl1.Refresh));
             }
             catch (Exception)
             {

@@ -1,4 +1,9 @@
+using System;
 using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
 namespace Voice_Analysis;
@@ -34,84 +39,84 @@ public class Sonogram : XtraUserControl
 	private void InitializeComponent()
 	{
 		SuspendLayout();
-		base.Name = "Sonogram";
-		base.Size = new System.Drawing.Size(667, 194);
-		Load += new System.EventHandler(Sonogram_Load);
+		Name = "Sonogram";
+		Size = new Size(667, 194);
+		Load += new EventHandler(Sonogram_Load);
 		ResumeLayout(false);
 	}
 
-	private void Sonogram_Load(object sender, System.EventArgs e)
+	private void Sonogram_Load(object sender, EventArgs e)
 	{
 	}
 
-	private void DrawYAxis(System.Windows.Forms.PaintEventArgs e)
+	private void DrawYAxis(PaintEventArgs e)
 	{
-		System.Drawing.SizeF sizeF = e.Graphics.MeasureString("1", Settings1.Default.DisplayAxisFont);
-		System.Drawing.Point point = new System.Drawing.Point(46, 0);
-		System.Drawing.Point point2 = new System.Drawing.Point(46, drawHeight - 24);
-		System.Drawing.Point point3 = new System.Drawing.Point(42, point.Y);
-		System.Drawing.Point point4 = new System.Drawing.Point(46, point.Y);
-		System.Drawing.Point point5 = new System.Drawing.Point(0, 0);
+		SizeF labelSize = e.Graphics.MeasureString("1", Settings1.Default.DisplayAxisFont);
+		Point axisTop = new Point(46, 0);
+		Point axisBottom = new Point(46, drawHeight - 24);
+		Point tickStart = new Point(42, axisTop.Y);
+		Point tickEnd = new Point(46, axisTop.Y);
+		Point labelPosition = new Point(0, 0);
 		// The scale has 22 steps of 1 kHz, from 22 kHz at the top down to 0. Integer division, so a
 		// 194 px control gives (170 - 0) / 22 = 7 px per step.
-		int num = (point2.Y - point.Y) / 22;
-		double num2 = System.Math.Round(1000.0);
-		double num3 = 22000.0;
-		double num4 = num3;
-		e.Graphics.DrawString((num4 / 1000.0) + " Khz", Settings1.Default.DisplayAxisFont, System.Drawing.Brushes.Black, point5);
+		int step = (axisBottom.Y - axisTop.Y) / 22;
+		double frequencyStep = Math.Round(1000.0);
+		double frequency = 22000.0;
+		double kilohertz = frequency;
+		e.Graphics.DrawString((kilohertz / 1000.0) + " Khz", Settings1.Default.DisplayAxisFont, Brushes.Black, labelPosition);
 		// This runs after the first label is drawn at y = 0. It lifts the later labels by half a
 		// text height so they sit centred on their ticks.
-		point5.Y -= (int)(sizeF.Height / 2f);
-		e.Graphics.DrawLine(System.Drawing.Pens.Black, point, point2);
-		while (num3 > 0.0)
+		labelPosition.Y -= (int)(labelSize.Height / 2f);
+		e.Graphics.DrawLine(Pens.Black, axisTop, axisBottom);
+		while (frequency > 0.0)
 		{
-			point3.Y += num;
-			point4.Y += num;
-			point5.Y += num;
-			num3 -= num2;
-			num4 = System.Math.Round(num3 / 1000.0, 1);
-			e.Graphics.DrawString(num4 + " Khz", Settings1.Default.DisplayAxisFont, System.Drawing.Brushes.Black, point5);
-			e.Graphics.DrawLine(System.Drawing.Pens.Black, point3, point4);
+			tickStart.Y += step;
+			tickEnd.Y += step;
+			labelPosition.Y += step;
+			frequency -= frequencyStep;
+			kilohertz = Math.Round(frequency / 1000.0, 1);
+			e.Graphics.DrawString(kilohertz + " Khz", Settings1.Default.DisplayAxisFont, Brushes.Black, labelPosition);
+			e.Graphics.DrawLine(Pens.Black, tickStart, tickEnd);
 		}
 	}
 
-	private void DrawXAxis(System.Windows.Forms.PaintEventArgs e)
+	private void DrawXAxis(PaintEventArgs e)
 	{
-		System.Drawing.Point point = new System.Drawing.Point(48, drawHeight - 20);
-		System.Drawing.Point point2 = new System.Drawing.Point(drawWidth - 48, drawHeight - 20);
-		System.Drawing.Point point3 = new System.Drawing.Point(48, point2.Y);
-		System.Drawing.Point point4 = new System.Drawing.Point(48, point2.Y + 4);
-		int num = (point2.X - point.X) / 10;
+		Point axisStart = new Point(48, drawHeight - 20);
+		Point axisEnd = new Point(drawWidth - 48, drawHeight - 20);
+		Point tickStart = new Point(48, axisEnd.Y);
+		Point tickEnd = new Point(48, axisEnd.Y + 4);
+		int step = (axisEnd.X - axisStart.X) / 10;
 		// Each of the 10 intervals adds AudioSampleSize / 20 seconds, rounded to one decimal. For
 		// example, 60 gives 3, 6, 9 sec and so on.
-		double num2 = System.Math.Round((double)Settings1.Default.AudioSampleSize / 20.0, 1);
-		double num3 = 0.0;
-		e.Graphics.DrawLine(System.Drawing.Pens.Black, point, point2);
-		while (point3.X + num <= point2.X)
+		double secondsStep = Math.Round(Settings1.Default.AudioSampleSize / 20.0, 1);
+		double seconds = 0.0;
+		e.Graphics.DrawLine(Pens.Black, axisStart, axisEnd);
+		while (tickStart.X + step <= axisEnd.X)
 		{
-			point3.X += num;
-			point4.X += num;
-			num3 += num2;
-			e.Graphics.DrawLine(System.Drawing.Pens.Black, point3, point4);
-			e.Graphics.DrawString(num3 + " sec", Settings1.Default.DisplayAxisFont, System.Drawing.Brushes.Black, point4);
+			tickStart.X += step;
+			tickEnd.X += step;
+			seconds += secondsStep;
+			e.Graphics.DrawLine(Pens.Black, tickStart, tickEnd);
+			e.Graphics.DrawString(seconds + " sec", Settings1.Default.DisplayAxisFont, Brushes.Black, tickEnd);
 		}
 	}
 
-	public static void DrawSonogram(System.Drawing.Graphics gfx, System.Drawing.Rectangle rect)
+	public static void DrawSonogram(Graphics gfx, Rectangle rect)
 	{
 	}
 
-	protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+	protected override void OnPaint(PaintEventArgs e)
 	{
 		base.OnPaint(e);
 		// Nothing is drawn, axes included, in the designer or before the analyzer has a buffer.
-		if (!base.DesignMode && VAApplication.Analyzer != null && VAApplication.Analyzer.Sonogram != null && VAApplication.Analyzer.Sonogram.DoubleBuffer != null)
+		if (!DesignMode && VAApplication.Analyzer != null && VAApplication.Analyzer.Sonogram != null && VAApplication.Analyzer.Sonogram.DoubleBuffer != null)
 		{
 			// ToBitmap sets the size of its bitmap instead of the control's.
 			if (!toBitmap)
 			{
-				drawHeight = base.Height;
-				drawWidth = base.Width;
+				drawHeight = Height;
+				drawWidth = Width;
 			}
 			// The 48 px left and 24 px bottom margins leave room for the axis labels.
 			e.Graphics.DrawImage(VAApplication.Analyzer.Sonogram.DoubleBuffer, 48, 0, drawWidth - 60, drawHeight - 24);
@@ -120,27 +125,27 @@ public class Sonogram : XtraUserControl
 		}
 	}
 
-	public System.Drawing.Bitmap ToBitmap(System.Drawing.Rectangle rect)
+	public Bitmap ToBitmap(Rectangle rect)
 	{
 		return ToBitmap(rect.Width, rect.Height);
 	}
 
-	public System.Drawing.Bitmap ToBitmap(int width, int height)
+	public Bitmap ToBitmap(int width, int height)
 	{
-		System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height);
+		Bitmap bitmap = new Bitmap(width, height);
 		drawHeight = height;
 		drawWidth = width;
 		// Renders through the normal paint path onto the bitmap.
-		using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+		using (Graphics graphics = Graphics.FromImage(bitmap))
 		{
-			System.Windows.Forms.PaintEventArgs e = new System.Windows.Forms.PaintEventArgs(graphics, new System.Drawing.Rectangle(0, 0, width, height));
+			PaintEventArgs e = new PaintEventArgs(graphics, new Rectangle(0, 0, width, height));
 			toBitmap = true;
 			OnPaint(e);
 			toBitmap = false;
 		}
 		// The same file is overwritten on every call.
-		string path = global::System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "SONOGRAM.BMP");
-		bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
+		string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SONOGRAM.BMP");
+		bitmap.Save(path, ImageFormat.Bmp);
 		return bitmap;
 	}
 }
