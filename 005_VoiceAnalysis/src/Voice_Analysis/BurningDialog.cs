@@ -293,7 +293,7 @@ namespace Voice_Analysis
 				// Invoke runs BurnProgress on the UI thread and blocks the calling thread until it
 				// returns. Once the form is closed and disposed Invoke throws, and the empty catch
 				// drops such late reports.
-				base.Invoke(new Burner.BurnProgress(BurnProgress), state, args);
+				Invoke(new Burner.BurnProgress(BurnProgress), state, args);
 			}
 			catch
 			{
@@ -306,7 +306,7 @@ namespace Voice_Analysis
 			// Otherwise Position is Completed/Total as a percentage, e.g. 350 of 700 gives 50.
 			if (!inFake)
 			{
-				progressBarControl1.Position = (int)(((float)args.Completed / (float)args.Total) * 100.0f);
+				progressBarControl1.Position = (int)(((float)args.Completed / args.Total) * 100.0f);
 			}
 
 			switch (state)
@@ -430,7 +430,7 @@ namespace Voice_Analysis
 			if (e.Button == MouseButtons.Left)
 			{
 				ReleaseCapture();
-				SendMessage(base.Handle, WM_NCLBUTTONDOWN, 2, 0);
+				SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
 			}
 		}
 

@@ -125,9 +125,7 @@ namespace Voice_Analysis
         public void SampleDelegate(Sampler sender, SampleProgressEventArgs e)
         {
             // The sampler reports the share of the recording or playback done as Percentage.
-            double percentComplete = e.Percentage;
-
-            progressBarControl1.Position = (int)percentComplete; //Setting progress bar position to be on a scale of 0 to 100.
+            progressBarControl1.Position = e.Percentage; //Setting progress bar position to be on a scale of 0 to 100.
             this.progressBarControl1.Refresh();
 
             // Completed restores the idle button state. Stop is disabled because there is nothing

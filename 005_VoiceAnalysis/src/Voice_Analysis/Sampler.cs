@@ -19,8 +19,8 @@ namespace Voice_Analysis
         private Timer timer;
         private Timer progressUpdateTimer;
         private DateTime recordingStartTime;
-        private int samplesToTake;
-        private int samplesTaken;
+        private int bytesToTake;
+        private int bytesTaken;
         private int seconds;
 
         public delegate void SampleEventDelegate(Sampler sender, SampleProgressEventArgs e);
@@ -63,12 +63,11 @@ namespace Voice_Analysis
             };
 
             waveIn.DataAvailable += WaveIn_DataAvailable;
-            // Counts bytes, not samples, and samplesTaken also adds bytes. BlockAlign is 4 for
-            // 16-bit stereo, so 20 s gives 44100 * 4 * 20 = 3,528,000 bytes.
-            samplesToTake = waveIn.WaveFormat.SampleRate * waveIn.WaveFormat.BlockAlign * seconds;
-            samplesTaken = 0;
+            // BlockAlign is 4 for 16-bit stereo, so 20 s gives 44100 * 4 * 20 = 3,528,000 bytes.
+            bytesToTake = waveIn.WaveFormat.SampleRate * waveIn.WaveFormat.BlockAlign * seconds;
+            bytesTaken = 0;
 
-            progress = new SampleProgressEventArgs(0, samplesToTake, SampleStatus.InProgress, "Starting");
+            progress = new SampleProgressEventArgs(0, bytesToTake, SampleStatus.InProgress, "Starting");
             progress.CurrentMode = currentMode;
             feedback?.Invoke(this, progress);
 
@@ -168,7 +167,7 @@ namespace Voice_Analysis
 
         private void WaveIn_DataAvailable(object sender, WaveInEventArgs e)
         {
-            samplesTaken += e.BytesRecorded;
+            bytesTaken += e.BytesRecorded;
             VAApplication.CurrentSample.Write(e.Buffer, 0, e.BytesRecorded);
         }
 
@@ -205,12 +204,12 @@ namespace Voice_Analysis
                 if (percentage >= 100)
                 {
                     progressUpdateTimer.Change(-1, -1);  // Stop the process progress updates
-                    progress.Status = currentMode == SamplerMode.Recording ? SampleStatus.Completed : SampleStatus.Completed;  // Mark process as complete
+                    progress.Status = SampleStatus.Completed;  // Mark process as complete
                     progress.StatusString = "Completed";  // Update the status message directly in FormSample
                 }
                 else
                 {
-                    progress.Status = currentMode == SamplerMode.Recording ? SampleStatus.InProgress : SampleStatus.InProgress;  // Track progress
+                    progress.Status = SampleStatus.InProgress;  // Track progress
                 }
                 progress.Percentage = (int)percentage;  // Assign the process percentage
 
