@@ -10,12 +10,12 @@ namespace Extensions
     {
         internal static IEnumerable<string> GetSegmentsPath(this string[] array)
         {
-            var _tempFilename = new List<string>();
+            var segmentPaths = new List<string>();
             foreach (var item in array)
             {
-                _tempFilename.Add(Path.Combine(StringExtensions.GetTempFilePath(""), item));
+                segmentPaths.Add(Path.Combine(StringExtensions.GetTempFilePath(""), item));
             }
-            return _tempFilename;
+            return segmentPaths;
         }
         public static void CombineWavFiles(this IEnumerable<string> segmentPaths, string toTempFilepath)
         {

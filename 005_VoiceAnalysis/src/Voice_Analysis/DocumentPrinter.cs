@@ -120,8 +120,6 @@ namespace Voice_Analysis
             e.Graphics.DrawImage(VAApplication.Analyzer.Sonogram.DoubleBuffer, dest);
 
             e.HasMorePages = true;
-
-            e.HasMorePages = true;
             currentPage = PrintPageType.Elements;
         }
 

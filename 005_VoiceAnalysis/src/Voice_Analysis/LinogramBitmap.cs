@@ -79,20 +79,20 @@ namespace Voice_Analysis
             {
                 // A value of 1 reaches the top; 0.5 on a 1080-pixel screen puts the column top at
                 // y = 540.
-                float vertX = source.result[i] * height;
-                float pieceOf = height - vertX;
+                float columnHeight = source.result[i] * height;
+                float columnTop = height - columnHeight;
                 // A value of 0 has no column to fill, and a gradient needs two distinct points.
-                if (vertX > 0)
+                if (columnHeight > 0)
                 {
-                    fillBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new PointF(i, height), new PointF(i, pieceOf), Color.LightBlue, Color.Blue);
+                    fillBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new PointF(i, height), new PointF(i, columnTop), Color.LightBlue, Color.Blue);
                     fillPen?.Dispose();
                     fillPen = new Pen(fillBrush, 1);
-                    gfx.DrawLine(fillPen, i, height, i, pieceOf);
+                    gfx.DrawLine(fillPen, i, height, i, columnTop);
                     fillBrush.Dispose();
                 }
                 // pixelLast is reassigned inside the call, so each outline segment starts where
                 // the previous one ended, beginning at the bottom-left corner.
-                gfx.DrawLine(pixelPen, pixelLast, pixelLast = new Point(i, (int)pieceOf));
+                gfx.DrawLine(pixelPen, pixelLast, pixelLast = new Point(i, (int)columnTop));
             }
             bitmapDone = true;
             gfx.Dispose();

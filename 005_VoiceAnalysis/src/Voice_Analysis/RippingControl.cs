@@ -251,7 +251,7 @@ namespace Voice_Analysis
 
                 CDTrack track = childNode.Tag as CDTrack ;
 
-                if( track != null && track.Length > ((uint)(0)) && track.IsAudio )
+                if( track != null && track.Length > 0 && track.IsAudio )
                 {
                     string fileName ;
                         fileName = string.Format( "{0} Track {1}.mp3", basename, track.TrackNumber.ToString() );

@@ -12,7 +12,7 @@ namespace Voice_Analysis
 {
     public class SavedAudioProgramsControl : XtraUserControl
     {
-        private Label filterTextBox;
+        private Label filterLabel;
         internal ListView listView;
         private Panel headerPanel;
         private Panel footerPanel;
@@ -148,7 +148,7 @@ namespace Voice_Analysis
             openButton.Location = new Point(openButton.Left + 5, stopButton.Top);
             footerPanel.Controls.Add(buttonPanel);
 
-            filterTextBox = new Label
+            filterLabel = new Label
             {
                 Text = "Filter",
                 Location = new System.Drawing.Point(10, 5),
@@ -161,8 +161,8 @@ namespace Voice_Analysis
             showVowelsCheckBox = new CheckBox
             {
                 Text = "Show Vowels",
-                Location = new System.Drawing.Point(filterTextBox.Right + 10,
-                    filterTextBox.Top),
+                Location = new System.Drawing.Point(filterLabel.Right + 10,
+                    filterLabel.Top),
                 Width = 120,
                 Checked = true
             };
@@ -171,7 +171,7 @@ namespace Voice_Analysis
             {
                 Text = "Show Affirmations",
                 Location = new System.Drawing.Point(showVowelsCheckBox.Right + 10,
-                    filterTextBox.Top),
+                    filterLabel.Top),
                 Width = 150,
                 Checked = true
             };
@@ -180,7 +180,7 @@ namespace Voice_Analysis
             {
                 Text = "Show Audio Programs",
                 Location = new System.Drawing.Point(showAffirmationsCheckBox.Right + 10,
-                    filterTextBox.Top),
+                    filterLabel.Top),
                 Width = 160,
                 Checked = true
             };
@@ -189,7 +189,7 @@ namespace Voice_Analysis
             {
                 Text = "Show Imprinting Programs",
                 Location = new System.Drawing.Point(showAudioProgramsCheckBox.Right + 10,
-                    filterTextBox.Top),
+                    filterLabel.Top),
                 Width = 180,
                 Checked = true
             };
@@ -245,7 +245,7 @@ namespace Voice_Analysis
                 e.DrawDefault = true;
             };
 
-            headerPanel.Controls.Add(filterTextBox);
+            headerPanel.Controls.Add(filterLabel);
             headerPanel.Controls.Add(showVowelsCheckBox);
             headerPanel.Controls.Add(showAffirmationsCheckBox);
             headerPanel.Controls.Add(showAudioProgramsCheckBox);

@@ -38,7 +38,7 @@ namespace Voice_Analysis
             byte[] vars = Conversion.ToBytes(intVol);
             // Keeps only the word built from bytes 2 and 3 of the packed value, so the slider
             // follows one channel. Byte 3 is the high byte, and the word is unsigned, 0 to 65535.
-            return (uint)(ushort)Conversion.ToShort(vars[3], vars[2]);            
+            return (ushort)Conversion.ToShort(vars[3], vars[2]);            
         }
 
         void SetVolume()
