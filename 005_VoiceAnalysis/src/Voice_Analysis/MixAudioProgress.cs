@@ -1,6 +1,6 @@
 namespace Voice_Analysis
 {
-	public class MixAudioProgress : global::DevExpress.XtraEditors.XtraForm
+	public class MixAudioProgress : DevExpress.XtraEditors.XtraForm
 	{
 		public const int WM_NCLBUTTONDOWN = 161;
 
@@ -8,27 +8,27 @@ namespace Voice_Analysis
 
 		public bool cancelled;
 
-		private global::DevExpress.LookAndFeel.DefaultLookAndFeel defaultLookAndFeel1;
+		private DevExpress.LookAndFeel.DefaultLookAndFeel defaultLookAndFeel1;
 
-		private global::System.ComponentModel.IContainer components;
+		private System.ComponentModel.IContainer components;
 
-		private global::System.Windows.Forms.PictureBox FlickerLight;
+		private System.Windows.Forms.PictureBox FlickerLight;
 
-		public global::DevExpress.XtraEditors.ProgressBarControl progressBarControl1;
+		public DevExpress.XtraEditors.ProgressBarControl progressBarControl1;
 
-		private global::DevExpress.XtraEditors.GroupControl groupControl1;
+		private DevExpress.XtraEditors.GroupControl groupControl1;
 
-		private global::System.Windows.Forms.Label StatusLabel;
+		private System.Windows.Forms.Label StatusLabel;
 
-		private global::DevExpress.XtraEditors.PictureEdit pictureEdit1;
+		private DevExpress.XtraEditors.PictureEdit pictureEdit1;
 
-		private global::DevExpress.Utils.DefaultToolTipController defaultToolTipController1;
+		private DevExpress.Utils.DefaultToolTipController defaultToolTipController1;
 
-		private global::DevExpress.XtraEditors.SimpleButton CancelSave;
+		private DevExpress.XtraEditors.SimpleButton CancelSave;
 
-		private global::System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label label1;
 
-		private global::DevExpress.XtraEditors.PanelControl panelControl1;
+		private DevExpress.XtraEditors.PanelControl panelControl1;
 
 		private byte[] imageData = new byte[]
 		{
@@ -998,61 +998,61 @@ namespace Voice_Analysis
 			130
 		};
 
-		[global::System.Runtime.InteropServices.DllImport("user32.dll", CharSet = global::System.Runtime.InteropServices.CharSet.None, ExactSpelling = false, EntryPoint = "SendMessage")]
-		public static extern int SendMessage(nint hWnd, int Msg, int wParam, int lParam);
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		public static extern int SendMessage(System.IntPtr hWnd, int Msg, int wParam, int lParam);
 
-		[global::System.Runtime.InteropServices.DllImport("user32.dll", CharSet = global::System.Runtime.InteropServices.CharSet.None, ExactSpelling = false, EntryPoint = "ReleaseCapture")]
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
 		public static extern bool ReleaseCapture();
 
-		private void MaximizeForm(object sender, global::System.Windows.Forms.MouseEventArgs e)
+		private void MaximizeForm(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if (base.WindowState == global::System.Windows.Forms.FormWindowState.Normal)
+			if (this.WindowState == System.Windows.Forms.FormWindowState.Normal)
 			{
-				base.WindowState = global::System.Windows.Forms.FormWindowState.Maximized;
+				this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
 			}
-			else if (base.WindowState == global::System.Windows.Forms.FormWindowState.Minimized)
+			else if (this.WindowState == System.Windows.Forms.FormWindowState.Minimized)
 			{
-				base.WindowState = global::System.Windows.Forms.FormWindowState.Normal;
+				this.WindowState = System.Windows.Forms.FormWindowState.Normal;
 			}
-			else if (base.WindowState == global::System.Windows.Forms.FormWindowState.Maximized)
+			else if (this.WindowState == System.Windows.Forms.FormWindowState.Maximized)
 			{
-				base.WindowState = global::System.Windows.Forms.FormWindowState.Normal;
+				this.WindowState = System.Windows.Forms.FormWindowState.Normal;
 			}
 		}
 
-		private void CloseForm(object sender, global::System.Windows.Forms.MouseEventArgs e)
+		private void CloseForm(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			base.Close();
+			this.Close();
 		}
 
 		public MixAudioProgress()
 		{
 			this.InitializeComponent();
-			base.StartPosition = global::System.Windows.Forms.FormStartPosition.CenterParent;
-			this.groupControl1.MouseDown += new global::System.Windows.Forms.MouseEventHandler(this.MoveMouseDown);
-			this.pictureEdit1.MouseClick += new global::System.Windows.Forms.MouseEventHandler(this.CloseForm);
-			this.groupControl1.MouseDoubleClick += new global::System.Windows.Forms.MouseEventHandler(this.MaximizeForm);
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.groupControl1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MoveMouseDown);
+			this.pictureEdit1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.CloseForm);
+			this.groupControl1.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.MaximizeForm);
 		}
 
-		private void FormLoad(object sender, global::System.EventArgs e)
+		private void FormLoad(object sender, System.EventArgs e)
 		{
 			VAApplication.analysisFlag.Set();
 		}
 
-		private void MoveMouseDown(object sender, global::System.Windows.Forms.MouseEventArgs e)
+		private void MoveMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if (e.Button == global::System.Windows.Forms.MouseButtons.Left)
+			if (e.Button == System.Windows.Forms.MouseButtons.Left)
 			{
-				MixAudioProgress.ReleaseCapture();
-				MixAudioProgress.SendMessage(base.Handle, 161, 2, 0);
+				ReleaseCapture();
+				SendMessage(this.Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
 			}
 		}
 
 		public void SaveEvent(VAApplication.MixAudioProgressArgs e)
 		{
-			if (base.IsHandleCreated)
+			if (this.IsHandleCreated)
 			{
-				base.Invoke(new VAApplication.MixAudioProgressDelegate(this.SaveDelegate), new object[]
+				this.Invoke(new VAApplication.MixAudioProgressDelegate(this.SaveDelegate), new object[]
 				{
 					e
 				});
@@ -1063,14 +1063,14 @@ namespace Voice_Analysis
 		{
 			if (e.Status == VAApplication.MixAudioStatus.Finished)
 			{
-				base.Close();
+				this.Close();
 			}
 			e.Cancel = this.cancelled;
 			this.progressBarControl1.Position = (int)e.Percent;
 			this.progressBarControl1.Refresh();
 		}
 
-		private void CancelOperation(object sender, global::System.EventArgs e)
+		private void CancelOperation(object sender, System.EventArgs e)
 		{
 			this.label1.Text = Strings.AttemptCancel;
 			this.cancelled = true;
@@ -1087,125 +1087,125 @@ namespace Voice_Analysis
 
 		private void InitializeComponent()
 		{
-			this.components = new global::System.ComponentModel.Container();
-			this.defaultLookAndFeel1 = new global::DevExpress.LookAndFeel.DefaultLookAndFeel(this.components);
-			this.groupControl1 = new global::DevExpress.XtraEditors.GroupControl();
-			this.pictureEdit1 = new global::DevExpress.XtraEditors.PictureEdit();
-			this.defaultToolTipController1 = new global::DevExpress.Utils.DefaultToolTipController(this.components);
-			this.panelControl1 = new global::DevExpress.XtraEditors.PanelControl();
-			this.label1 = new global::System.Windows.Forms.Label();
-			this.CancelSave = new global::DevExpress.XtraEditors.SimpleButton();
-			this.StatusLabel = new global::System.Windows.Forms.Label();
-			this.FlickerLight = new global::System.Windows.Forms.PictureBox();
-			this.progressBarControl1 = new global::DevExpress.XtraEditors.ProgressBarControl();
+			this.components = new System.ComponentModel.Container();
+			this.defaultLookAndFeel1 = new DevExpress.LookAndFeel.DefaultLookAndFeel(this.components);
+			this.groupControl1 = new DevExpress.XtraEditors.GroupControl();
+			this.pictureEdit1 = new DevExpress.XtraEditors.PictureEdit();
+			this.defaultToolTipController1 = new DevExpress.Utils.DefaultToolTipController(this.components);
+			this.panelControl1 = new DevExpress.XtraEditors.PanelControl();
+			this.label1 = new System.Windows.Forms.Label();
+			this.CancelSave = new DevExpress.XtraEditors.SimpleButton();
+			this.StatusLabel = new System.Windows.Forms.Label();
+			this.FlickerLight = new System.Windows.Forms.PictureBox();
+			this.progressBarControl1 = new DevExpress.XtraEditors.ProgressBarControl();
 			this.groupControl1.BeginInit();
 			this.groupControl1.SuspendLayout();
 			this.pictureEdit1.Properties.BeginInit();
 			this.panelControl1.BeginInit();
 			this.panelControl1.SuspendLayout();
-			((global::System.ComponentModel.ISupportInitialize)this.FlickerLight).BeginInit();
+			((System.ComponentModel.ISupportInitialize)this.FlickerLight).BeginInit();
 			this.progressBarControl1.Properties.BeginInit();
-			base.SuspendLayout();
+			this.SuspendLayout();
 			this.defaultLookAndFeel1.LookAndFeel.SkinName = "Money Twins";
-			this.defaultToolTipController1.SetAllowHtmlText(this.groupControl1, global::DevExpress.Utils.DefaultBoolean.Default);
-			this.groupControl1.Appearance.Font = new global::System.Drawing.Font("Segoe UI", 8.25f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, 0);
+			this.defaultToolTipController1.SetAllowHtmlText(this.groupControl1, DevExpress.Utils.DefaultBoolean.Default);
+			this.groupControl1.Appearance.Font = new System.Drawing.Font("Segoe UI", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 			this.groupControl1.Appearance.Options.UseFont = true;
 			this.groupControl1.Controls.Add(this.pictureEdit1);
-			this.groupControl1.Dock = global::System.Windows.Forms.DockStyle.Top;
-			this.groupControl1.Location = new global::System.Drawing.Point(0, 0);
+			this.groupControl1.Dock = System.Windows.Forms.DockStyle.Top;
+			this.groupControl1.Location = new System.Drawing.Point(0, 0);
 			this.groupControl1.Name = "groupControl1";
-			this.groupControl1.Size = new global::System.Drawing.Size(443, 20);
+			this.groupControl1.Size = new System.Drawing.Size(443, 20);
 			this.groupControl1.TabIndex = 0;
 			this.groupControl1.Text = "Analyzing Sample";
-			this.pictureEdit1.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Right);
-			this.pictureEdit1.BackgroundImageLayout = global::System.Windows.Forms.ImageLayout.None;
-			this.pictureEdit1.EditValue = global::Voice_Analysis.Properties.Resources.symbol_delete_icon;
-			this.pictureEdit1.Location = new global::System.Drawing.Point(420, -2);
+			this.pictureEdit1.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+			this.pictureEdit1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+			this.pictureEdit1.EditValue = Voice_Analysis.Properties.Resources.symbol_delete_icon;
+			this.pictureEdit1.Location = new System.Drawing.Point(420, -2);
 			this.pictureEdit1.Name = "pictureEdit1";
-			this.pictureEdit1.Properties.Appearance.BackColor = global::System.Drawing.Color.Transparent;
+			this.pictureEdit1.Properties.Appearance.BackColor = System.Drawing.Color.Transparent;
 			this.pictureEdit1.Properties.Appearance.Options.UseBackColor = true;
-			this.pictureEdit1.Properties.BorderStyle = global::DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			this.pictureEdit1.Properties.SizeMode = global::DevExpress.XtraEditors.Controls.PictureSizeMode.Stretch;
-			this.pictureEdit1.Size = new global::System.Drawing.Size(23, 23);
+			this.pictureEdit1.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			this.pictureEdit1.Properties.SizeMode = DevExpress.XtraEditors.Controls.PictureSizeMode.Stretch;
+			this.pictureEdit1.Size = new System.Drawing.Size(23, 23);
 			this.pictureEdit1.TabIndex = 1;
 			this.pictureEdit1.ToolTip = "Close this window.";
 			this.pictureEdit1.ToolTipController = this.defaultToolTipController1.DefaultController;
-			this.pictureEdit1.ToolTipIconType = global::DevExpress.Utils.ToolTipIconType.Hand;
+			this.pictureEdit1.ToolTipIconType = DevExpress.Utils.ToolTipIconType.Hand;
 			this.defaultToolTipController1.DefaultController.Rounded = true;
 			this.defaultToolTipController1.DefaultController.ShowBeak = true;
-			this.defaultToolTipController1.SetAllowHtmlText(this.panelControl1, global::DevExpress.Utils.DefaultBoolean.Default);
+			this.defaultToolTipController1.SetAllowHtmlText(this.panelControl1, DevExpress.Utils.DefaultBoolean.Default);
 			this.panelControl1.Controls.Add(this.label1);
 			this.panelControl1.Controls.Add(this.CancelSave);
 			this.panelControl1.Controls.Add(this.StatusLabel);
 			this.panelControl1.Controls.Add(this.FlickerLight);
 			this.panelControl1.Controls.Add(this.progressBarControl1);
-			this.panelControl1.Dock = global::System.Windows.Forms.DockStyle.Fill;
-			this.panelControl1.Location = new global::System.Drawing.Point(0, 20);
+			this.panelControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.panelControl1.Location = new System.Drawing.Point(0, 20);
 			this.panelControl1.Name = "panelControl1";
-			this.panelControl1.Size = new global::System.Drawing.Size(443, 161);
+			this.panelControl1.Size = new System.Drawing.Size(443, 161);
 			this.panelControl1.TabIndex = 1;
-			this.defaultToolTipController1.SetAllowHtmlText(this.label1, global::DevExpress.Utils.DefaultBoolean.Default);
+			this.defaultToolTipController1.SetAllowHtmlText(this.label1, DevExpress.Utils.DefaultBoolean.Default);
 			this.label1.AutoSize = true;
-			this.label1.Font = new global::System.Drawing.Font("Segoe UI", 12f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, 0);
-			this.label1.Location = new global::System.Drawing.Point(136, 29);
+			this.label1.Font = new System.Drawing.Font("Segoe UI", 12f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+			this.label1.Location = new System.Drawing.Point(136, 29);
 			this.label1.Name = "label1";
-			this.label1.Size = new global::System.Drawing.Size(229, 21);
+			this.label1.Size = new System.Drawing.Size(229, 21);
 			this.label1.TabIndex = 12;
 			this.label1.Text = "Preparing Audio - please wait.....";
-			this.CancelSave.Location = new global::System.Drawing.Point(210, 109);
+			this.CancelSave.Location = new System.Drawing.Point(210, 109);
 			this.CancelSave.Name = "CancelSave";
-			this.CancelSave.Size = new global::System.Drawing.Size(75, 23);
+			this.CancelSave.Size = new System.Drawing.Size(75, 23);
 			this.CancelSave.TabIndex = 11;
 			this.CancelSave.Text = "Cancel";
-			this.CancelSave.Click += new global::System.EventHandler(this.CancelOperation);
-			this.defaultToolTipController1.SetAllowHtmlText(this.StatusLabel, global::DevExpress.Utils.DefaultBoolean.Default);
-			this.StatusLabel.BackColor = global::System.Drawing.Color.Transparent;
-			this.StatusLabel.Font = global::Voice_Analysis.Settings1.Default.ApplicationFont;
-			this.StatusLabel.Location = new global::System.Drawing.Point(108, 14);
+			this.CancelSave.Click += new System.EventHandler(this.CancelOperation);
+			this.defaultToolTipController1.SetAllowHtmlText(this.StatusLabel, DevExpress.Utils.DefaultBoolean.Default);
+			this.StatusLabel.BackColor = System.Drawing.Color.Transparent;
+			this.StatusLabel.Font = Voice_Analysis.Settings1.Default.ApplicationFont;
+			this.StatusLabel.Location = new System.Drawing.Point(108, 14);
 			this.StatusLabel.Name = "StatusLabel";
-			this.StatusLabel.Size = new global::System.Drawing.Size(283, 51);
+			this.StatusLabel.Size = new System.Drawing.Size(283, 51);
 			this.StatusLabel.TabIndex = 10;
-			this.StatusLabel.TextAlign = global::System.Drawing.ContentAlignment.MiddleCenter;
-			this.defaultToolTipController1.SetAllowHtmlText(this.FlickerLight, global::DevExpress.Utils.DefaultBoolean.Default);
-			this.FlickerLight.Image = global::Voice_Analysis.Properties.Resources.kservices;
-			this.FlickerLight.Location = new global::System.Drawing.Point(12, 19);
+			this.StatusLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.defaultToolTipController1.SetAllowHtmlText(this.FlickerLight, DevExpress.Utils.DefaultBoolean.Default);
+			this.FlickerLight.Image = Voice_Analysis.Properties.Resources.kservices;
+			this.FlickerLight.Location = new System.Drawing.Point(12, 19);
 			this.FlickerLight.Name = "FlickerLight";
-			this.FlickerLight.Size = new global::System.Drawing.Size(64, 67);
+			this.FlickerLight.Size = new System.Drawing.Size(64, 67);
 			this.FlickerLight.TabIndex = 3;
 			this.FlickerLight.TabStop = false;
-			this.progressBarControl1.Location = new global::System.Drawing.Point(109, 68);
+			this.progressBarControl1.Location = new System.Drawing.Point(109, 68);
 			this.progressBarControl1.Name = "progressBarControl1";
-			this.progressBarControl1.Properties.Appearance.GradientMode = global::System.Drawing.Drawing2D.LinearGradientMode.Vertical;
-			this.progressBarControl1.Properties.DisplayFormat.FormatType = global::DevExpress.Utils.FormatType.Numeric;
-			this.progressBarControl1.Properties.EndColor = global::System.Drawing.Color.MidnightBlue;
-			this.progressBarControl1.Properties.ProgressViewStyle = global::DevExpress.XtraEditors.Controls.ProgressViewStyle.Solid;
-			this.progressBarControl1.Properties.StartColor = global::System.Drawing.Color.DodgerBlue;
+			this.progressBarControl1.Properties.Appearance.GradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
+			this.progressBarControl1.Properties.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
+			this.progressBarControl1.Properties.EndColor = System.Drawing.Color.MidnightBlue;
+			this.progressBarControl1.Properties.ProgressViewStyle = DevExpress.XtraEditors.Controls.ProgressViewStyle.Solid;
+			this.progressBarControl1.Properties.StartColor = System.Drawing.Color.DodgerBlue;
 			this.progressBarControl1.Properties.Step = 1;
-			this.progressBarControl1.Size = new global::System.Drawing.Size(282, 18);
+			this.progressBarControl1.Size = new System.Drawing.Size(282, 18);
 			this.progressBarControl1.TabIndex = 1;
 			this.progressBarControl1.ToolTip = "Displays the progress of recording.";
 			this.progressBarControl1.ToolTipController = this.defaultToolTipController1.DefaultController;
-			this.defaultToolTipController1.SetAllowHtmlText(this, global::DevExpress.Utils.DefaultBoolean.Default);
-			base.Appearance.BackColor = global::System.Drawing.Color.White;
-			base.Appearance.Font = new global::System.Drawing.Font("Segoe UI", 8.25f);
-			base.Appearance.Options.UseBackColor = true;
-			base.Appearance.Options.UseFont = true;
-			base.ClientSize = new global::System.Drawing.Size(443, 181);
-			base.Controls.Add(this.panelControl1);
-			base.Controls.Add(this.groupControl1);
-			base.FormBorderStyle = global::System.Windows.Forms.FormBorderStyle.None;
-			base.Name = "MixAudioProgress";
-			base.StartPosition = global::System.Windows.Forms.FormStartPosition.CenterScreen;
-			this.Load += new global::System.EventHandler(this.FormLoad);
+			this.defaultToolTipController1.SetAllowHtmlText(this, DevExpress.Utils.DefaultBoolean.Default);
+			this.Appearance.BackColor = System.Drawing.Color.White;
+			this.Appearance.Font = new System.Drawing.Font("Segoe UI", 8.25f);
+			this.Appearance.Options.UseBackColor = true;
+			this.Appearance.Options.UseFont = true;
+			this.ClientSize = new System.Drawing.Size(443, 181);
+			this.Controls.Add(this.panelControl1);
+			this.Controls.Add(this.groupControl1);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.Name = "MixAudioProgress";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			this.Load += new System.EventHandler(this.FormLoad);
 			this.groupControl1.EndInit();
 			this.groupControl1.ResumeLayout(false);
 			this.pictureEdit1.Properties.EndInit();
 			this.panelControl1.EndInit();
 			this.panelControl1.ResumeLayout(false);
 			this.panelControl1.PerformLayout();
-			((global::System.ComponentModel.ISupportInitialize)this.FlickerLight).EndInit();
+			((System.ComponentModel.ISupportInitialize)this.FlickerLight).EndInit();
 			this.progressBarControl1.Properties.EndInit();
-			base.ResumeLayout(false);
+			this.ResumeLayout(false);
 		}
 	}
 }
