@@ -65,11 +65,11 @@ namespace Security
 
             // Strict greater-than: with a limit of 4, the fifth program start of the day asks for
             // the code.
-            bool tooManySimultaneous = _opensToday  > MaxOpensPerDay;
+            bool tooManyOpensToday = _opensToday  > MaxOpensPerDay;
             // The counter is bumped first, so with a limit of 3 the fourth session in a row asks
             // for the code.
             bool tooManyConsecutive  = _consecutiveSessions > MaxConsecutiveSessions;
-            if (tooManySimultaneous || tooManyConsecutive)
+            if (tooManyOpensToday || tooManyConsecutive)
             {
                 bool ok = await owner.EnsureHuman();
                 // On failure the streak stays raised, so the next attempt asks again. Only the day
