@@ -99,8 +99,7 @@ namespace VoiceAnalysis.Tests
 				dialog.FormClosed += (s, e) => closed = true;
 				Ui.Controls(dialog).OfType<ListView>().Single().Items[0].Selected = true;
 				typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { Keys.Escape });
-				for (int i = 0; i < 20; i++, Thread.Sleep(100))
-					Application.DoEvents();
+				Ui.Pump(2000);
 			});
 
 			Assert.True(closed);

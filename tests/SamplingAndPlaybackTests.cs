@@ -45,13 +45,11 @@ namespace VoiceAnalysis.Tests
 				dialog.Shown += (s, e) =>
 				{
 					Ui.Controls(dialog).OfType<Button>().Single(b => b.Text == "Record").PerformClick();
-					for (int i = 0; i < 10; i++, Thread.Sleep(100))
-						Application.DoEvents();
+					Ui.Pump(1000);
 					dialog.Close();
 				};
 				dialog.ShowDialog();
-				for (int i = 0; i < 20; i++, Thread.Sleep(100))
-					Application.DoEvents();
+				Ui.Pump(2000);
 			});
 			long recorded = VAApplication.CurrentSample.Length;
 			Thread.Sleep(1000);

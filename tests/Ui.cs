@@ -98,6 +98,15 @@ namespace VoiceAnalysis.Tests
 			timer.Start();
 		}
 
+		/// <summary>
+		/// Lets the UI thread handle its messages for about the given time.
+		/// </summary>
+		public static void Pump(int milliseconds)
+		{
+			for (int waited = 0; waited < milliseconds; waited += 100, Thread.Sleep(100))
+				Application.DoEvents();
+		}
+
 		internal static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
 		/// <summary>
