@@ -56,6 +56,38 @@ namespace VoiceAnalysis.Tests
 		}
 
 		[Fact]
+		public void ANewSamplesProgramsSaveAfterAnImprintingProgramWasPlayed()
+		{
+			Environment.SetEnvironmentVariable("VA_OUTPUT_DIR", Ui.NewFolder());
+			VAApplication.Analyzer = AnalysisTests.Analysed.Value;
+			VAApplication.MaskDef = null;
+			string sample = Ui.WriteWav(Path.Combine(Ui.NewFolder(), "next.wav"), Ui.Tone(262, 3));
+			// The converter cannot write into /proc, so each save that runs ends in its failure.
+			string imprinting = "Error during conversion: The audio converter did not write /proc/imprinting.mp3.";
+			string audio = "Error during conversion: The audio converter did not write /proc/audio.mp3.";
+
+			Ui.InMainWindow(form =>
+			{
+				Ui.Click(form, "Analysis Tools", "Playing", "Imprinting", "Play Imprinting Program");
+				Ui.Click(form, "Stop");
+			});
+			Ui.Run(() =>
+			{
+				Ui.AnswerFileDialog(sample);
+				VAApplication.OpenSample();
+			}, Strings.AnalysisComplete);
+			var messages = Ui.InMainWindow(form =>
+			{
+				Ui.AnswerFileDialog("/proc/imprinting.mp3", "Save As");
+				Ui.Click(form, "Analysis Tools", "Saving", "Save Imprinting Program", "Save as MP3");
+				Ui.AnswerFileDialog("/proc/audio.mp3", "Save As");
+				Ui.Click(form, "Analysis Tools", "Saving", "Save Audio Program", "Save as MP3");
+			});
+
+			Assert.Equal(new[] { imprinting, audio }, messages);
+		}
+
+		[Fact]
 		public void AMixedSegmentGoesOnWithoutTheForegroundOnceTheForegroundHasEnded()
 		{
 			string name = Guid.NewGuid().ToString("N") + ".wav";

@@ -55,9 +55,10 @@ namespace VoiceAnalysis.Tests
 		}
 
 		/// <summary>
-		/// Shows the main window on a UI thread of its own, uses it, then closes it.
+		/// Shows the main window on a UI thread of its own, uses it, then closes it; returns the
+		/// texts of the dialogs answered meanwhile.
 		/// </summary>
-		public static void InMainWindow(Action<MainForm> use) => Run(() =>
+		public static List<string> InMainWindow(Action<MainForm> use) => Run(() =>
 		{
 			var form = new MainForm();
 			form.Shown += (s, e) => { use(form); form.Close(); };

@@ -147,6 +147,9 @@ namespace Voice_Analysis
                 return;
             }
 
+            // A new sample gets its audio program, whichever program was saved or played before;
+            // the imprinting handlers set IsImprint again when they are used.
+            HelperClass.IsImprint = false;
             // The flag is reset before the worker starts, so Analyze waits until the event is set
             // again.
             analysisFlag.Reset();
